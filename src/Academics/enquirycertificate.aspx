@@ -1,4 +1,4 @@
-<%@ Page Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true" CodeFile="enquirycertificate.aspx.cs" Inherits="Academics_enquirycertificate" Title="Untitled Page" %>
+<%@ Page Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true" CodeBehind="enquirycertificate.aspx.cs" Inherits="Academics_enquirycertificate" Title="Untitled Page" %>
 <%@ Register Assembly="ControlFreak" Namespace="ControlFreak" TagPrefix="cc2" %>
 
 <asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" Runat="Server">

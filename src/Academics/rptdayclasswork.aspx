@@ -1,4 +1,4 @@
-<%@ Page Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true" CodeFile="rptdayclasswork.aspx.cs" Inherits="Academics_rptdayclasswork" Title=""%>
+<%@ Page Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true" CodeBehind="rptdayclasswork.aspx.cs" Inherits="Academics_rptdayclasswork" Title=""%>
 <%@ Register Assembly="ControlFreak" Namespace="ControlFreak" TagPrefix="cc2" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" Runat="Server">
     <script type="text/javascript" language="javascript">

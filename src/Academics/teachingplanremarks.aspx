@@ -1,4 +1,4 @@
-<%@ Page Title="Untitled Page" Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true" CodeFile="teachingplanremarks.aspx.cs" Inherits="Academics_teachingplanremarks" %>
+<%@ Page Title="Untitled Page" Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true" CodeBehind="teachingplanremarks.aspx.cs" Inherits="Academics_teachingplanremarks" %>
 
 <asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" Runat="Server">
 <link rel="stylesheet" type="text/css" href="../Scripts/ddsmoothmenu.css" />

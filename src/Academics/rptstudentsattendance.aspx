@@ -1,5 +1,5 @@
 <%@ Page Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true" Title="Untitled Page"
-    CodeFile="rptstudentsattendance.aspx.cs" Inherits="Academics_rptstudentsattendance" %>
+    CodeBehind="rptstudentsattendance.aspx.cs" Inherits="Academics_rptstudentsattendance" %>
 
 <%@ Register Src="~/CourseBranchSemester.ascx" TagName="coursebranchsemester" TagPrefix="uc1" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" runat="Server">

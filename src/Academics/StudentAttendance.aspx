@@ -1,4 +1,4 @@
-<%@ Page Language="C#"  AutoEventWireup="true" Inherits="StudentAttendance" CodeFile="~/Academics/StudentAttendance.aspx.cs" MasterPageFile="~/CAPMaster.master" Title="Untitled Page"%>            
+<%@ Page Language="C#"  AutoEventWireup="true" Inherits="StudentAttendance" CodeBehind="StudentAttendance.aspx.cs" MasterPageFile="~/CAPMaster.master" Title="Untitled Page"%>            
 
 <asp:content id="Content1" contentplaceholderid="CapPlaceHolder" runat="Server">
 

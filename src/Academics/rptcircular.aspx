@@ -1,4 +1,4 @@
-<%@ Page Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true" Title="Untitled Page" CodeFile="rptcircular.aspx.cs" Inherits="Academics_rptcircular" %>
+<%@ Page Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true" Title="Untitled Page" CodeBehind="rptcircular.aspx.cs" Inherits="Academics_rptcircular" %>
 
 <asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" Runat="Server">
     <table cellpadding="0" cellspacing="0" border="0" width="100%">

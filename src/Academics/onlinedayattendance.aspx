@@ -1,5 +1,5 @@
 <%@ Page Title="Untitled Page" Language="C#" MasterPageFile="~/CAPMaster.master"
-    AutoEventWireup="true" CodeFile="onlinedayattendance.aspx.cs"
+    AutoEventWireup="true" CodeBehind="onlinedayattendance.aspx.cs"
     Inherits="Academics_onlinedayattendance" %>
 
 <%@ Register src="../CourseBranchSemester.ascx" tagname="CourseBranchSemester" tagprefix="uc1" %>

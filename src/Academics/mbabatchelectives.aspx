@@ -1,5 +1,5 @@
 <%@ Page Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true"
-    CodeFile="mbabatchelectives.aspx.cs" Inherits="Academics_mbabatchelectives" Title="Untitled Page" %>
+    CodeBehind="mbabatchelectives.aspx.cs" Inherits="Academics_mbabatchelectives" Title="Untitled Page" %>
 
 <asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" runat="Server">
 

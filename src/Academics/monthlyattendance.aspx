@@ -1,5 +1,5 @@
 <%@ Page Title="Monthly Attendance" Language="C#" MasterPageFile="~/CAPMaster.master"
-    AutoEventWireup="true" CodeFile="monthlyattendance.aspx.cs" Inherits="Academics_monthlyattendance" %>
+    AutoEventWireup="true" CodeBehind="monthlyattendance.aspx.cs" Inherits="Academics_monthlyattendance" %>
 
 <%@ Register Src="../CourseBranchSemester.ascx" TagName="CourseBranchSemester" TagPrefix="uc1" %>
 

@@ -1,5 +1,5 @@
 <%@ Page Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true"
-    CodeFile="shortage_attendance.aspx.cs" Inherits="Academics_shortage_attendance" Title="Untitled Page" %>
+    CodeBehind="shortage_attendance.aspx.cs" Inherits="Academics_shortage_attendance" Title="Untitled Page" %>
 
 <asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" runat="Server">
 

@@ -1,0 +1,4 @@
+public partial class Academics_rptcircular
+{
+    protected global::System.Web.UI.HtmlControls.HtmlGenericControl divCirculars;
+}

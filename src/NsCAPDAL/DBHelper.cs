@@ -1,0 +1,49 @@
+using System.Configuration;
+using System.Data;
+using MySqlConnector;
+
+namespace NsCAPDAL
+{
+    /// <summary>Opens connections to the database named by the "CAPConnection" connection string of Web.config.</summary>
+    internal static class DBHelper
+    {
+        public static MySqlConnection GetConnection()
+        {
+            return new MySqlConnection(ConfigurationManager.ConnectionStrings["CAPConnection"].ConnectionString);
+        }
+
+        /// <summary>Makes a command with parameters given as name, value pairs.</summary>
+        public static MySqlCommand GetCommand(MySqlConnection con, string sql, params object[] parameters)
+        {
+            MySqlCommand cmd = new MySqlCommand(sql, con);
+            for (int i = 0; i + 1 < parameters.Length; i += 2)
+                cmd.Parameters.AddWithValue(parameters[i].ToString(), parameters[i + 1]);
+            return cmd;
+        }
+
+        public static DataSet GetDataSet(string sql, params object[] parameters)
+        {
+            DataSet ds = new DataSet();
+            using (MySqlConnection con = GetConnection())
+            using (MySqlDataAdapter da = new MySqlDataAdapter(GetCommand(con, sql, parameters)))
+            {
+                da.Fill(ds);
+            }
+            return ds;
+        }
+
+        public static DataTable GetTable(string sql, params object[] parameters)
+        {
+            return GetDataSet(sql, parameters).Tables[0];
+        }
+
+        public static int Execute(string sql, params object[] parameters)
+        {
+            using (MySqlConnection con = GetConnection())
+            {
+                con.Open();
+                return GetCommand(con, sql, parameters).ExecuteNonQuery();
+            }
+        }
+    }
+}

@@ -1,0 +1,1 @@
+// Script functions shared by the Academics pages (loaded by CAPMaster.master).

@@ -1,0 +1,72 @@
+using System.Net;
+using System.Text.RegularExpressions;
+using MySqlConnector;
+
+namespace AcademicsTests;
+
+/// <summary>A browser on the running site: its own cookies (session), form posts with the page's hidden fields.</summary>
+public class Site
+{
+    public static readonly string Url = (Environment.GetEnvironmentVariable("ACADEMICS_URL") ?? "http://127.0.0.1:8080").TrimEnd('/');
+    public static readonly string Db = Environment.GetEnvironmentVariable("ACADEMICS_DB")
+        ?? "Server=127.0.0.1;Database=academics;User ID=academics;Password=academics";
+    readonly HttpClient client;
+
+    public Site()
+    {
+        client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = true });
+    }
+
+    public async Task<string> Get(string path) => await client.GetStringAsync(Url + path);
+
+    /// <summary>Posts the page's form back: its hidden fields, plus the given fields.</summary>
+    public async Task<string> PostBack(string path, string html, Dictionary<string, string> fields)
+    {
+        var form = new Dictionary<string, string>();
+        foreach (Match m in Regex.Matches(html, "<input[^>]*type=\"hidden\"[^>]*name=\"([^\"]+)\"[^>]*value=\"([^\"]*)\""))
+            form[m.Groups[1].Value] = WebUtility.HtmlDecode(m.Groups[2].Value);
+        foreach (var f in fields) form[f.Key] = f.Value;
+        var response = await client.PostAsync(Url + path, new FormUrlEncodedContent(form));
+        return await response.Content.ReadAsStringAsync();
+    }
+
+    /// <summary>Logs in through Default.aspx and returns the page it lands on.</summary>
+    public async Task<string> Login(string code, string password)
+    {
+        string page = await Get("/Default.aspx");
+        return await PostBack("/Default.aspx", page, new() { ["txtUserCode"] = code, ["txtPassword"] = password, ["btnLogin"] = "Login" });
+    }
+
+    public static void Sql(string sql, params (string, object)[] args) => Scalar(sql, args);
+
+    public static object Scalar(string sql, params (string, object)[] args)
+    {
+        using var con = new MySqlConnection(Db);
+        con.Open();
+        using var cmd = new MySqlCommand(sql, con);
+        foreach (var (name, value) in args) cmd.Parameters.AddWithValue(name, value);
+        return cmd.ExecuteScalar();
+    }
+
+    /// <summary>A new department's id.</summary>
+    public static int Department(string name) =>
+        Convert.ToInt32(Scalar("INSERT INTO departments (DepartmentName) VALUES (@n); SELECT LAST_INSERT_ID();", ("@n", name)));
+
+    /// <summary>A new staff member with a unique code (password "pw"); returns (id, code).</summary>
+    public static (int Id, string Code) Employee(int departmentId, int levelId = 2, string name = "Staff")
+    {
+        string code = "E" + Guid.NewGuid().ToString("N")[..10];
+        int id = Convert.ToInt32(Scalar("INSERT INTO employees (EmployeeCode, EmployeeName, Password, LevelId, DepartmentId) VALUES (@c, @n, 'pw', @l, @d); SELECT LAST_INSERT_ID();",
+            ("@c", code), ("@n", name), ("@l", levelId), ("@d", departmentId)));
+        return (id, code);
+    }
+
+    /// <summary>A new student with a unique roll number (password "pw"); returns (id, roll number).</summary>
+    public static (int Id, string RollNo) Student(string name = "Student")
+    {
+        string roll = "R" + Guid.NewGuid().ToString("N")[..10];
+        int id = Convert.ToInt32(Scalar("INSERT INTO students (RollNo, StudentName, Password) VALUES (@r, @n, 'pw'); SELECT LAST_INSERT_ID();",
+            ("@r", roll), ("@n", name)));
+        return (id, roll);
+    }
+}
