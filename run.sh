@@ -22,6 +22,7 @@ if ! mysqladmin ping >/dev/null 2>&1; then
     (mysqld_safe --bind-address=127.0.0.1 >/dev/null 2>&1 &)
     for i in $(seq 60); do mysqladmin ping >/dev/null 2>&1 && break; sleep 1; done
 fi
+[ "${1:-start}" != test ] || mysql -e "DROP DATABASE IF EXISTS academics"
 mysql -e "CREATE DATABASE IF NOT EXISTS academics; CREATE USER IF NOT EXISTS 'academics'@'127.0.0.1' IDENTIFIED BY 'academics'; GRANT ALL ON academics.* TO 'academics'@'127.0.0.1';"
 mysql academics < "$top/db/schema.sql"
 

@@ -1,4 +1,6 @@
 using System.Net;
+using System.Net.Http.Json;
+using System.Text.Json;
 using System.Text.RegularExpressions;
 using MySqlConnector;
 
@@ -29,6 +31,18 @@ public class Site
         var response = await client.PostAsync(Url + path, new FormUrlEncodedContent(form));
         return await response.Content.ReadAsStringAsync();
     }
+
+    /// <summary>Calls an [AjaxMethod] of a page's class through the Ajax handler, as the page's script does; returns value, or throws with error.</summary>
+    public async Task<JsonElement> Ajax(string type, string method, params object[] args)
+    {
+        var response = await client.PostAsJsonAsync(Url + "/ajax/call", new { type, method, args });
+        var answer = await response.Content.ReadFromJsonAsync<JsonElement>();
+        if (answer.GetProperty("error").ValueKind != JsonValueKind.Null)
+            throw new InvalidOperationException(answer.GetProperty("error").GetString());
+        return answer.GetProperty("value");
+    }
+
+    public async Task<string> AjaxText(string type, string method, params object[] args) => (await Ajax(type, method, args)).GetString();
 
     /// <summary>Logs in through Default.aspx and returns the page it lands on.</summary>
     public async Task<string> Login(string code, string password)
