@@ -11,8 +11,15 @@ CREATE TABLE IF NOT EXISTS employees (
   Password VARCHAR(100) NOT NULL,
   LevelId INT NOT NULL DEFAULT 2,
   DepartmentId INT NOT NULL,
-  StaffType CHAR(1) NOT NULL DEFAULT 'T'
+  StaffType CHAR(1) NOT NULL DEFAULT 'T',
+  Designation VARCHAR(100) NOT NULL DEFAULT ''
 );
+
+CREATE TABLE IF NOT EXISTS levels (
+  LevelId INT PRIMARY KEY,
+  LevelName VARCHAR(50) NOT NULL
+);
+INSERT IGNORE INTO levels VALUES (1, 'Administrator'), (2, 'Faculty'), (3, 'HOD'), (4, 'Principal');
 
 CREATE TABLE IF NOT EXISTS students (
   StudentId INT AUTO_INCREMENT PRIMARY KEY,
@@ -79,4 +86,73 @@ CREATE TABLE IF NOT EXISTS projectreviews (
   DOR DATE NOT NULL,
   PercentageCompletion INT NOT NULL,
   Remarks TEXT
+);
+
+CREATE TABLE IF NOT EXISTS subjects (
+  SubjectId INT AUTO_INCREMENT PRIMARY KEY,
+  SubjectCode VARCHAR(20) NOT NULL,
+  SubjectName VARCHAR(100) NOT NULL,
+  CourseId INT NOT NULL,
+  BranchId INT NOT NULL,
+  SemesterId INT NOT NULL
+);
+
+-- The class timetable: who teaches which subject in which period of a day (DayId 1 = Monday .. 6 = Saturday).
+CREATE TABLE IF NOT EXISTS timetable (
+  TimeTableId INT AUTO_INCREMENT PRIMARY KEY,
+  CourseId INT NOT NULL,
+  BranchId INT NOT NULL,
+  SemesterId INT NOT NULL,
+  SectionId INT NOT NULL DEFAULT 1,
+  DayId INT NOT NULL,
+  Period INT NOT NULL,
+  SubjectId INT NOT NULL,
+  EmployeeId INT NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS leavetypes (
+  LeaveId INT PRIMARY KEY,
+  LeaveType VARCHAR(50) NOT NULL,
+  CheckEligibility VARCHAR(200) NOT NULL DEFAULT ''
+);
+
+-- Days of each leave type an employee may take in a year.
+CREATE TABLE IF NOT EXISTS leaveeligibility (
+  EmployeeId INT NOT NULL,
+  LeaveId INT NOT NULL,
+  Eligible DOUBLE NOT NULL,
+  PRIMARY KEY (EmployeeId, LeaveId)
+);
+
+-- Status and HODStatus: P pending, A approved, D declined; Status C cancelled. HalfDayType F full days, M forenoon, A afternoon.
+CREATE TABLE IF NOT EXISTS staffleaves (
+  SlNo INT AUTO_INCREMENT PRIMARY KEY,
+  EmployeeId INT NOT NULL,
+  LeaveId INT NOT NULL,
+  FromDate DATE NOT NULL,
+  ToDate DATE NOT NULL,
+  NoOfDays DOUBLE NOT NULL,
+  HalfDayType CHAR(1) NOT NULL DEFAULT 'F',
+  Status CHAR(1) NOT NULL DEFAULT 'P',
+  HODStatus CHAR(1) NOT NULL DEFAULT 'P',
+  HODRemarks VARCHAR(200) NOT NULL DEFAULT '',
+  PrincipalRemarks VARCHAR(200) NOT NULL DEFAULT '',
+  Reason VARCHAR(500) NOT NULL DEFAULT '',
+  FileName VARCHAR(200) NOT NULL DEFAULT '',
+  CancelledBy CHAR(1) NULL
+);
+
+-- Substitute requests of a leave: a class period (SelectionID, a timetable row) of EID proposed to PEID, who accepts (AStatus) holding subject PSID.
+CREATE TABLE IF NOT EXISTS substitutes (
+  ID INT AUTO_INCREMENT PRIMARY KEY,
+  LeaveSlNo INT NOT NULL,
+  SelectionID INT NOT NULL,
+  Period INT NOT NULL,
+  EID INT NOT NULL,
+  PEID INT NOT NULL,
+  HODApproval BOOLEAN NOT NULL DEFAULT 0,
+  PrincipalApproval BOOLEAN NOT NULL DEFAULT 0,
+  RDate DATE NOT NULL,
+  PSID INT NULL,
+  AStatus BOOLEAN NOT NULL DEFAULT 0
 );

@@ -1,5 +1,4 @@
 using System.Net;
-using System.Net.Http.Json;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 using MySqlConnector;
@@ -35,8 +34,12 @@ public class Site
     /// <summary>Calls an [AjaxMethod] of a page's class through the Ajax handler, as the page's script does; returns value, or throws with error.</summary>
     public async Task<JsonElement> Ajax(string type, string method, params object[] args)
     {
-        var response = await client.PostAsJsonAsync(Url + "/ajax/call", new { type, method, args });
-        var answer = await response.Content.ReadFromJsonAsync<JsonElement>();
+        // A body with a Content-Length, as browsers send: mod_mono does not read chunked bodies.
+        var content = new StringContent(JsonSerializer.Serialize(new { type, method, args }), System.Text.Encoding.UTF8, "application/json");
+        var response = await client.PostAsync(Url + "/ajax/call", content);
+        string body = await response.Content.ReadAsStringAsync();
+        if (!body.StartsWith("{")) throw new HttpRequestException($"{response.StatusCode}: {body}");
+        var answer = JsonSerializer.Deserialize<JsonElement>(body);
         if (answer.GetProperty("error").ValueKind != JsonValueKind.Null)
             throw new InvalidOperationException(answer.GetProperty("error").GetString());
         return answer.GetProperty("value");
@@ -66,6 +69,24 @@ public class Site
     public static int Department(string name) =>
         Convert.ToInt32(Scalar("INSERT INTO departments (DepartmentName) VALUES (@n); SELECT LAST_INSERT_ID();", ("@n", name)));
 
+    public static int Id(string insertSql, params (string, object)[] args) => Convert.ToInt32(Scalar(insertSql + "; SELECT LAST_INSERT_ID();", args));
+
+    /// <summary>A new class: course, branch (of the department) and semester with two subjects.</summary>
+    public static Class NewClass(int departmentId, int batch = 2026)
+    {
+        int course = Id("INSERT INTO courses (CourseName) VALUES ('B.Tech')");
+        int branch = Id("INSERT INTO branches (CourseId, BranchName, DepartmentId) VALUES (@c, 'CSE', @d)", ("@c", course), ("@d", departmentId));
+        int semester = Id("INSERT INTO semesters (CourseId, SemesterName, Batch) VALUES (@c, 'I Sem', @b)", ("@c", course), ("@b", batch));
+        int subject1 = Id("INSERT INTO subjects (SubjectCode, SubjectName, CourseId, BranchId, SemesterId) VALUES ('CS101', 'Programming', @c, @b, @s)", ("@c", course), ("@b", branch), ("@s", semester));
+        int subject2 = Id("INSERT INTO subjects (SubjectCode, SubjectName, CourseId, BranchId, SemesterId) VALUES ('MA101', 'Maths', @c, @b, @s)", ("@c", course), ("@b", branch), ("@s", semester));
+        return new Class(course, branch, semester, subject1, subject2);
+    }
+
+    /// <summary>A timetable period of the class (section 1); returns its id.</summary>
+    public static int Period(Class c, int dayId, int period, int subjectId, int employeeId) =>
+        Id("INSERT INTO timetable (CourseId, BranchId, SemesterId, SectionId, DayId, Period, SubjectId, EmployeeId) VALUES (@c, @b, @s, 1, @d, @p, @sub, @e)",
+            ("@c", c.Course), ("@b", c.Branch), ("@s", c.Semester), ("@d", dayId), ("@p", period), ("@sub", subjectId), ("@e", employeeId));
+
     /// <summary>A new staff member with a unique code (password "pw"); returns (id, code).</summary>
     public static (int Id, string Code) Employee(int departmentId, int levelId = 2, string name = "Staff")
     {
@@ -84,3 +105,5 @@ public class Site
         return (id, roll);
     }
 }
+
+public record Class(int Course, int Branch, int Semester, int Subject1, int Subject2);

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using NsCAPCommon;
 using System.Text;
 using NsCAPDAL;
 using System.Data;

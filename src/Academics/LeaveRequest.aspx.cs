@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Text;
-using NsCAPCommon;
 using NsCAPDAL;
 using Ajax;
 
@@ -171,9 +170,9 @@ public partial class Academics_LeaveRequest : System.Web.UI.Page
         {
             CAPEmpDAL objEmp = new CAPEmpDAL();
             if (leaveTo != "")
-                leaveTo = NsCAPCommon.General.DateConversion(leaveTo);
+                leaveTo = General.DateConversion(leaveTo);
             if (leaveFrom != "")
-                leaveFrom = NsCAPCommon.General.DateConversion(leaveFrom);
+                leaveFrom = General.DateConversion(leaveFrom);
             result = objEmp.InsertUpdateStaffLeave(0, Convert.ToInt16(Session["UserId"]), leaveId, leaveFrom, leaveTo, halfdaytype, 'P', null, leavereason, filename, true);
         }
         else
@@ -190,8 +189,8 @@ public partial class Academics_LeaveRequest : System.Web.UI.Page
             int employeeId = Convert.ToInt16(HttpContext.Current.Session["UserId"].ToString());
             objAdmin = new CAPAdminDAL();
             string message = "";
-            leavefrom = NsCAPCommon.General.DateConversion(leavefrom);
-            leaveto = NsCAPCommon.General.DateConversion(leaveto);
+            leavefrom = General.DateConversion(leavefrom);
+            leaveto = General.DateConversion(leaveto);
             DataTable dtfacultyclasses = objAdmin.GetEmployeeWorkOrder(employeeId, leavefrom, leaveto, char.Parse(halfdaytype), ref message);
             if (message == "")
             {
@@ -300,12 +299,12 @@ public partial class Academics_LeaveRequest : System.Web.UI.Page
                 dr["PEID"] = arrproposedfaculty[i];
                 dr["HODApproval"] = false;
                 dr["PrincipalApproval"] = false;
-                dr["RDate"] = NsCAPCommon.General.DateConversion(arrleavedate[i]);
+                dr["RDate"] = General.DateConversion(arrleavedate[i]);
                 dr["AStatus"] = false;
                 dtworkorder.Rows.Add(dr);
             }
-            fromdate = NsCAPCommon.General.DateConversion(fromdate);
-            todate = NsCAPCommon.General.DateConversion(todate);
+            fromdate = General.DateConversion(fromdate);
+            todate = General.DateConversion(todate);
             CAPEmpDAL objEmp = new CAPEmpDAL();
             result = objEmp.InsertUpdateStaffLeave(0, employeeId, leaveid, fromdate, todate, halfdaytype, 'P', dtworkorder, leavereason, filename, false);
         }

@@ -37,6 +37,19 @@ namespace NsCAPDAL
             return GetDataSet(sql, parameters).Tables[0];
         }
 
+        /// <summary>"@p0, @p1, ..." for the values, added to the parameters as name, value pairs; for "IN (...)".</summary>
+        public static string InList(System.Collections.Generic.List<object> parameters, System.Collections.IEnumerable values)
+        {
+            System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
+            foreach (object value in values)
+            {
+                names.Add("@in" + names.Count);
+                parameters.Add(names[names.Count - 1]);
+                parameters.Add(value);
+            }
+            return names.Count == 0 ? "NULL" : string.Join(", ", names);
+        }
+
         public static int Execute(string sql, params object[] parameters)
         {
             using (MySqlConnection con = GetConnection())
