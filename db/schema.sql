@@ -156,3 +156,57 @@ CREATE TABLE IF NOT EXISTS substitutes (
   PSID INT NULL,
   AStatus BOOLEAN NOT NULL DEFAULT 0
 );
+
+-- Feedback terms open to the students of a branch and semester between the dates (the page's own SQL names this table).
+CREATE TABLE IF NOT EXISTS tblfeedbacksettings (
+  BranchId INT NOT NULL,
+  SemesterId INT NOT NULL,
+  SectionId INT NOT NULL DEFAULT 0,
+  Term INT NOT NULL,
+  FromDate DATETIME NOT NULL,
+  ToDate DATETIME NOT NULL,
+  PRIMARY KEY (BranchId, SemesterId, Term)
+);
+
+CREATE TABLE IF NOT EXISTS feedbackgrades (
+  GradeId INT PRIMARY KEY,
+  GradeDesc VARCHAR(50) NOT NULL,
+  GradePoints INT NOT NULL
+);
+INSERT IGNORE INTO feedbackgrades VALUES (1, 'Poor', 1), (2, 'Average', 2), (3, 'Good', 3), (4, 'Very Good', 4), (5, 'Excellent', 5);
+
+CREATE TABLE IF NOT EXISTS feedbackquestions (
+  QuestionId INT PRIMARY KEY,
+  Question VARCHAR(300) NOT NULL,
+  IsActive BOOLEAN NOT NULL DEFAULT 1
+);
+INSERT IGNORE INTO feedbackquestions VALUES (1, 'Comes prepared for the class', 1), (2, 'Explains the subject clearly', 1), (3, 'Is available to clear doubts', 1);
+
+CREATE TABLE IF NOT EXISTS feedbackactivities (
+  SerialNo INT PRIMARY KEY,
+  GeneralDescription VARCHAR(300) NOT NULL
+);
+INSERT IGNORE INTO feedbackactivities VALUES (1, 'Library facilities'), (2, 'Laboratory facilities');
+
+CREATE TABLE IF NOT EXISTS studentfeedback (
+  SerialNo INT AUTO_INCREMENT PRIMARY KEY,
+  FeedbackDate DATETIME NOT NULL,
+  StudentId INT NOT NULL,
+  EmployeeId INT NOT NULL,
+  SubjectId INT NOT NULL,
+  TermId INT NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS studentfeedbackdetails (
+  SerialNo INT NOT NULL,
+  QuestionId INT NOT NULL,
+  GradeId INT NOT NULL,
+  GradePoints INT NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS studentfeedbackactivities (
+  StudentId INT NOT NULL,
+  ExamId INT NOT NULL,
+  ActivityId INT NOT NULL,
+  GradePoints INT NOT NULL
+);

@@ -96,14 +96,17 @@ public class Site
         return (id, code);
     }
 
-    /// <summary>A new student with a unique roll number (password "pw"); returns (id, roll number).</summary>
-    public static (int Id, string RollNo) Student(string name = "Student")
+    /// <summary>A new student with a unique roll number (password "pw"), in section 1 of the class if given; returns (id, roll number).</summary>
+    public static (int Id, string RollNo) Student(string name = "Student", Class c = null)
     {
         string roll = "R" + Guid.NewGuid().ToString("N")[..10];
-        int id = Convert.ToInt32(Scalar("INSERT INTO students (RollNo, StudentName, Password) VALUES (@r, @n, 'pw'); SELECT LAST_INSERT_ID();",
-            ("@r", roll), ("@n", name)));
+        int id = Id("INSERT INTO students (RollNo, StudentName, Password, CourseId, BranchId, SemesterId, SectionId, Batch) VALUES (@r, @n, 'pw', @c, @b, @s, 1, 2026)",
+            ("@r", roll), ("@n", name), ("@c", c?.Course), ("@b", c?.Branch), ("@s", c?.Semester));
         return (id, roll);
     }
+
+    /// <summary>A date n days from today (India time) as dd/MM/yyyy.</summary>
+    public static string Day(int n) => DateTime.UtcNow.AddMinutes(330).AddDays(n).ToString("dd/MM/yyyy");
 }
 
 public record Class(int Course, int Branch, int Semester, int Subject1, int Subject2);
