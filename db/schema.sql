@@ -210,3 +210,60 @@ CREATE TABLE IF NOT EXISTS studentfeedbackactivities (
   ActivityId INT NOT NULL,
   GradePoints INT NOT NULL
 );
+
+ALTER TABLE projects ADD COLUMN IF NOT EXISTS FileExtension VARCHAR(10) NOT NULL DEFAULT '';
+
+CREATE TABLE IF NOT EXISTS projectmembers (
+  ProjectId INT NOT NULL,
+  StudentId INT NOT NULL,
+  PRIMARY KEY (ProjectId, StudentId)
+);
+
+CREATE TABLE IF NOT EXISTS facultyachievements (
+  SerialNo INT AUTO_INCREMENT PRIMARY KEY,
+  EmployeeId INT NOT NULL,
+  AchievementDescription VARCHAR(500) NOT NULL,
+  AchieveDate DATE NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS studentachievements (
+  SerialNo INT AUTO_INCREMENT PRIMARY KEY,
+  StudentId INT NOT NULL,
+  DOA DATE NOT NULL,
+  Remarks VARCHAR(500) NOT NULL
+);
+
+-- Complaints against a student (IsStudent) or an employee (PersonId), and the action taken.
+CREATE TABLE IF NOT EXISTS disciplinaryactions (
+  ComplaintId INT AUTO_INCREMENT PRIMARY KEY,
+  IsStudent BOOLEAN NOT NULL,
+  PersonId INT NOT NULL,
+  ComplaintDate DATE NOT NULL,
+  Complainant VARCHAR(100) NOT NULL,
+  Complaint VARCHAR(1000) NOT NULL,
+  ActionTaken VARCHAR(1000) NOT NULL DEFAULT ''
+);
+
+-- What a user may do on a screen (read, add, edit, delete, all).
+CREATE TABLE IF NOT EXISTS userpermissions (
+  UserId INT NOT NULL,
+  ScreenId INT NOT NULL,
+  AllowRead BOOLEAN NOT NULL DEFAULT 1,
+  AllowNew BOOLEAN NOT NULL DEFAULT 0,
+  AllowEdit BOOLEAN NOT NULL DEFAULT 0,
+  AllowDelete BOOLEAN NOT NULL DEFAULT 0,
+  AllowAll BOOLEAN NOT NULL DEFAULT 0,
+  PRIMARY KEY (UserId, ScreenId)
+);
+
+CREATE TABLE IF NOT EXISTS industrialtours (
+  SerialNo INT AUTO_INCREMENT PRIMARY KEY,
+  DepartmentId INT NOT NULL,
+  IndustryName VARCHAR(200) NOT NULL,
+  PlaceName VARCHAR(100) NOT NULL,
+  SemesterId INT NOT NULL,
+  BranchId INT NOT NULL,
+  StartDate DATE NOT NULL,
+  NoOfDays INT NOT NULL,
+  Organizer INT NOT NULL
+);

@@ -88,6 +88,16 @@ public partial class General
         return sb.ToString();
     }
 
+    /// <summary>A list (ddlorganizer) of the teaching staff of a department.</summary>
+    public static string LoadStaffDropDown(int departmentId)
+    {
+        StringBuilder sb = new StringBuilder("<select id='ddlorganizer'><option value='0'>-Select-</option>");
+        foreach (System.Data.DataRow dr in new NsCAPDAL.CAPEmpDAL().GetEmployeeList(departmentId, 'T').Rows)
+            sb.Append("<option value='" + dr["EmployeeId"] + "'>" + HttpUtility.HtmlEncode(dr["EmployeeName"].ToString()) + "</option>");
+        sb.Append("</select>");
+        return sb.ToString();
+    }
+
     /// <summary>A roll number that opens the student's attendance page.</summary>
     public static string AppendProfileLink(string rollNo)
     {

@@ -11,6 +11,7 @@ using Ajax;
 using System.Text;
 using NsCAPDAL;
 using System.IO;
+using NsStudents;
 
 public partial class Academics_projreviewreport : System.Web.UI.Page
 {
@@ -49,44 +50,108 @@ public partial class Academics_projreviewreport : System.Web.UI.Page
         return sb.ToString();
     }
 
-    [AjaxMethod(HttpSessionStateRequirement.Read)]
-    public string FillProjects(int FacultyId)
+    /// <summary>
+    /// CAPAdminDAL object to provide all database operations
+    /// </summary>
+    private CAPAdminDAL objDal = new CAPAdminDAL();
+    /// <summary>
+    /// Method to fill project list for project review
+    /// </summary>
+    /// <param name="deptId">int</param>
+    /// <returns>string</returns>
+    [Ajax.AjaxMethod()]
+    public string FillProjects(int deptId)
     {
-        StringBuilder sb = new StringBuilder();
-        objAdmin = new CAPAdminDAL();
-        string msg = "";
+        NsStudents.clsReport objRep = new clsReport();
+        DataSet ds = objRep.GetProjectReport(deptId, false);
+        StringBuilder sbHtml = new StringBuilder();
+        // The table header is always written, so a department with no projects still shows an
+        // empty table.
+        sbHtml.Append("<table align='center' width='95%'><tr class='ListHeadStyle' height='30px'><td align='left' style='width:10%'>S.N0</td><td align='left' style='width:60%'>Title</td>");
+        sbHtml.Append("<td align='left' style='width:30%'>Team</td></tr>");
 
-        DataTable dt = objAdmin.GetProjectsByGuideId(FacultyId, ref msg);
-        if (msg == "")
+        string[] Colors;
+        int counter = 0;
+        if (ds != null)
         {
+            DataTable dt = ds.Tables[0];
             if (dt.Rows.Count > 0)
             {
-                sb.Append("<table>");
-                sb.Append("<tr><td align='left'>");
-                sb.Append("<select id='ddlProject' onchange='_setLinkPath(this)'>" +
-                                "<option value='0'>[ Select Project ]</option>");
-                string link;
+                Colors = new string[] { "#DDDDDD", "white" };
+
                 foreach (DataRow dr in dt.Rows)
                 {
-                    link = string.Empty;
-                    if (dr["fileextension"].ToString() != string.Empty)                   
-                    {
-                        link = "Project_" + dr["projectid"].ToString() + "_" + FacultyId + dr["fileextension"].ToString();
-                        link = HttpContext.Current.Server.MapPath(link).Replace("ajax", "ProjectReviews");
-                        if (!File.Exists(link))
-                            link = string.Empty;
-                        else link ="../ProjectReviews/Project_" + dr["ProjectId"].ToString() + "_" 
-                                                + FacultyId + dr["FileExtension"].ToString();
-                    }
-                    sb.Append("<option value='"+ link +"'>" + dr["ProjectName"].ToString() + "</option>");
+                    // Rows alternate between grey and white backgrounds according to counter % 2.
+                    sbHtml.Append("<tr class='subHeading' style='height:20px;background-color:" + Colors[counter++ % 2] + "'><td align='left'>");
+                    sbHtml.Append(HttpUtility.HtmlEncode(dr["SNo"].ToString()) + "</td>");
+                    sbHtml.Append("<td align='left'>" + HttpUtility.HtmlEncode(dr["Title"].ToString()) + "</td><td align='left'>" + HttpUtility.HtmlEncode(dr["ProjectMembers"].ToString()) + "</td></tr>");
+                    sbHtml.Append("<tr style='background-color:white'><td colspan='3'>");
+                    // Each project row is followed by a nested table of its faculty reviews, built
+                    // on the server in the same call.
+                    sbHtml.Append(FillProjectFaculty(Convert.ToInt32(dr["ProjectId"]), dr["Members"].ToString()));
+                    sbHtml.Append("</td></tr>");
                 }
-                sb.Append("</select>");
-                sb.Append("</td></tr>");
-                sb.Append("<tr><td align='left'><a href='#' id='lnkDownLoad' class='spanLink' style='display:none' >Download</a></td></tr>");
             }
-            else sb.Append("<span class='style24'>No projects...</span>");
-        } else
-            sb.Append("<span class='style24'>" + msg + "</span>");
-        return sb.ToString();
+        }
+        sbHtml.Append("</table>");
+
+        return sbHtml.ToString();
+    }
+
+    /// <summary>
+    /// Method to fill faculty list for project review
+    /// </summary>
+    /// <param name="projectId">int</param>
+    /// <param name="Members">string</param>
+    /// <returns>string</returns>
+    [Ajax.AjaxMethod()]
+    public string FillProjectFaculty(int projectId, string Members)
+    {
+        // The reviews are taken from the third table in the result.
+        DataSet ds = objDal.GetProjectReviewReport(0, projectId);
+        StringBuilder sbHtml = new StringBuilder();
+        sbHtml.Append("<table align='center' width='95%'><tr class='ListHeadStyle' height='30px'><td align='left' style='width:30%'>Faculty</td><td align='left' style='width:10%'>Activity</td>");
+        sbHtml.Append("<td align='left' style='width:10%'>Project Link</td><td align='left' style='width:10%'>Document</td>");
+        sbHtml.Append("<td align='left' style='width:20%'>Posted On</td><td align='left' style='width:20%'>Comments</td></tr>");
+
+        string[] Colors;
+        int counter = 0;
+        if (ds != null)
+        {
+            DataTable dt = ds.Tables[2];
+            if (dt.Rows.Count > 0)
+            {
+                Colors = new string[] { "#DDDDDD", "white" };
+
+                foreach (DataRow dr in dt.Rows)
+                {
+                    sbHtml.Append("<tr style='background-color:" + Colors[counter++ % 2] + "'><td align='left'>");
+                    sbHtml.Append(HttpUtility.HtmlEncode(dr["Name"].ToString()) + "</td>");
+                    // ReviewId, projectId and EmployeeId are placed in the script call without
+                    // encoding, so they are expected to be numeric.
+                    sbHtml.Append("<td align='left'><a href='#' class='spanLink' onclick='viewReview(" + dr["ReviewId"].ToString() + ", " + projectId.ToString() + ", " + dr["EmployeeId"].ToString() + ")'>" + HttpUtility.HtmlEncode(dr["Activity"].ToString()) + "</a></td>");
+                    sbHtml.Append("<td align='left'><a href='javascript:showDocument(\"" + EncodeLinkArgument(dr["ProjectLink"].ToString()) + "\")' class='spanLink'>View</a></td>");
+                    sbHtml.Append("<td align='left'><a href='javascript:showDocument(\"" + EncodeLinkArgument(dr["DocumentLink"].ToString()) + "\")' class='spanLink'>View</a></td>");
+                    sbHtml.Append("<td align='left'>" + HttpUtility.HtmlEncode(dr["PostedOn"].ToString()) + "</td>");
+                    sbHtml.Append("<td align='left' style='height:20px'>" + HttpUtility.HtmlEncode(dr["Remarks"].ToString()) + "</td></tr>");
+                }
+            }
+        }
+        sbHtml.Append("</table>");
+
+        return sbHtml.ToString();
+    }
+
+    /// <summary>
+    /// Encodes a value as a JavaScript string literal body inside a javascript: href attribute
+    /// </summary>
+    /// <param name="value">string</param>
+    /// <returns>string</returns>
+    private static string EncodeLinkArgument(string value)
+    {
+        // The value is encoded in three layers. JavaScript escaping makes it a safe string
+        // literal, replacing '%' keeps the browser's URL decoding of javascript: links from
+        // changing the text, and HTML encoding makes it safe inside the href attribute.
+        return HttpUtility.HtmlEncode(HttpUtility.JavaScriptStringEncode(value).Replace("%", "\\u0025"));
     }
 }

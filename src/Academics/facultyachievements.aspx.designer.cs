@@ -1,0 +1,4 @@
+public partial class Academics_facultyachievements
+{
+    protected global::System.Web.UI.WebControls.DropDownList ddlDepartment;
+}

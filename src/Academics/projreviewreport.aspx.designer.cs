@@ -1,0 +1,4 @@
+public partial class Academics_projreviewreport
+{
+    protected global::System.Web.UI.WebControls.DropDownList ddlDept;
+}
