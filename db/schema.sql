@@ -30,7 +30,10 @@ CREATE TABLE IF NOT EXISTS students (
   BranchId INT NULL,
   SemesterId INT NULL,
   SectionId INT NULL,
-  Batch INT NULL
+  Batch INT NULL,
+  LabBatch INT NOT NULL DEFAULT 1,
+  Hosteller BOOLEAN NOT NULL DEFAULT 0,
+  JoinDate DATE NULL
 );
 
 CREATE TABLE IF NOT EXISTS circulars (
@@ -92,12 +95,15 @@ CREATE TABLE IF NOT EXISTS subjects (
   SubjectId INT AUTO_INCREMENT PRIMARY KEY,
   SubjectCode VARCHAR(20) NOT NULL,
   SubjectName VARCHAR(100) NOT NULL,
+  ShortForm VARCHAR(20) NOT NULL DEFAULT '',
+  SubjectType CHAR(1) NOT NULL DEFAULT 'T',
   CourseId INT NOT NULL,
   BranchId INT NOT NULL,
   SemesterId INT NOT NULL
 );
 
--- The class timetable: who teaches which subject in which period of a day (DayId 1 = Monday .. 6 = Saturday).
+-- The class timetable: who teaches which subject in which period of a day (DayId 1 = Monday .. 6 = Saturday);
+-- BatchId: the lab batch of the students it is for (NULL: all); ElectiveId: the elective area of an elective subject.
 CREATE TABLE IF NOT EXISTS timetable (
   TimeTableId INT AUTO_INCREMENT PRIMARY KEY,
   CourseId INT NOT NULL,
@@ -107,7 +113,9 @@ CREATE TABLE IF NOT EXISTS timetable (
   DayId INT NOT NULL,
   Period INT NOT NULL,
   SubjectId INT NOT NULL,
-  EmployeeId INT NOT NULL
+  EmployeeId INT NOT NULL,
+  BatchId INT NULL,
+  ElectiveId INT NULL
 );
 
 CREATE TABLE IF NOT EXISTS leavetypes (
@@ -266,4 +274,44 @@ CREATE TABLE IF NOT EXISTS industrialtours (
   StartDate DATE NOT NULL,
   NoOfDays INT NOT NULL,
   Organizer INT NOT NULL
+);
+
+-- Attendance registers. TableName names the register of a class (course, branch, semester, section);
+-- attendanceheld has what was held in each period of a day (a subject's short form or code, -Lab-, -SPZ-),
+-- attendance each student's mark in it (P present, A absent, N not his class), with the subject it counts for.
+CREATE TABLE IF NOT EXISTS attendanceheld (
+  TableName VARCHAR(50) NOT NULL,
+  DOAttendance DATE NOT NULL,
+  Period INT NOT NULL,
+  Held VARCHAR(20) NOT NULL,
+  SubjectId INT NULL,
+  PRIMARY KEY (TableName, DOAttendance, Period)
+);
+
+CREATE TABLE IF NOT EXISTS attendance (
+  RollNo VARCHAR(20) NOT NULL,
+  DOAttendance DATE NOT NULL,
+  Period INT NOT NULL,
+  SubjectId INT NULL,
+  Status CHAR(1) NOT NULL,
+  PRIMARY KEY (RollNo, DOAttendance, Period)
+);
+
+-- Lab sessions held for a lab batch of a class, and elective subjects held in a period.
+CREATE TABLE IF NOT EXISTS labsheld (
+  TableName VARCHAR(50) NOT NULL,
+  DOL DATE NOT NULL,
+  SubjectId INT NOT NULL,
+  SectionId INT NOT NULL,
+  BatchId INT NOT NULL,
+  NoOfPeriods INT NOT NULL,
+  FromPeriod INT NOT NULL,
+  ToPeriod INT NULL
+);
+
+CREATE TABLE IF NOT EXISTS tblElectiveHeld (
+  SubjectId INT NOT NULL,
+  HeldDate DATE NOT NULL,
+  PeriodNo INT NOT NULL,
+  SectionId INT NOT NULL
 );

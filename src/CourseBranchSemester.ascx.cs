@@ -1,72 +1,61 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
-using System.Web.UI.HtmlControls;
-using System.Web.UI.WebControls;
+using System.Text;
+using System.Web;
+using System.Web.Script.Serialization;
 using NsCAPDAL;
 
 /// <summary>
-/// Course / branch / semester / section picker (rows of a table). Choosing a course posts back and
-/// fills the other lists; the page's script reads them through _ctlcourse, _ctlbranch, _ctlsemester
-/// and _ctlsection (set by GetCourseBranchControls) and is run when a list changes (XxxMethods).
+/// Course / branch / semester / section picker (rows of a table). The lists of every course come with
+/// the page, so choosing a course fills the others in the browser. The page's script reads them
+/// through _ctlcourse, _ctlbranch, _ctlsemester and _ctlsection (set by GetCourseBranchControls); the
+/// XxxMethods are the script run when a list changes.
 /// </summary>
 public partial class CourseBranchSemester : System.Web.UI.UserControl
 {
-    protected DropDownList ddlCourse, ddlBranch, ddlSemester, ddlSection;
-    protected HtmlTableRow trSection;
+    public string CourseMethods { get; set; }
+    public string BranchMethods { get; set; }
+    public string SemesterMethods { get; set; }
+    public string SectionMethods { get; set; }
+    public bool IsShowSection { get; set; }
 
-    public string CourseMethods { get { return (string)ViewState["CourseMethods"]; } set { ViewState["CourseMethods"] = value; } }
-    public string BranchMethods { get { return (string)ViewState["BranchMethods"]; } set { ViewState["BranchMethods"] = value; } }
-    public string SemesterMethods { get { return (string)ViewState["SemesterMethods"]; } set { ViewState["SemesterMethods"] = value; } }
-    public string SectionMethods { get { return (string)ViewState["SectionMethods"]; } set { ViewState["SectionMethods"] = value; } }
-    public bool IsShowSection { get { return ViewState["IsShowSection"] != null && (bool)ViewState["IsShowSection"]; } set { ViewState["IsShowSection"] = value; } }
+    protected string CourseOptions = "";
+    protected string CourseLists = "{}";
 
     protected void Page_Load(object sender, EventArgs e)
     {
-        if (!IsPostBack)
+        LoadCourses(true, ds =>
         {
-            ddlCourse.DataSource = new CAPAdminDAL().GetCourses(false)[0];
-            ddlCourse.DataTextField = "CourseName";
-            ddlCourse.DataValueField = "CourseID";
-            ddlCourse.DataBind();
-            ddlCourse.Items.Insert(0, new ListItem("-Select-", "0"));
-            FillLists();
-        }
-    }
-
-    protected void ddlCourse_SelectedIndexChanged(object sender, EventArgs e)
-    {
-        FillLists();
-    }
-
-    void FillLists()
-    {
-        ddlBranch.Items.Clear();
-        ddlSemester.Items.Clear();
-        ddlSection.Items.Clear();
-        int courseId = Convert.ToInt32(ddlCourse.SelectedValue);
-        if (courseId > 0)
-        {
-            DataSet ds = new CAPAdminDAL().GetBranchesAndSemestersByCourseId(courseId, true);
-            foreach (DataRow dr in ds.Tables[0].Rows)
-                ddlBranch.Items.Add(new ListItem(dr["BranchName"].ToString(), dr["BranchId"].ToString()));
-            foreach (DataRow dr in ds.Tables[1].Rows)
-                ddlSemester.Items.Add(new ListItem(dr["SemesterName"].ToString(), dr["SemesterId"].ToString()));
             int sections = 1;
             foreach (DataRow dr in ds.Tables[3].Rows)
                 sections = Math.Max(sections, Convert.ToInt32(dr["NoOfSections"]));
-            for (int s = 1; s <= sections; s++)
-                ddlSection.Items.Add(new ListItem(General.GetSectionName(s), s.ToString()));
-        }
+            return new { Branches = Pairs(ds.Tables[0], "BranchId", "BranchName"), Semesters = Pairs(ds.Tables[1], "SemesterId", "SemesterName"), Sections = sections };
+        }, out CourseOptions, out CourseLists);
     }
 
-    protected override void OnPreRender(EventArgs e)
+    /// <summary>The course options, and per course id as JSON what lists makes of its branches and semesters.</summary>
+    internal static void LoadCourses(bool withSections, Func<DataSet, object> lists, out string courseOptions, out string courseLists)
     {
-        base.OnPreRender(e);
-        ddlCourse.Attributes["onchange"] = CourseMethods;
-        ddlBranch.Attributes["onchange"] = BranchMethods;
-        ddlSemester.Attributes["onchange"] = SemesterMethods;
-        ddlSection.Attributes["onchange"] = SectionMethods;
-        if (!IsShowSection)
-            trSection.Style["display"] = "none";
+        CAPAdminDAL dal = new CAPAdminDAL();
+        StringBuilder options = new StringBuilder("<option value='0'>-Select-</option>");
+        Dictionary<string, object> all = new Dictionary<string, object>();
+        foreach (DataRow course in dal.GetCourses(false)[0].Rows)
+        {
+            string courseId = course["CourseID"].ToString();
+            options.Append("<option value='" + courseId + "'>" + HttpUtility.HtmlEncode(course["CourseName"].ToString()) + "</option>");
+            all[courseId] = lists(dal.GetBranchesAndSemestersByCourseId(Convert.ToInt32(courseId), withSections));
+        }
+        courseOptions = options.ToString();
+        courseLists = new JavaScriptSerializer().Serialize(all);
+    }
+
+    /// <summary>[value, text] pairs of a table's rows.</summary>
+    internal static List<object[]> Pairs(DataTable table, string value, string text)
+    {
+        List<object[]> pairs = new List<object[]>();
+        foreach (DataRow dr in table.Rows)
+            pairs.Add(new object[] { dr[value], dr[text] });
+        return pairs;
     }
 }

@@ -10,7 +10,7 @@ public class AttendanceOnline : System.Web.UI.Page, System.Web.SessionState.IReq
 {
     protected HtmlInputRadioButton radOnLine;
     protected HtmlInputRadioButton radOffLine;
-    protected ASP.coursebranchsemester_ascx CourseBranchSemester1;
+    protected CourseBranchSemester CourseBranchSemester1;
     protected HtmlInputText txtDate;
     protected Label lblErr;
     protected HiddenField hdnAllowNew;

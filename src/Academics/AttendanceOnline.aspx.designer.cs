@@ -28,7 +28,7 @@ namespace ASP {
         /// Auto-generated field.
         /// To modify move field declaration from designer file to code-behind file.
         /// </remarks>
-        protected global::coursebranchsemester_ascx CourseBranchSemester1;
+        protected global::CourseBranchSemester CourseBranchSemester1;
         
         /// <summary>
         /// txtDate control.

@@ -66,3 +66,10 @@ function PrintReport(landscape) {
     if (buttons != null) buttons.style.display = "";
     if (style != null) document.head.removeChild(style);
 }
+
+// What the user may do on a page: pages with no permissions source of their own offer everything.
+var AllowRead = true, AllowNew = true, AllowEdit = true, AllowDelete = true, AllowPrint = true;
+function GetPermissions()
+{
+    AllowRead = AllowNew = AllowEdit = AllowDelete = AllowPrint = true;
+}
