@@ -26,12 +26,34 @@
         var RollNo=_ctlRegNo.val().split('^')[0];
         if(RollNo!="" && _ctlmonth.val()!=0 && _ctlyear.val()!=0)
         {
-            AjaxLogicAcademics.ShowMonthlyAttendance(RollNo,_ctlmonth.val()+_ctlyear.val(),AllowPrint,function(result){ e.html(result.value);});
+            StudentAttendance.ShowMonthlyAttendance(RollNo,_ctlmonth.val()+_ctlyear.val(),AllowPrint,function(result){ e.html(result.value);});
        }
        else
         {
             e.html('');
         }
+    }
+    var _ctlRegNo;
+    function setDatePicker()
+    {
+        _ctlRegNo=$('#NSC_TXT_AutoSearchTextBox');
+    }
+    // The roll number box: the report is shown once a roll number is entered.
+    function getAutoCompletePartIds(e,populated)
+    {
+        e.target.onchange=populated;
+    }
+    function _onRegNoAutoCompleteClientPopulated()
+    {
+        _ShowGridDetails();
+    }
+    function _showPeriod(subjectWise)
+    {
+        var f=$('#txtFromDate').val(),t=$('#txtToDate').val();
+        if(!_checkDate(f) || !_checkDate(t)) { alert('Please enter the dates as dd/mm/yyyy'); return; }
+        var RollNo=_ctlRegNo.val().split('^')[0];
+        var result=subjectWise ? StudentAttendance.ShowAttendance(RollNo,f,t,$('#chkExclude').prop('checked')) : StudentAttendance.ShowPeriodAttendance(RollNo,f,t,AllowPrint);
+        $('#divGridDetails').html(result.error!=null ? "<span class='style24'>"+result.error+"</span>" : result.value);
     }
     function _onCancelClick()
     {
@@ -69,6 +91,14 @@
                </asp:dropdownlist>
            </td>
        </tr>
+       <tr>
+            <td></td><td colspan="6" align="left"><input type="button" class="buttonStyle" value="Monthly" onclick="_ShowGridDetails()" />
+               From: <input type="text" id="txtFromDate" /> To: <input type="text" id="txtToDate" />
+               <input type="button" class="buttonStyle" value="Period" onclick="_showPeriod(false)" />
+               <input type="button" class="buttonStyle" value="Subject-wise" onclick="_showPeriod(true)" />
+               <input type="checkbox" id="chkExclude" />Leave out other subjects</td>
+       </tr>
     </table> 
     <input type="hidden" id="hdnType" runat="server" />
+    <div id="divGridDetails"></div>
  </asp:content>

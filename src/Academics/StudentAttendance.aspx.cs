@@ -236,7 +236,7 @@ public partial class StudentAttendance : System.Web.UI.Page
                 }
                 sb.Append("<td>Held</td><td>Attend</td>");
                 sb.Append("</tr>");
-                DateTime FromDate=DateTime.Parse(MonthNYear.Substring(0,2)+"-01"+MonthNYear.Substring(2));
+                DateTime FromDate=DateTime.Parse(MonthNYear.Substring(0,2)+"-01-"+MonthNYear.Substring(2));
                 int c2=0,c3=0;
             
                 int DayDiff=DateTime.DaysInMonth(FromDate.Year,FromDate.Month);

@@ -7,7 +7,7 @@ public partial class Academics_dayattendance {
     /// Auto-generated field.
     /// To modify move field declaration from designer file to code-behind file.
     /// </remarks>
-    protected global::ASP.coursebranchsemester_ascx CourseBranchSemester1;
+    protected global::CourseBranchSemester CourseBranchSemester1;
     
     /// <summary>
     /// Profile property.

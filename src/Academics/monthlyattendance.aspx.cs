@@ -28,6 +28,28 @@ public partial class Academics_monthlyattendance : System.Web.UI.Page
                 // request.
                 masterBody.Attributes.Add("onload", "_onBodyLoad()");
             }
+            // Every selector change rebuilds the report through the same client function.
+            CourseBranchSemester1.CourseMethods = "_refreshReport()";
+            CourseBranchSemester1.BranchMethods = "_refreshReport()";
+            CourseBranchSemester1.SectionMethods = "_refreshReport()";
+            CourseBranchSemester1.SemesterMethods = "_refreshReport()";
+
+
+
+            this.FillData();
+        }
+ 
+    }
+
+
+    private void FillData()
+    {
+        this.CreateYearDropDown();
+        this.CreateCategoryDropDown();
+    }
+
+    private void CreateYearDropDown()
+    {
             // The first item, "-Till Now-", sits ahead of the current and previous years, which
             // are based on Indian time rather than server UTC.
             ddlYear.Items.Add("-Till Now-");
@@ -35,16 +57,11 @@ public partial class Academics_monthlyattendance : System.Web.UI.Page
             ddlYear.Items.Add(year.ToString());
             year--;
             ddlYear.Items.Add(year.ToString());
-
-            // Every selector change rebuilds the report through the same client function.
-            CourseBranchSemester1.CourseMethods = "_refreshReport()";
-            CourseBranchSemester1.BranchMethods = "_refreshReport()";
-            CourseBranchSemester1.SectionMethods = "_refreshReport()";
-            CourseBranchSemester1.SemesterMethods = "_refreshReport()";
             ddlYear.Attributes.Add("onchange", "_refreshReport()");
+    }
 
-
-
+    private void CreateCategoryDropDown()
+    {
             objDal = new CAPAdminDAL();
             ddlCategory.DataTextField = "CasteName";
             ddlCategory.DataValueField = "CasteId";
@@ -60,10 +77,7 @@ public partial class Academics_monthlyattendance : System.Web.UI.Page
             ddlCategory.DataSource = dt;
             ddlCategory.DataBind();
             ddlCategory.Attributes.Add("onchange", "_refreshReport()");
-        }
- 
     }
-
 
     [Ajax.AjaxMethod]
     public string ShowMonthlyAttendance(int CourseId, int BranchId, int SemesterId, int Section, string MonthNYear, string Course, string Branch, string Semester, string MonthName, bool AllowPrint, string category, bool scholarship)
