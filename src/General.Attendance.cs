@@ -52,4 +52,116 @@ public partial class General
     {
         return (held > 0 ? attended / held * 100 : 0).ToString("0.00");
     }
+
+    /// <summary>
+    /// A class's attendance between two dd/MM/yyyy dates (all when empty), of one lab batch (0: all),
+    /// hostellers only when asked: a row per student with RollNo, StudentName, then "attended/held"
+    /// per subject (from attendancecolindex), total and percent. excludeOtherSubjects leaves out
+    /// subjects of type O.
+    /// </summary>
+    public DataTable GetClassAttendance(int courseId, int branchId, int semesterId, int section, int batchId, string fromDate, string toDate, bool excludeOtherSubjects)
+    {
+        return ClassAttendance(courseId, branchId, semesterId, section, batchId, fromDate, toDate, excludeOtherSubjects, false);
+    }
+
+    DataTable ClassAttendance(int courseId, int branchId, int semesterId, int section, int batchId, string fromDate, string toDate, bool excludeOtherSubjects, bool hostellersOnly)
+    {
+        DataSet ds = new CAPAdminDAL().GetClassAttendance(courseId, branchId, semesterId, section,
+            fromDate == "" ? "" : DateConversion(fromDate), toDate == "" ? "" : DateConversion(toDate));
+        DataTable table = new DataTable();
+        table.Columns.Add("RollNo");
+        table.Columns.Add("StudentName");
+        DataRow[] subjects = ds.Tables[0].Select(excludeOtherSubjects ? "SubjectType <> 'O'" : "");
+        foreach (DataRow subject in subjects)
+            table.Columns.Add(subject["ShortName"].ToString());
+        table.Columns.Add("total");
+        table.Columns.Add("percent", typeof(double));
+        foreach (DataRow student in ds.Tables[3].Rows)
+        {
+            if ((batchId > 0 && Convert.ToInt32(student["BatchId"]) != batchId) || (hostellersOnly && !Convert.ToBoolean(student["Hosteller"])))
+                continue;
+            DataRow row = table.Rows.Add(student["RollNo"], student["StudentName"]);
+            double held = 0, attended = 0;
+            foreach (DataRow subject in subjects)
+            {
+                string filter = "StudentId = " + student["StudentId"] + " AND SubjectId = " + subject["SubjectId"];
+                DataRow[] h = ds.Tables[2].Select(filter), a = ds.Tables[4].Select(filter);
+                double subjectHeld = h.Length > 0 ? Convert.ToDouble(h[0]["HeldCount"]) : 0, subjectAttended = a.Length > 0 ? Convert.ToDouble(a[0]["AttendCount"]) : 0;
+                row[subject["ShortName"].ToString()] = subjectAttended + "/" + subjectHeld;
+                held += subjectHeld;
+                attended += subjectAttended;
+            }
+            row["total"] = attended + "/" + held;
+            row["percent"] = Math.Round(held > 0 ? attended / held * 100 : 0, 2);
+        }
+        return table;
+    }
+
+    public string ShowClassAtendance(int courseId, int branchId, int semesterId, int section, int batchId, string fromDate, string toDate, bool withHead, bool withButtons,
+        string course, string branch, string semester, string sectionName, bool allowPrint, bool excludeOtherSubjects)
+    {
+        return ClassReport(ClassAttendance(courseId, branchId, semesterId, section, batchId, fromDate, toDate, excludeOtherSubjects, false), "CLASS ATTENDANCE",
+            fromDate, toDate, course, branch, semester, sectionName, false, withHead, withButtons, allowPrint);
+    }
+
+    /// <summary>The class report of the hostellers (hostelId 0: of every hostel; the hostel is not recorded).</summary>
+    public string ShowHostlersClassAtendance(int courseId, int branchId, int semesterId, int section, int batchId, string fromDate, string toDate, bool withHead, bool withButtons,
+        string course, string branch, string semester, string sectionName, bool allowPrint, bool excludeOtherSubjects, bool hostellersOnly, int hostelId)
+    {
+        return ClassReport(ClassAttendance(courseId, branchId, semesterId, section, batchId, fromDate, toDate, excludeOtherSubjects, hostellersOnly), "HOSTELLERS' CLASS ATTENDANCE",
+            fromDate, toDate, course, branch, semester, sectionName, false, withHead, withButtons, allowPrint);
+    }
+
+    /// <summary>The JNTU format: each student's classes held, attended and percentage over all subjects.</summary>
+    public string ShowJNTUClassAttendance(int courseId, int branchId, int semesterId, int section, string fromDate, string toDate, string course, string branch, string semester)
+    {
+        return ClassReport(ClassAttendance(courseId, branchId, semesterId, section, 0, fromDate, toDate, false, false), "CLASS ATTENDANCE",
+            fromDate, toDate, course, branch, semester, GetSectionName(section), true, true, true, true);
+    }
+
+    public string ShowHostelersJNTUClassAttendance(int courseId, int branchId, int semesterId, int section, string fromDate, string toDate, string course, string branch, string semester)
+    {
+        return ClassReport(ClassAttendance(courseId, branchId, semesterId, section, 0, fromDate, toDate, false, true), "HOSTELLERS' CLASS ATTENDANCE",
+            fromDate, toDate, course, branch, semester, GetSectionName(section), true, true, true, true);
+    }
+
+    static string ClassReport(DataTable table, string heading, string fromDate, string toDate, string course, string branch, string semester, string sectionName,
+        bool jntuFormat, bool withHead, bool withButtons, bool allowPrint)
+    {
+        StringBuilder sb = new StringBuilder("<div id='tblReport' style='background-color:White'>");
+        if (withHead)
+            sb.Append(ReportHead(heading + (fromDate != "" ? " FROM " + HttpUtility.HtmlEncode(fromDate) + " TO " + HttpUtility.HtmlEncode(toDate) : "")));
+        sb.Append("<table width='95%' cellspacing='0' cellpadding='2'><tr><td align='left' class='reportHeading1'>" + HttpUtility.HtmlEncode(course)
+            + (branch != "" ? ", " + HttpUtility.HtmlEncode(branch) : "") + ", " + HttpUtility.HtmlEncode(semester) + ", Section " + HttpUtility.HtmlEncode(sectionName) + "</td></tr></table>");
+        if (table.Rows.Count == 0)
+            return sb.Append("<span class='style24'>No students</span></div>").ToString();
+        sb.Append("<table width='95%' cellspacing='0' cellpadding='2' id='tblClassAttendance'><tr class='reportHeading2WithBackground'><td class='cellBorder'>Sl.No</td>"
+            + "<td class='cellBorder' align='left'>Roll.No</td><td class='cellBorder' align='left'>Student Name</td>");
+        int firstSubject = attendancecolindex, totalColumn = table.Columns.Count - 2;
+        if (jntuFormat)
+            sb.Append("<td class='cellBorder'>Held</td><td class='cellBorder'>Attended</td>");
+        else
+            for (int c = firstSubject; c <= totalColumn; c++)
+                sb.Append("<td class='cellBorder'>" + HttpUtility.HtmlEncode(table.Columns[c].ColumnName) + "</td>");
+        sb.Append("<td class='cellBorder'>%</td></tr>");
+        int sno = 1;
+        foreach (DataRow row in table.Rows)
+        {
+            sb.Append("<tr><td class='cellBorder'>" + sno++ + "</td><td class='cellBorder' align='left'>" + HttpUtility.HtmlEncode(row["RollNo"].ToString())
+                + "</td><td class='cellBorder' align='left'>" + HttpUtility.HtmlEncode(row["StudentName"].ToString()) + "</td>");
+            if (jntuFormat)
+            {
+                string[] total = row["total"].ToString().Split('/');
+                sb.Append("<td class='cellBorder'>" + total[1] + "</td><td class='cellBorder'>" + total[0] + "</td>");
+            }
+            else
+                for (int c = firstSubject; c <= totalColumn; c++)
+                    sb.Append("<td class='cellBorder'>" + row[c] + "</td>");
+            sb.Append("<td class='cellBorder'>" + Convert.ToDouble(row["percent"]).ToString("0.00") + "</td></tr>");
+        }
+        sb.Append("</table></div>");
+        if (withButtons)
+            sb.Append(AppendUtilityButtons(allowPrint, "$('#divAttendance').html('')", !jntuFormat));
+        return sb.ToString();
+    }
 }

@@ -6,7 +6,7 @@ public class AttendanceReportTests
     /// A Monday class (periods 1 and 3 Subject1 "CS101", period 2 Subject2 "MA101") whose attendance of
     /// 07/12 and 14/12/2026 is entered through the online attendance page: Anil A,P,P then P,A,P; Bina all present.
     /// </summary>
-    static async Task<(Class C, Site Site, string Anil, string Bina)> ClassWithTwoMondays()
+    internal static async Task<(Class C, Site Site, string Anil, string Bina)> ClassWithTwoMondays()
     {
         int dept = Site.Department("ECE");
         var teacher = Site.Employee(dept);

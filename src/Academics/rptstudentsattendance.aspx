@@ -3,6 +3,46 @@
 
 <%@ Register Src="~/CourseBranchSemester.ascx" TagName="coursebranchsemester" TagPrefix="uc1" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" runat="Server">
+<script type="text/javascript">
+// Dates are typed as dd/mm/yyyy: digits and '/' only.
+function isNumberKey(e)
+{
+    var c = String.fromCharCode(e.which || e.keyCode);
+    return /[0-9\/]/.test(c);
+}
+function isFormNumberKey(e)
+{
+    var c = String.fromCharCode(e.which || e.keyCode);
+    return /[0-9A-Za-z]/.test(c);
+}
+var _classesPerDay = 7;
+function SetClasses(value) { _classesPerDay = value; }
+function GetAttendance()
+{
+    GetCourseBranchControls();
+    $('#trDates').show();
+}
+function _showAttendance(result)
+{
+    $('#divAttendance').html(result.error != null ? "<span class='style24'>" + result.error + "</span>" : result.value);
+}
+function ShowAllAttendance()
+{
+    GetCourseBranchControls();
+    var f = $('#txtFromDate').val(), t = $('#txtToDate').val();
+    if (_ctlcourse.selectedIndex <= 0) { alert('Please select the class'); return; }
+    if (!_checkDate(f) || !_checkDate(t)) { alert('Please enter the dates as dd/mm/yyyy'); $('#trDates').show(); return; }
+    _showAttendance(Academics_rptstudentsattendance.ShowAllAttendance(parseInt(_ctlcourse.value), parseInt(_ctlbranch.value), parseInt(_ctlsemester.value), parseInt(_ctlsection.value), f, t,
+        _ctlcourse.options[_ctlcourse.selectedIndex].text, $(_ctlbranch).find('option:selected').text(), $(_ctlsemester).find('option:selected').text(), '',
+        $('#chkjntuFormat').prop('checked'), $('#checkHostelOnly').prop('checked'), $('#excludeothersubjects').prop('checked')));
+}
+function getAtt()
+{
+    var f = $('#txtFromDate1').val(), t = $('#txtToDate1').val();
+    if ($('#txtRollNo').val() == '' || !_checkDate(f) || !_checkDate(t)) { alert('Please enter the roll number and the dates as dd/mm/yyyy'); return; }
+    _showAttendance(Academics_rptstudentsattendance.ShowAttendanceOfStudent($('#txtRollNo').val(), f, t, $('#excludeothersubjects').prop('checked')));
+}
+</script>
     <table cellpadding="0" cellspacing="0" border="0" width="100%">
         <tr>
             <td colspan="4">

@@ -1,5 +1,6 @@
 <%@ Page Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true"
-    CodeBehind="shortage_attendance.aspx.cs" Inherits="Academics_shortage_attendance" Title="Untitled Page" %>
+    CodeBehind="shortage_attendance.aspx.cs" Inherits="Academics_shortage_attendance" Title="Untitled Page" ClientIDMode="Static" %>
+<%@ Register Src="~/CourseBranchSemester.ascx" TagName="CourseBranchSemester" TagPrefix="uc1" %>
 
 <asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" runat="Server">
 
@@ -130,7 +131,7 @@
         fromdate=document.getElementById('txtFromDate').value;
         todate=document.getElementById('txtToDate').value;
         
-        var rValue=MyAjax.ShowShortageAttendanceNew(Course,Branch,Semester,Section,FromPerc,document.getElementById('ddlCourse').options[document.getElementById('ddlCourse').selectedIndex].text,
+        var rValue=Academics_shortage_attendance.ShowShortageAttendanceNew(Course,Branch,Semester,Section,FromPerc,document.getElementById('ddlCourse').options[document.getElementById('ddlCourse').selectedIndex].text,
         document.getElementById('ddlBranch').options[document.getElementById('ddlBranch').selectedIndex].text,
         document.getElementById('ddlSemester').options[document.getElementById('ddlSemester').selectedIndex].text,true,
         ToPerc,fromdate,todate,excludeOtherSubjects);
@@ -153,6 +154,25 @@
         id=document.getElementById('ddlBranch');
         id.selectedIndex=-1;
         document.getElementById('DivEmptyTable').innerHTML='';
+    }
+    // The course list, and the branches and semesters of the chosen course, from the course picker's lists.
+    function _fillCourses()
+    {
+        GetCourseBranchControls();
+        var ddl=document.getElementById('ddlCourse');
+        ddl.options.length=0;
+        ddl.options.add(new Option('-SELECT-','-1'));
+        for(var i=1;i<_ctlcourse.options.length;i++)
+            ddl.options.add(new Option(_ctlcourse.options[i].text,_ctlcourse.options[i].value+'-'));
+        _fillBranches();
+        document.getElementById('tdprint').style.display="";
+    }
+    function _fillBranches()
+    {
+        var lists=_courseLists[document.getElementById('ddlCourse').value.split('-')[0]] || { Branches: [], Semesters: [] };
+        var fill=function(ddl,items){ ddl.options.length=0; ddl.options.add(new Option('-SELECT-','-1')); for(var i=0;i<items.length;i++) ddl.options.add(new Option(items[i][1],items[i][0])); };
+        fill(document.getElementById('ddlBranch'),lists.Branches);
+        fill(document.getElementById('ddlSemester'),lists.Semesters);
     }
     // Print
     function _print()
@@ -194,7 +214,7 @@
                                 <asp:CheckBox ID="chkCourse" ToolTip="select to get student list based on course" runat="server" Text="Course" />
                               </td>
                               <td colspan="2" align="left"> 
-                                <asp:DropDownList ID="ddlCourse" runat="server" AutoPostBack="True" 
+                                <asp:DropDownList ID="ddlCourse" runat="server" onchange="_fillBranches()" 
                                       CssClass="comboMedium" Width="300px" >
                                 </asp:DropDownList>
                               </td>
@@ -210,7 +230,7 @@
                                 <asp:CheckBox ID="chkSemester" ToolTip="select to get student list based on semester" runat="server" Text="Semester" />
                               </td>
                               <td align="left"> 
-                                <asp:DropDownList ID="ddlSemester" runat="server" AutoPostBack="True" 
+                                <asp:DropDownList ID="ddlSemester" runat="server" 
                                       CssClass="comboMedium">
                                 </asp:DropDownList>
                               </td>
@@ -260,6 +280,8 @@
             </tr>
         </table>
     </div>
+    <span id="lblmessage" class="style24"></span><span id="tdselect"></span>
+    <table style="display:none"><uc1:CourseBranchSemester ID="CourseBranchSemester1" runat="server" /></table>
     <%-- Loading Image --%>
     <div align="center">
         <asp:Label ID="lblLoad" runat="server" Text="<img src='../Images/ajax-loader.gif' />"

@@ -222,5 +222,39 @@ namespace NsCAPDAL
                     column.ReadOnly = false;
             return read;
         }
+
+        /// <summary>
+        /// A class's attendance so far: [0] students (StudentId, RollNo, StudentName, BatchId), [1]
+        /// held per month (a column per short form), [2] attended per student, [3] subjects, [4] lab
+        /// periods held (SubjectId, BatchId, Held).
+        /// </summary>
+        public DataSet ShowShortageAttendance(int courseId, int branchId, int semesterId, int section)
+        {
+            int batches;
+            DataSet ds = ShowMonthlyAttendance(courseId, branchId, semesterId, section, "", out batches, "-", false);
+            ds.Tables[4].Columns.Remove("Held");
+            ds.Tables[4].Columns["NoOfPeriods"].ColumnName = "Held";
+            ds.Tables.RemoveAt(5);
+            return ds;
+        }
+
+        /// <summary>
+        /// A class's attendance between two MM/dd/yyyy dates (all when empty): [0] subjects (SubjectId,
+        /// ShortName, SubjectType), [1] periods held (SubjectId, BatchId, HeldCount), [2] held per
+        /// student (StudentId, SubjectId, HeldCount), [3] students (StudentId, RollNo, StudentName,
+        /// BatchId, Hosteller), [4] attended (StudentId, SubjectId, AttendCount).
+        /// </summary>
+        public DataSet GetClassAttendance(int courseId, int branchId, int semesterId, int section, string fromDate, string toDate)
+        {
+            string s = "s." + ClassFilter.Replace(" AND ", " AND s.") + " AND s.SectionId = @section";
+            string marks = " FROM attendance a JOIN students s ON s.RollNo = a.RollNo WHERE " + s + " AND a.SubjectId IS NOT NULL AND a.DOAttendance BETWEEN @from AND @to";
+            return DBHelper.GetDataSet("SELECT SubjectId, IF(ShortForm = '', SubjectCode, ShortForm) AS ShortName, SubjectType FROM subjects WHERE " + ClassFilter + " ORDER BY SubjectCode;"
+                + " SELECT a.SubjectId, IF(sub.SubjectType = 'L', s.LabBatch, NULL) AS BatchId, COUNT(DISTINCT a.DOAttendance, a.Period) AS HeldCount" + marks.Replace("WHERE", "JOIN subjects sub ON sub.SubjectId = a.SubjectId WHERE")
+                + " AND a.Status IN ('P', 'A') GROUP BY 1, 2;"
+                + " SELECT s.StudentId, a.SubjectId, COUNT(*) AS HeldCount" + marks + " AND a.Status IN ('P', 'A') GROUP BY 1, 2;"
+                + " SELECT s.StudentId, s.RollNo, s.StudentName, s.LabBatch AS BatchId, s.Hosteller FROM students s WHERE " + s + " ORDER BY s.RollNo;"
+                + " SELECT s.StudentId, a.SubjectId, CAST(SUM(a.Status = 'P') AS SIGNED) AS AttendCount" + marks + " GROUP BY 1, 2",
+                ClassArgs(courseId, branchId, semesterId, section, "@from", fromDate == "" ? DateTime.MinValue : ToDate(fromDate), "@to", toDate == "" ? DateTime.MaxValue : ToDate(toDate)));
+        }
     }
 }

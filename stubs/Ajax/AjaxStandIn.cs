@@ -116,7 +116,7 @@ namespace Ajax
             {
                 if (given == null)
                     return null;
-                object[] items = given as object[] ?? ((IEnumerable)given).Cast<object>().ToArray();
+                object[] items = given as object[] ?? (given is string || !(given is IEnumerable) ? new[] { given } : ((IEnumerable)given).Cast<object>().ToArray());
                 Array array = Array.CreateInstance(type.GetElementType(), items.Length);
                 for (int i = 0; i < items.Length; i++)
                     array.SetValue(Convert(items[i], type.GetElementType()), i);

@@ -1,0 +1,4 @@
+public partial class Academics_rptstudentsattendance
+{
+    protected global::System.Web.UI.WebControls.DropDownList ddlYear;
+}
