@@ -35,7 +35,8 @@ CREATE TABLE IF NOT EXISTS students (
   Hosteller BOOLEAN NOT NULL DEFAULT 0,
   JoinDate DATE NULL,
   CasteId INT NULL,
-  Scholarship BOOLEAN NOT NULL DEFAULT 0
+  Scholarship BOOLEAN NOT NULL DEFAULT 0,
+  DeviceId VARCHAR(20) NULL
 );
 
 CREATE TABLE IF NOT EXISTS castes (
@@ -327,4 +328,10 @@ CREATE TABLE IF NOT EXISTS tblElectiveHeld (
 CREATE TABLE IF NOT EXISTS electiveareas (
   ElectiveId INT AUTO_INCREMENT PRIMARY KEY,
   ElectiveArea VARCHAR(100) NOT NULL
+);
+
+-- When students checked in on the attendance devices (UserId is the student's DeviceId); recorded outside these pages.
+CREATE TABLE IF NOT EXISTS studentcheckins (
+  UserId VARCHAR(20) NOT NULL,
+  CheckTime DATETIME NOT NULL
 );

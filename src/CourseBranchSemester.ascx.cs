@@ -30,7 +30,7 @@ public partial class CourseBranchSemester : System.Web.UI.UserControl
             int sections = 1;
             foreach (DataRow dr in ds.Tables[3].Rows)
                 sections = Math.Max(sections, Convert.ToInt32(dr["NoOfSections"]));
-            return new { Branches = Pairs(ds.Tables[0], "BranchId", "BranchName"), Semesters = Pairs(ds.Tables[1], "SemesterId", "SemesterName"), Sections = sections };
+            return new { Branches = Pairs(ds.Tables[0], "BranchId", "BranchName"), Semesters = Pairs(ds.Tables[1], "SemesterId", "SemesterName", "Batch"), Sections = sections };
         }, out CourseOptions, out CourseLists);
     }
 
@@ -50,12 +50,12 @@ public partial class CourseBranchSemester : System.Web.UI.UserControl
         courseLists = new JavaScriptSerializer().Serialize(all);
     }
 
-    /// <summary>[value, text] pairs of a table's rows.</summary>
-    internal static List<object[]> Pairs(DataTable table, string value, string text)
+    /// <summary>[value, text, ...] of a table's rows: the given columns.</summary>
+    internal static List<object[]> Pairs(DataTable table, params string[] columns)
     {
         List<object[]> pairs = new List<object[]>();
         foreach (DataRow dr in table.Rows)
-            pairs.Add(new object[] { dr[value], dr[text] });
+            pairs.Add(Array.ConvertAll(columns, column => dr[column]));
         return pairs;
     }
 }

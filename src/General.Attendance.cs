@@ -164,4 +164,58 @@ public partial class General
             sb.Append(AppendUtilityButtons(allowPrint, "$('#divAttendance').html('')", !jntuFormat));
         return sb.ToString();
     }
+
+    /// <summary>
+    /// A student's performance so far: attendance per subject, exam marks, achievements and paper
+    /// presentations, each when asked for, with the Print button when allowPrint.
+    /// </summary>
+    public string StudentPresentPerformance(string rollNo, bool withAttendance, bool withMarks, bool withAchievements, bool withPapers, bool allowPrint)
+    {
+        DataSet ds = new CAPAdminDAL().ShowStudentPresentPerformance(rollNo);
+        if (ds == null)
+            return "<span class='style24'>Invalid roll number</span>";
+        DataRow student = ds.Tables[5].Rows[0];
+        StringBuilder sb = new StringBuilder("<div id='tblReport' style='background-color:White'>");
+        sb.Append(ReportHead("STUDENT PERFORMANCE"));
+        sb.Append("<table width='100%' cellspacing='0'><tr><td align='left' class='reportHeading2'>" + HttpUtility.HtmlEncode(rollNo) + ", " + HttpUtility.HtmlEncode(student["StudentName"].ToString())
+            + "</td><td align='right' class='reportData2'>" + HttpUtility.HtmlEncode(student["CourseName"] + ", " + student["SemesterName"] + (student["Branch"].ToString() != "" ? ", " + student["Branch"] : "")) + "</td></tr></table>");
+        if (withAttendance)
+        {
+            sb.Append("<div class='reportHeading1' align='left'>ATTENDANCE</div><table width='100%' cellspacing='0' cellpadding='2' id='tblPerformance'>");
+            sb.Append("<tr class='reportHeading2'><td class='cellBorder' align='left'>Subject</td><td class='cellBorder'>Held</td><td class='cellBorder'>Attended</td><td class='cellBorder'>%</td></tr>");
+            double totalHeld = 0, totalAttended = 0;
+            foreach (DataRow subject in ds.Tables[6].Rows)
+            {
+                string name = subject["ShortForm"].ToString();
+                double held = Convert.ToDouble(ds.Tables[0].Rows[0][name]), attended = Convert.ToDouble(ds.Tables[1].Rows[0][name]);
+                totalHeld += held;
+                totalAttended += attended;
+                sb.Append("<tr><td class='cellBorder' align='left'>" + HttpUtility.HtmlEncode(name) + "</td><td class='cellBorder'>" + held + "</td><td class='cellBorder'>" + attended
+                    + "</td><td class='cellBorder'>" + Percentage(attended, held) + "</td></tr>");
+            }
+            sb.Append("<tr class='reportHeading2'><td class='cellBorder' align='left'>Total</td><td class='cellBorder'>" + totalHeld + "</td><td class='cellBorder'>" + totalAttended
+                + "</td><td class='cellBorder'>" + Percentage(totalAttended, totalHeld) + "</td></tr></table>");
+        }
+        if (withMarks)
+            sb.Append("<div class='reportHeading1' align='left'>MARKS</div>" + (ds.Tables[7].Rows.Count == 0 ? "<div class='reportData1'>No marks...</div>" : ""));
+        if (withAchievements)
+            sb.Append(Listing("ACHIEVEMENTS", ds.Tables[3], "DOA", "No achievements..."));
+        if (withPapers)
+            sb.Append(Listing("PAPER PRESENTATIONS", ds.Tables[4], "PresentationDate", "No paper presentations..."));
+        sb.Append("</div>");
+        sb.Append(AppendUtilityButtons(allowPrint, "_onCancelClick()"));
+        return sb.ToString();
+    }
+
+    static string Listing(string heading, DataTable rows, string dateColumn, string none)
+    {
+        StringBuilder sb = new StringBuilder("<div align='left' class='reportHeading1'>" + heading + "</div>");
+        if (rows.Rows.Count == 0)
+            return sb.Append("<div class='reportData1'>" + none + "</div>").ToString();
+        sb.Append("<table width='100%' cellspacing='0'><tr class='reportHeading1'><td style='width:5%' align='left'>Sl.No</td><td style='width:15%' align='left'>Date</td><td align='left'>Description</td></tr>");
+        int sno = 1;
+        foreach (DataRow dr in rows.Rows)
+            sb.Append("<tr class='reportData1'><td>" + sno++ + "</td><td align='left'>" + HttpUtility.HtmlEncode(dr[dateColumn].ToString()) + "</td><td align='left'>" + HttpUtility.HtmlEncode(dr["Remarks"].ToString()) + "</td></tr>");
+        return sb.Append("</table>").ToString();
+    }
 }

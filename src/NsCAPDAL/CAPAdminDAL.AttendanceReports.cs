@@ -256,5 +256,81 @@ namespace NsCAPDAL
                 + " SELECT s.StudentId, a.SubjectId, CAST(SUM(a.Status = 'P') AS SIGNED) AS AttendCount" + marks + " GROUP BY 1, 2",
                 ClassArgs(courseId, branchId, semesterId, section, "@from", fromDate == "" ? DateTime.MinValue : ToDate(fromDate), "@to", toDate == "" ? DateTime.MaxValue : ToDate(toDate)));
         }
+
+        /// <summary>
+        /// The attendance of a batch (year of joining) in a past semester: studentid, rollno,
+        /// studentname, sectionid, then "attended\held" per subject of that semester; message when
+        /// the batch has no students.
+        /// </summary>
+        public DataTable GetBatchPastAttendance(int courseId, int branchId, int semesterId, int batch, ref string message)
+        {
+            DataSet read = DBHelper.GetDataSet("SELECT StudentId AS studentid, RollNo AS rollno, StudentName AS studentname, SectionId AS sectionid FROM students"
+                + " WHERE CourseId = @course AND BranchId = @branch AND Batch = @batch ORDER BY RollNo;"
+                + " " + SubjectsSql + ";"
+                + " SELECT s.StudentId, a.SubjectId, COUNT(*) AS Held, CAST(SUM(a.Status = 'P') AS SIGNED) AS Attended FROM attendance a JOIN students s ON s.RollNo = a.RollNo"
+                + " JOIN subjects sub ON sub.SubjectId = a.SubjectId WHERE s.CourseId = @course AND s.BranchId = @branch AND s.Batch = @batch AND sub.SemesterId = @sem"
+                + " AND a.Status IN ('P', 'A') GROUP BY 1, 2",
+                "@course", courseId, "@branch", branchId, "@sem", semesterId, "@batch", batch);
+            DataTable students = read.Tables[0];
+            if (students.Rows.Count == 0)
+                message = "No students of this batch";
+            foreach (DataRow subject in read.Tables[1].Rows)
+            {
+                string column = subject["ShortForm"].ToString();
+                students.Columns.Add(column);
+                foreach (DataRow student in students.Rows)
+                {
+                    DataRow[] marks = read.Tables[2].Select("StudentId = " + student["studentid"] + " AND SubjectId = " + subject["SubjectId"]);
+                    if (marks.Length > 0)
+                        student[column] = marks[0]["Attended"] + "\\" + marks[0]["Held"];
+                }
+            }
+            read.Tables.Remove(students);
+            return students;
+        }
+
+        /// <summary>
+        /// A student's performance so far: [0] periods held and [1] attended per subject (a column per
+        /// short form), [2] exam marks (none are recorded here), [3] achievements (DOA, Remarks), [4]
+        /// paper presentations (none recorded), [5] the student (StudentName, CourseName,
+        /// SemesterName, BranchName), [6] subjects, [7] exams (none), [8] labs (SubjectId, TotalLabs).
+        /// </summary>
+        public DataSet ShowStudentPresentPerformance(string rollNo)
+        {
+            DataSet attendance = StudentMonth(rollNo, DateTime.MinValue, DateTime.MaxValue, false);
+            if (attendance == null)
+                return null;
+            DataSet read = DBHelper.GetDataSet("SELECT 0 AS ExamId FROM students WHERE 1 = 0;"
+                + " SELECT DATE_FORMAT(a.DOA, '%d/%m/%Y') AS DOA, a.Remarks FROM studentachievements a JOIN students s ON s.StudentId = a.StudentId WHERE s.RollNo = @roll ORDER BY a.DOA;"
+                + " SELECT '' AS PresentationDate, '' AS Remarks FROM students WHERE 1 = 0;"
+                + " SELECT s.StudentName, c.CourseName, sem.SemesterName, COALESCE(b.BranchName, '') AS BranchName, COALESCE(b.BranchName, '') AS Branch FROM students s JOIN courses c ON c.CourseId = s.CourseId"
+                + " JOIN semesters sem ON sem.SemesterId = s.SemesterId LEFT JOIN branches b ON b.BranchId = s.BranchId WHERE s.RollNo = @roll;"
+                + " SELECT 0 AS ExamId, '' AS ExamName FROM students WHERE 1 = 0", "@roll", rollNo);
+            DataTable[] a = { attendance.Tables[1], attendance.Tables[2], attendance.Tables[3], attendance.Tables[4] };
+            attendance.Tables.Clear();
+            return Tables(read, a[0], a[1], read.Tables[0], read.Tables[1], read.Tables[2], read.Tables[3], a[2], read.Tables[4], a[3]);
+        }
+
+        /// <summary>The sections of a branch of a batch (noofsections).</summary>
+        public DataTable GetBranchSections(int courseId, int branchId, int batch)
+        {
+            return DBHelper.GetTable("SELECT NoOfSections AS noofsections FROM sections WHERE CourseId = @course AND BranchId = @branch AND Batch = @batch",
+                "@course", courseId, "@branch", branchId, "@batch", batch);
+        }
+
+        /// <summary>
+        /// [0] the course's students (of the branch, semester and section when above 0): branchid,
+        /// semesterid, sectionid, rollno, deviceid, studentname; [1] their check-ins between two
+        /// MM/dd/yyyy dates: userid, checkdate (dd/MM/yyyy), checktime.
+        /// </summary>
+        public DataSet GetStudentsCheckins(int courseId, int branchId, int semesterId, int section, string fromDate, string toDate)
+        {
+            const string students = " FROM students s WHERE s.CourseId = @course AND (@branch <= 0 OR s.BranchId = @branch) AND (@sem <= 0 OR s.SemesterId = @sem) AND (@section <= 0 OR s.SectionId = @section)";
+            return DBHelper.GetDataSet("SELECT s.BranchId AS branchid, s.SemesterId AS semesterid, s.SectionId AS sectionid, s.RollNo AS rollno, s.DeviceId AS deviceid, s.StudentName AS studentname"
+                + students + " ORDER BY s.RollNo;"
+                + " SELECT c.UserId AS userid, DATE_FORMAT(c.CheckTime, '%d/%m/%Y') AS checkdate, c.CheckTime AS checktime FROM studentcheckins c"
+                + " WHERE c.UserId IN (SELECT s.DeviceId" + students + ") AND c.CheckTime >= @from AND c.CheckTime < @to ORDER BY c.CheckTime",
+                ClassArgs(courseId, branchId, semesterId, section, "@from", ToDate(fromDate), "@to", ToDate(toDate).AddDays(1)));
+        }
     }
 }

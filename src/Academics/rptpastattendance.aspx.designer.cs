@@ -1,0 +1,4 @@
+public partial class Academics_rptpastattendance
+{
+    protected global::CourseBatchControl CourseBatchControl1;
+}
