@@ -106,6 +106,7 @@ CREATE TABLE IF NOT EXISTS subjects (
   ShortForm VARCHAR(20) NOT NULL DEFAULT '',
   ElectiveId INT NULL,
   SubjectType CHAR(1) NOT NULL DEFAULT 'T',
+  NoOfUnits INT NOT NULL DEFAULT 5,
   CourseId INT NOT NULL,
   BranchId INT NOT NULL,
   SemesterId INT NOT NULL
@@ -334,4 +335,30 @@ CREATE TABLE IF NOT EXISTS electiveareas (
 CREATE TABLE IF NOT EXISTS studentcheckins (
   UserId VARCHAR(20) NOT NULL,
   CheckTime DATETIME NOT NULL
+);
+
+-- A teacher's plan of the units of a subject for a section, and what was covered on which day in which
+-- periods (Periods: their numbers, e.g. "1,2"); Remarks are entered on the teaching plan remarks page.
+-- The page's own SQL names tblUnitsCovered.
+CREATE TABLE IF NOT EXISTS teachingplan (
+  SerialNo INT AUTO_INCREMENT PRIMARY KEY,
+  EmployeeId INT NOT NULL,
+  SubjectId INT NOT NULL,
+  SectionId INT NOT NULL DEFAULT 1,
+  UnitId VARCHAR(10) NOT NULL,
+  PlanDate DATE NOT NULL,
+  Remarks VARCHAR(200) NOT NULL DEFAULT ''
+);
+
+CREATE TABLE IF NOT EXISTS tblUnitsCovered (
+  SerialNo INT AUTO_INCREMENT PRIMARY KEY,
+  EmployeeId INT NOT NULL,
+  SubjectId INT NOT NULL,
+  SectionId INT NOT NULL DEFAULT 1,
+  DateOfTeach DATE NOT NULL,
+  Unit VARCHAR(10) NOT NULL,
+  NoOfPeriods INT NOT NULL DEFAULT 1,
+  Periods VARCHAR(50) NOT NULL DEFAULT '',
+  Topics VARCHAR(500) NOT NULL DEFAULT '',
+  Remarks VARCHAR(100) NULL
 );

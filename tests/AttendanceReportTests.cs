@@ -84,6 +84,7 @@ public class AttendanceReportTests
         string day = await site.AjaxText("Academics_dayattendance", "ShowDayAttendanceReport", c.Course, c.Branch, c.Semester, 1, "14/12/2026", "B.Tech", "CSE", "I Sem");
         Assert.Contains("<td class='cellBorder' align='center'>CS101</td><td class='cellBorder' align='center'>MA101</td><td class='cellBorder' align='center'>CS101</td>", day);
         Assert.Contains($"<td  align='left' class='cellBorder'>{anil}</td><td  align='left' class='cellBorder'>Anil</td><td class='cellBorder' align='center'>P</td><td class='cellBorder' style='color:Red' align='center'>A</td><td class='cellBorder' align='center'>P</td>", day);
-        Assert.DoesNotContain("style='color:Red'", day.Substring(day.IndexOf(bina)));
+        string binaRow = day.Substring(day.IndexOf(bina));
+        Assert.DoesNotContain("style='color:Red'", binaRow.Substring(0, binaRow.IndexOf("</tr>")));
     }
 }

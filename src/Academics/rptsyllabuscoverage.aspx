@@ -1,4 +1,5 @@
 <%@ Page Title="" Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true" CodeBehind="rptsyllabuscoverage.aspx.cs" Inherits="rptsyllabuscoverage" %>
+<%@ Register Src="~/CourseBranchSemester.ascx" TagName="CourseBranchSemester" TagPrefix="uc1" %>
 
 <asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" Runat="Server">
 
@@ -40,5 +41,12 @@ missingtopic=0;
     <th align="right"><a href="../Default.aspx">&lt;&lt;Back</a>&nbsp;&nbsp;</th>
 	</tr>
 </table>
+<table align="center">
+    <uc1:CourseBranchSemester ID="CourseBranchSemester1" runat="server" IsShowSection="true" />
+    <tr><td align="right"><input type="checkbox" id="chkAllSections" /></td><td align="left">All sections</td></tr>
+    <tr><td align="right">From (dd/mm/yyyy):</td><td align="left"><input type="text" id="txtFromDate" /> To: <input type="text" id="txtToDate" />
+        <input type="button" class="buttonStyle" value="Show" onclick="ShowSyllabusCoverage()" /></td></tr>
+</table>
+<center><div id="divreport"></div></center>
     
     </asp:Content>
