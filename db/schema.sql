@@ -123,9 +123,30 @@ CREATE TABLE IF NOT EXISTS timetable (
   DayId INT NOT NULL,
   Period INT NOT NULL,
   SubjectId INT NOT NULL,
-  EmployeeId INT NOT NULL,
+  EmployeeId INT NULL,
   BatchId INT NULL,
   ElectiveId INT NULL
+);
+
+-- A class's timetable as a whole: with effect from (WEF) and its room.
+CREATE TABLE IF NOT EXISTS timetableselection (
+  SelectionId INT AUTO_INCREMENT PRIMARY KEY,
+  CourseId INT NOT NULL,
+  BranchId INT NOT NULL,
+  SemesterId INT NOT NULL,
+  SectionId INT NOT NULL,
+  WEF DATE NOT NULL,
+  RoomNo VARCHAR(20) NOT NULL DEFAULT '',
+  UNIQUE KEY (CourseId, BranchId, SemesterId, SectionId)
+);
+
+-- The periods of a course's day and their times (e.g. '9:00 AM').
+CREATE TABLE IF NOT EXISTS periodtimes (
+  CourseId INT NOT NULL,
+  Period INT NOT NULL,
+  StartTime VARCHAR(10) NOT NULL,
+  EndTime VARCHAR(10) NOT NULL,
+  PRIMARY KEY (CourseId, Period)
 );
 
 CREATE TABLE IF NOT EXISTS leavetypes (
@@ -361,4 +382,13 @@ CREATE TABLE IF NOT EXISTS tblUnitsCovered (
   Periods VARCHAR(50) NOT NULL DEFAULT '',
   Topics VARCHAR(500) NOT NULL DEFAULT '',
   Remarks VARCHAR(100) NULL
+);
+
+-- The elective areas a batch (year of joining) of a branch takes in a semester (the page's own SQL names this table).
+CREATE TABLE IF NOT EXISTS tblMBABatchElectives (
+  CourseId INT NOT NULL,
+  Batch INT NOT NULL,
+  SemesterId INT NOT NULL,
+  ElectiveId INT NOT NULL,
+  BranchId INT NOT NULL
 );

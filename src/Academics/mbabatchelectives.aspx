@@ -1,5 +1,5 @@
 <%@ Page Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true"
-    CodeBehind="mbabatchelectives.aspx.cs" Inherits="Academics_mbabatchelectives" Title="Untitled Page" %>
+    CodeBehind="mbabatchelectives.aspx.cs" Inherits="Academics_mbabatchelectives" Title="Untitled Page" ClientIDMode="Static" %>
 
 <asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" runat="Server">
 
@@ -18,7 +18,7 @@ function _onBodyLoad()
         div.style.position='absolute';
         document.body.appendChild(div);
      }   
-     MyAjax.FillElectives(_completeFillElectives);
+     Academics_mbabatchelectives.FillElectives(_completeFillElectives);
 }
 
 function _completeFillElectives(response)
@@ -60,7 +60,7 @@ function _setElectives()
     }
   
     
-    var value = MyAjax.GetElectives(courseId,batch,semesterId,branchId).value;
+    var value = Academics_mbabatchelectives.GetElectives(courseId,batch,semesterId,branchId).value;
     _fillElectives(value);
 }
 
@@ -100,7 +100,41 @@ function _getSelectedElectives()
      return arr;
 }
 
-
+// The batches (and branches) of the chosen course.
+function _fillBatches()
+{
+    var lists = Academics_mbabatchelectives.FillBatches(parseInt(document.getElementById('ddlCourse').value)).value;
+    document.getElementById('DivBatch').innerHTML = 'Batch : ' + lists[0] + (lists[1] != '' ? ' Branch : ' + lists[1] : '');
+    _setElectives();
+}
+function _fillCourses()
+{
+    document.getElementById('ddlCourse').selectedIndex = 0;
+    _fillBatches();
+    document.getElementById('tblReport').innerHTML = '';
+}
+function _fillElectiveInList(electiveId)
+{
+    $("#tblelectives input[value='" + electiveId + "']").prop('checked', true);
+}
+function _showDiv(id)
+{
+    var div = document.getElementById(id);
+    div.style.display = div.style.display == 'none' ? '' : 'none';
+}
+function _close()
+{
+    document.getElementById('DivShowElectives').style.display = 'none';
+}
+function _saveElectives()
+{
+    var batch = document.getElementById('ddlBatch');
+    if (batch == null || batch.value == '-1') { alert('Please select the batch'); return; }
+    var arrB = batch.value.split('-'), branch = document.getElementById('ddlBranch');
+    var result = Academics_mbabatchelectives.SaveElectives(parseInt(document.getElementById('ddlCourse').value), parseInt(arrB[0]), parseInt(arrB[1]),
+        $.map(_getSelectedElectives(), function(v) { return parseInt(v); }), branch != null ? parseInt(branch.value) : 0);
+    document.getElementById('tblReport').innerHTML = result.error != null ? result.error : result.value;
+}
 </script>
 <br />
 <center>

@@ -71,13 +71,13 @@ public partial class Academics_mbabatchelectives : System.Web.UI.Page
         DataTable dtSemesters = ds.Tables[1];
 
         // Build Batches
-        sbBatch.Append("<select id='ddlSemester' onchange='_setElectives()'>");
+        sbBatch.Append("<select id='ddlBatch' onchange='_setElectives()'>");
         sbBatch.Append("<option value='-1'>-Select-</option>");
         foreach (DataRow dr in dtSemesters.Rows)
         {
             if (dr["Batch"] != DBNull.Value)
             {
-                sbBatch.Append("<option value='" + dr["SemesterId"].ToString() + "' title='"+dr["SemesterName"].ToString()+"'>" + dr["Batch"].ToString() + "</option>");
+                sbBatch.Append("<option value='" + dr["Batch"].ToString() + "-" + dr["SemesterId"].ToString() + "' title='"+dr["SemesterName"].ToString()+"'>" + dr["Batch"].ToString() + "</option>");
             }
         }
         sbBatch.Append("</select>");

@@ -1,0 +1,4 @@
+public partial class Academics_mbabatchelectives
+{
+    protected global::System.Web.UI.WebControls.DropDownList ddlCourse;
+}
