@@ -32,6 +32,8 @@ if [ -f "$run/apache.pid" ]; then apache2 -f "$run/apache.conf" -k stop || true;
 pkill -f mod-mono-server4 || true
 rm -rf "$site" "$run" && mkdir -p "$site" "$run"
 cp -a "$top/src/." "$site/" && rm -rf "$site/obj"
+# folders the pages write to
+mkdir -p "$site/tmpAttachments" "$site/Resources" "$site/TempPhotos" "$site/db/flv" "$site/db/xml"
 chown -R www-data:www-data "$site" "$run"
 sed "s|@SITE@|$site|g; s|@RUN@|$run|g" "$top/host/apache.conf" > "$run/apache.conf"
 apache2 -f "$run/apache.conf" -k start

@@ -36,7 +36,11 @@ CREATE TABLE IF NOT EXISTS students (
   JoinDate DATE NULL,
   CasteId INT NULL,
   Scholarship BOOLEAN NOT NULL DEFAULT 0,
-  DeviceId VARCHAR(20) NULL
+  DeviceId VARCHAR(20) NULL,
+  FatherName VARCHAR(100) NOT NULL DEFAULT '',
+  Gender CHAR(1) NOT NULL DEFAULT 'M',
+  SeatType VARCHAR(30) NOT NULL DEFAULT '',
+  Address VARCHAR(300) NOT NULL DEFAULT ''
 );
 
 CREATE TABLE IF NOT EXISTS castes (
@@ -57,7 +61,15 @@ CREATE TABLE IF NOT EXISTS circulars (
 
 CREATE TABLE IF NOT EXISTS courses (
   CourseId INT AUTO_INCREMENT PRIMARY KEY,
-  CourseName VARCHAR(100) NOT NULL
+  CourseName VARCHAR(100) NOT NULL,
+  NoOfYears INT NOT NULL DEFAULT 4
+);
+
+-- The years of a course (I Year, II Year ...); a semester belongs to one.
+CREATE TABLE IF NOT EXISTS courseyears (
+  YearId INT AUTO_INCREMENT PRIMARY KEY,
+  CourseId INT NOT NULL,
+  YearName VARCHAR(30) NOT NULL
 );
 
 CREATE TABLE IF NOT EXISTS branches (
@@ -72,7 +84,8 @@ CREATE TABLE IF NOT EXISTS semesters (
   SemesterId INT AUTO_INCREMENT PRIMARY KEY,
   CourseId INT NOT NULL,
   SemesterName VARCHAR(50) NOT NULL,
-  Batch INT NULL
+  Batch INT NULL,
+  YearId INT NULL
 );
 
 -- How many sections (numbered 1, 2, ...) a branch of a batch has.
@@ -391,4 +404,33 @@ CREATE TABLE IF NOT EXISTS tblMBABatchElectives (
   SemesterId INT NOT NULL,
   ElectiveId INT NOT NULL,
   BranchId INT NOT NULL
+);
+
+-- The fees of a year of a course.
+CREATE TABLE IF NOT EXISTS fees (
+  CourseId INT NOT NULL,
+  YearId INT NOT NULL,
+  FeeName VARCHAR(100) NOT NULL,
+  Amount DECIMAL(10,2) NOT NULL
+);
+
+-- Enquiry certificates (EQ) and estimation letters (EL) issued to students.
+CREATE TABLE IF NOT EXISTS issuedcertificates (
+  StudentId INT NOT NULL,
+  CertificateType CHAR(2) NOT NULL,
+  IssuedOn DATETIME NOT NULL,
+  IssuedBy INT NOT NULL
+);
+
+-- Files and videos uploaded for a course, branch and semester.
+CREATE TABLE IF NOT EXISTS resources (
+  ResourceId INT AUTO_INCREMENT PRIMARY KEY,
+  Title VARCHAR(200) NOT NULL,
+  ResourceType INT NOT NULL,
+  UploadedBy INT NOT NULL,
+  CourseId INT NOT NULL,
+  BranchId INT NOT NULL,
+  SemesterId INT NOT NULL,
+  FileExtension VARCHAR(10) NOT NULL,
+  UploadedOn DATETIME NOT NULL
 );

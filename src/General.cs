@@ -88,6 +88,12 @@ public partial class General
         return sb.ToString();
     }
 
+    /// <summary>A product code as the Base64 form of its UTF-8 bytes, e.g. "PID001" gives "UElEMDAx".</summary>
+    public static string EncryptFromBase64String(string code)
+    {
+        return Convert.ToBase64String(Encoding.UTF8.GetBytes(code));
+    }
+
     /// <summary>A list (ddlorganizer) of the teaching staff of a department.</summary>
     public static string LoadStaffDropDown(int departmentId)
     {

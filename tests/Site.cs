@@ -31,6 +31,18 @@ public class Site
         return await response.Content.ReadAsStringAsync();
     }
 
+    /// <summary>Posts the page's form back as multipart/form-data with a file, as a browser does for an upload; returns the response.</summary>
+    public async Task<HttpResponseMessage> PostFile(string path, string html, Dictionary<string, string> fields, string fileField, string fileName, string content)
+    {
+        var form = new MultipartFormDataContent();
+        foreach (Match m in Regex.Matches(html, "<input[^>]*type=\"hidden\"[^>]*name=\"([^\"]+)\"[^>]*value=\"([^\"]*)\""))
+            if (!fields.ContainsKey(m.Groups[1].Value))
+                form.Add(new StringContent(WebUtility.HtmlDecode(m.Groups[2].Value)), m.Groups[1].Value);
+        foreach (var f in fields) form.Add(new StringContent(f.Value), f.Key);
+        form.Add(new ByteArrayContent(System.Text.Encoding.UTF8.GetBytes(content)), fileField, fileName);
+        return await client.PostAsync(Url + path, form);
+    }
+
     /// <summary>Calls an [AjaxMethod] of a page's class through the Ajax handler, as the page's script does; returns value, or throws with error.</summary>
     public async Task<JsonElement> Ajax(string type, string method, params object[] args)
     {

@@ -143,7 +143,9 @@ public class Academics_GenerateStudentBarcode : System.Web.UI.Page, System.Web.S
             string pdfPath = Server.MapPath("..\\TempPhotos") + "\\studentbarcode.pdf";
             try
             {
-                PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(pdfPath, FileMode.Create));
+                // Document.Close does not close the stream, so the file stays open until the stream is
+                // finalized: sharing it lets the next sheet be written over it meanwhile.
+                PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(pdfPath, FileMode.Create, FileAccess.Write, FileShare.ReadWrite));
                 document.Open();
                 PdfContentByte content = writer.DirectContent;
                 PdfPTable sheet;
@@ -237,7 +239,7 @@ public class Academics_GenerateStudentBarcode : System.Web.UI.Page, System.Web.S
         bool succeeded = true;
         try
         {
-            PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(pdfPath, FileMode.Create));
+            PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(pdfPath, FileMode.Create, FileAccess.Write, FileShare.ReadWrite));
             document.Open();
             PdfContentByte content = writer.DirectContent;
             PdfPTable sheet = new PdfPTable(2);

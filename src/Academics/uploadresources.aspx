@@ -4,6 +4,20 @@
 <asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" runat="Server">
 
     <script type="text/javascript">
+        function checkEmpty(field, name, allowEmpty) {
+            if (!allowEmpty && $.trim(field.val()) == '') {
+                alert('Please enter the ' + name);
+                field.focus();
+                return false;
+            }
+            return true;
+        }
+        function CloseThisWindow() {
+            window.close();
+        }
+        function HandleOnClose(e) {
+            window.close();
+        }
         function validateTitle() {
             if (!checkEmpty($("#<%=txtResTitle.ClientID%>"), "Title", false)) {
                 return false;

@@ -35,7 +35,7 @@ public partial class Academics_uploadresources : System.Web.UI.Page
         else
         {
             ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "red", " alert('Session has been expired. please login again.')", true);
-            Response.Redirect("default.aspx");
+            Response.Redirect("../Default.aspx");
         }
 
     }

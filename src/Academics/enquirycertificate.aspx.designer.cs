@@ -1,0 +1,4 @@
+public partial class Academics_enquirycertificate
+{
+    protected global::System.Web.UI.HtmlControls.HtmlInputHidden hdnType;
+}
