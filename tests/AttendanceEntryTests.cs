@@ -5,7 +5,7 @@ public class AttendanceEntryTests
     const string Online = "AttendanceOnline", Day = "Academics_onlinedayattendance", Faculty = "Academics_facultyattendance";
 
     /// <summary>A class with a Monday timetable (period 1 Subject1, period 2 Subject2, period 3 Subject1, by the teacher) and two students.</summary>
-    static (Class C, (int Id, string Code) Teacher, string Roll1, string Roll2) MondayClass()
+    internal static (Class C, (int Id, string Code) Teacher, string Roll1, string Roll2) MondayClass()
     {
         int dept = Site.Department("ECE");
         var teacher = Site.Employee(dept);

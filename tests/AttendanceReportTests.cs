@@ -8,13 +8,7 @@ public class AttendanceReportTests
     /// </summary>
     internal static async Task<(Class C, Site Site, string Anil, string Bina)> ClassWithTwoMondays()
     {
-        int dept = Site.Department("ECE");
-        var teacher = Site.Employee(dept);
-        var c = Site.NewClass(dept);
-        Site.Period(c, 1, 1, c.Subject1, teacher.Id);
-        Site.Period(c, 1, 2, c.Subject2, teacher.Id);
-        Site.Period(c, 1, 3, c.Subject1, teacher.Id);
-        string anil = Site.Student("Anil", c).RollNo, bina = Site.Student("Bina", c).RollNo;
+        var (c, teacher, anil, bina) = AttendanceEntryTests.MondayClass();
         var site = new Site();
         await site.Login(teacher.Code, "pw");
         string register = $"ATT_{c.Course}_{c.Branch}_{c.Semester}_1";
