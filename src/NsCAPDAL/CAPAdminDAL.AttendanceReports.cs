@@ -199,7 +199,7 @@ namespace NsCAPDAL
         public DataSet GetStudentsDayAttendance(int courseId, int branchId, int semesterId, int section, string date, out string message)
         {
             message = "";
-            DateTime day = DateTime.ParseExact(date, "dd/MM/yyyy", CultureInfo.InvariantCulture);
+            DateTime day = DBHelper.IndianDate(date);
             string s = "s." + ClassFilter.Replace(" AND ", " AND s.") + " AND s.SectionId = @section";
             DataSet read = DBHelper.GetDataSet("SELECT DISTINCT a.Period AS PeriodNo, a.SubjectId, IF(h.Held = '-Lab-', s.LabBatch, 0) AS BatchId FROM attendance a"
                 + " JOIN students s ON s.RollNo = a.RollNo JOIN attendanceheld h ON h.TableName = @table AND h.DOAttendance = a.DOAttendance AND h.Period = a.Period"

@@ -70,7 +70,7 @@ namespace NsCAPDAL
             recordId = Convert.ToInt32(DBHelper.GetTable("INSERT INTO resources (Title, ResourceType, UploadedBy, CourseId, BranchId, SemesterId, FileExtension, UploadedOn)"
                 + " VALUES (@title, @type, @user, @course, @branch, @sem, @ext, @now); SELECT LAST_INSERT_ID();",
                 "@title", title, "@type", resourceType, "@user", int.Parse(userId), "@course", courseId, "@branch", branchId, "@sem", semesterId, "@ext", fileExtension,
-                "@now", DateTime.UtcNow.AddMinutes(330)).Rows[0][0]);
+                "@now", General.ConvertUTCTimeToIndianTime()).Rows[0][0]);
             return "";
         }
 

@@ -23,7 +23,7 @@ namespace NsCAPDAL
         public DataTable GetFeedbackSettings(string rollNo)
         {
             return DBHelper.GetTable("SELECT f.Term AS term FROM tblfeedbacksettings f JOIN students st ON st.BranchId = f.BranchId AND st.SemesterId = f.SemesterId"
-                + " WHERE st.RollNo = @roll AND @now BETWEEN f.FromDate AND f.ToDate ORDER BY f.Term", "@roll", rollNo, "@now", DateTime.UtcNow.AddMinutes(330));
+                + " WHERE st.RollNo = @roll AND @now BETWEEN f.FromDate AND f.ToDate ORDER BY f.Term", "@roll", rollNo, "@now", General.ConvertUTCTimeToIndianTime());
         }
 
         /// <summary>Runs the page's delete of the old settings, then adds the new ones, in one transaction.</summary>

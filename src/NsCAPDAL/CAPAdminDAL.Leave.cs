@@ -20,7 +20,7 @@ namespace NsCAPDAL
             string status = type == "g" ? "A" : type == "p" ? "P" : type == "d" ? "D" : "";
             return DBHelper.GetTable("SELECT l.SlNo AS slno, " + LeaveDates + ", l.NoOfDays AS NoofDays, l.HODRemarks, l.PrincipalRemarks, l.Status AS status, l.HODStatus AS cstatus"
                 + " FROM staffleaves l WHERE l.EmployeeId = @emp AND l.LeaveId = @leave AND YEAR(l.FromDate) = @year AND (@status = '' OR l.Status = @status) ORDER BY l.FromDate",
-                "@emp", employeeId, "@leave", leaveId, "@year", DateTime.UtcNow.AddMinutes(330).Year, "@status", status);
+                "@emp", employeeId, "@leave", leaveId, "@year", General.ConvertUTCTimeToIndianTime().Year, "@status", status);
         }
 
         /// <summary>
@@ -128,8 +128,8 @@ namespace NsCAPDAL
                 : " AND (@dept <= 0 OR e.DepartmentId = @dept) AND (@staff <= 0 OR s.EID = @staff)";
             return DBHelper.GetDataSet(accessSql + "; " + SubstituteColumns + filter + " AND s.RDate BETWEEN @from AND @to ORDER BY s.RDate, s.Period",
                 "@emp", employeeId, "@dept", deptId, "@staff", staffId,
-                "@from", DateTime.ParseExact(fromDate, "dd/MM/yyyy", CultureInfo.InvariantCulture),
-                "@to", DateTime.ParseExact(toDate, "dd/MM/yyyy", CultureInfo.InvariantCulture));
+                "@from", DBHelper.IndianDate(fromDate),
+                "@to", DBHelper.IndianDate(toDate));
         }
 
         /// <summary>The subjects of the class that the subject belongs to.</summary>

@@ -51,7 +51,7 @@ namespace NsCAPDAL
             InTransaction((con, tx) =>
             {
                 Run(con, tx, "INSERT IGNORE INTO timetableselection (CourseId, BranchId, SemesterId, SectionId, WEF, RoomNo) VALUES (@course, @branch, @sem, @section, @today, @room)",
-                    ClassArgs(courseId, branchId, semesterId, section, "@today", DateTime.UtcNow.AddMinutes(330).Date, "@room", roomNo));
+                    ClassArgs(courseId, branchId, semesterId, section, "@today", General.ConvertUTCTimeToIndianTime().Date, "@room", roomNo));
                 if (deleteWhere != "")
                     Run(con, tx, "DELETE FROM timetable WHERE " + ClassFilter + " AND SectionId = @section AND (" + deleteWhere + " 1 = 0)", ClassArgs(courseId, branchId, semesterId, section));
                 foreach (DataRow dr in timetable.Rows)

@@ -20,7 +20,7 @@ namespace NsCAPDAL
         /// </summary>
         public DataTable ShowStaffLeaves(int employeeId, ref int academicYear)
         {
-            academicYear = DateTime.UtcNow.AddMinutes(330).Year;
+            academicYear = General.ConvertUTCTimeToIndianTime().Year;
             try
             {
                 return DBHelper.GetTable("SELECT t.LeaveId AS leaveid, t.LeaveType, t.CheckEligibility AS checkeligibility, e.Eligible AS eligible,"

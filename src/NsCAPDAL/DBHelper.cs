@@ -7,6 +7,12 @@ namespace NsCAPDAL
     /// <summary>Opens connections to the database named by the "CAPConnection" connection string of Web.config.</summary>
     internal static class DBHelper
     {
+        /// <summary>A dd/MM/yyyy date, as the pages' text boxes hold it.</summary>
+        public static System.DateTime IndianDate(string date)
+        {
+            return System.DateTime.ParseExact(date, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
+        }
+
         public static MySqlConnection GetConnection()
         {
             return new MySqlConnection(ConfigurationManager.ConnectionStrings["CAPConnection"].ConnectionString);

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Globalization;
 using System.Text.RegularExpressions;
 using MySqlConnector;
 
@@ -10,11 +9,6 @@ namespace NsCAPDAL
     public partial class CAPEmpDAL
     {
         const string UnitsCovered = "SELECT u.SerialNo, DATE_FORMAT(u.DateOfTeach, '%d/%m/%Y') AS DateOfTeach, u.DateOfTeach AS dot, u.Unit, u.NoOfPeriods, u.Topics, u.Remarks FROM tblUnitsCovered u";
-
-        static DateTime IndianDate(string date)
-        {
-            return DateTime.ParseExact(date, "dd/MM/yyyy", CultureInfo.InvariantCulture);
-        }
 
         /// <summary>The subjects an employee teaches (Subject; SubjectValue "SubjectId~CourseId~SemesterId~SectionId"); employeeName is set.</summary>
         public DataTable GetEmployeeSubjects(int employeeId, ref string employeeName)
@@ -38,7 +32,7 @@ namespace NsCAPDAL
         public DataTable GetUnitsCoveredForRemarksEntry(int employeeId, int subjectId, int section, string date)
         {
             return DBHelper.GetTable(UnitsCovered + " WHERE u.EmployeeId = @emp AND u.SubjectId = @subject AND u.SectionId = @section AND u.DateOfTeach = @day ORDER BY u.SerialNo",
-                "@emp", employeeId, "@subject", subjectId, "@section", section, "@day", IndianDate(date));
+                "@emp", employeeId, "@subject", subjectId, "@section", section, "@day", DBHelper.IndianDate(date));
         }
 
         /// <summary>
@@ -87,7 +81,7 @@ namespace NsCAPDAL
             return DBHelper.GetTable("SELECT d.DepartmentId, d.DepartmentName AS Branch, e.EmployeeName, sem.SemesterName, u.SectionId, s.SubjectName, u.Unit, u.NoOfPeriods, u.Topics, u.Remarks"
                 + " FROM tblUnitsCovered u JOIN employees e ON e.EmployeeId = u.EmployeeId JOIN departments d ON d.DepartmentId = e.DepartmentId"
                 + " JOIN subjects s ON s.SubjectId = u.SubjectId JOIN semesters sem ON sem.SemesterId = s.SemesterId WHERE u.DateOfTeach = @day ORDER BY d.DepartmentName, e.EmployeeName",
-                "@day", IndianDate(date));
+                "@day", DBHelper.IndianDate(date));
         }
     }
 
@@ -102,7 +96,7 @@ namespace NsCAPDAL
         /// </summary>
         public DataSet Getsyllabuscoverage(int courseId, int branchId, int semesterId, int section, string fromDate, string toDate)
         {
-            DateTime from = DateTime.ParseExact(fromDate, "dd/MM/yyyy", CultureInfo.InvariantCulture), to = DateTime.ParseExact(toDate, "dd/MM/yyyy", CultureInfo.InvariantCulture);
+            DateTime from = DBHelper.IndianDate(fromDate), to = DBHelper.IndianDate(toDate);
             DataSet ds = DBHelper.GetDataSet("SELECT b.BranchName AS branchname, sem.SemesterName AS semestername, t.SectionId AS section, d.DepartmentName AS deptname,"
                 + " s.SubjectId AS subjectid, s.SubjectName AS subjectname, s.SubjectType AS subjecttype, COALESCE(t.BatchId, 0) AS batchid, MIN(e.EmployeeName) AS empname,"
                 + " t.EmployeeId, s.NoOfUnits, COUNT(*) AS nopaspertt, GROUP_CONCAT(t.DayId) AS days, CAST('' AS CHAR(20)) AS uptodate, 0 AS cnopasondate,"
@@ -142,7 +136,7 @@ namespace NsCAPDAL
         /// </summary>
         public DataSet GetDayClassWork(string date, int courseId, int branchId, int semesterId, int section, out int coveredPeriods, out int totalStudents)
         {
-            DateTime day = DateTime.ParseExact(date, "dd/MM/yyyy", CultureInfo.InvariantCulture);
+            DateTime day = DBHelper.IndianDate(date);
             coveredPeriods = PeriodCount(courseId, branchId, semesterId, section);
             string s = "st." + ClassFilter.Replace(" AND ", " AND st.") + " AND st.SectionId = @section";
             DataSet ds = DBHelper.GetDataSet("SELECT e.EmployeeName AS employeename, sub.SubjectName AS subjectname, u.Unit AS unit, u.Periods AS noofperiods, u.Topics AS topics,"
