@@ -285,6 +285,28 @@ CREATE TABLE IF NOT EXISTS studentachievements (
   Remarks VARCHAR(500) NOT NULL
 );
 
+-- Exams, a student's marks per exam and subject (250: absent) and paper presentations, for the
+-- present performance report; entered in the database.
+CREATE TABLE IF NOT EXISTS exams (
+  ExamId INT AUTO_INCREMENT PRIMARY KEY,
+  ExamName VARCHAR(100) NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS exammarks (
+  StudentId INT NOT NULL,
+  ExamId INT NOT NULL,
+  SubjectId INT NOT NULL,
+  Marks INT NOT NULL,
+  PRIMARY KEY (StudentId, ExamId, SubjectId)
+);
+
+CREATE TABLE IF NOT EXISTS paperpresentations (
+  SerialNo INT AUTO_INCREMENT PRIMARY KEY,
+  StudentId INT NOT NULL,
+  PresentationDate DATE NOT NULL,
+  Remarks VARCHAR(500) NOT NULL
+);
+
 -- Complaints against a student (IsStudent) or an employee (PersonId), and the action taken.
 CREATE TABLE IF NOT EXISTS disciplinaryactions (
   ComplaintId INT AUTO_INCREMENT PRIMARY KEY,

@@ -197,7 +197,31 @@ public partial class General
                 + "</td><td class='cellBorder'>" + Percentage(totalAttended, totalHeld) + "</td></tr></table>");
         }
         if (withMarks)
-            sb.Append("<div class='reportHeading1' align='left'>MARKS</div>" + (ds.Tables[7].Rows.Count == 0 ? "<div class='reportData1'>No marks...</div>" : ""));
+        {
+            sb.Append("<div class='reportHeading1' align='left'>MARKS</div>");
+            if (ds.Tables[7].Rows.Count == 0)
+                sb.Append("<div class='reportData1'>No marks...</div>");
+            else
+            {
+                sb.Append("<table width='100%' cellspacing='0' cellpadding='2' id='tblMarks'><tr class='reportHeading2'><td class='cellBorder' align='left'>Exam</td>");
+                foreach (DataRow subject in ds.Tables[6].Rows)
+                    sb.Append("<td class='cellBorder'>" + HttpUtility.HtmlEncode(subject["ShortForm"].ToString()) + "</td>");
+                sb.Append("</tr>");
+                foreach (DataRow exam in ds.Tables[7].Rows)
+                {
+                    // A row per exam, a mark per subject; 250 marks the student absent.
+                    DataRow marks = ds.Tables[2].Select("ExamId = " + exam["ExamId"])[0];
+                    sb.Append("<tr><td class='cellBorder' align='left'>" + HttpUtility.HtmlEncode(exam["ExamName"].ToString()) + "</td>");
+                    foreach (DataRow subject in ds.Tables[6].Rows)
+                    {
+                        string mark = marks[subject["ShortForm"].ToString()].ToString();
+                        sb.Append("<td class='cellBorder'>" + (mark == "250" ? "A" : mark) + "</td>");
+                    }
+                    sb.Append("</tr>");
+                }
+                sb.Append("</table>");
+            }
+        }
         if (withAchievements)
             sb.Append(Listing("ACHIEVEMENTS", ds.Tables[3], "DOA", "No achievements..."));
         if (withPapers)

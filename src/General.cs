@@ -37,6 +37,12 @@ public partial class General
         return ((char)(64 + section)).ToString();
     }
 
+    /// <summary>The section letter itself, for a section already made a letter ('A').</summary>
+    public static string GetSectionName(char section)
+    {
+        return section.ToString();
+    }
+
     public static string ConvertIntegerToRoman(int number)
     {
         int[] values = { 1000, 900, 500, 400, 100, 90, 50, 40, 10, 9, 5, 4, 1 };

@@ -10,8 +10,8 @@ public class ClassAttendanceTests
     {
         var (c, site, anil, bina) = await AttendanceReportTests.ClassWithTwoMondays();
         Site.Sql("UPDATE students SET Hosteller = 1 WHERE RollNo = @r", ("@r", bina));
-        object[] Args(bool jntu, bool hostellers, bool excludeOthers) =>
-            new object[] { c.Course, c.Branch, c.Semester, 1, "01/12/2026", "31/12/2026", "B.Tech", "CSE", "I Sem", "", jntu, hostellers, excludeOthers };
+        object[] Args(bool jntu, bool hostellers, bool excludeOthers, int section = 1) =>
+            new object[] { c.Course, c.Branch, c.Semester, section, "01/12/2026", "31/12/2026", "B.Tech", "CSE", "I Sem", "", jntu, hostellers, excludeOthers };
 
         string standard = await site.AjaxText(Report, "ShowAllAttendance", Args(false, false, false));
         Assert.Contains($"{anil}</td><td class='cellBorder' align='left'>Anil</td><td class='cellBorder'>3/4</td><td class='cellBorder'>1/2</td><td class='cellBorder'>4/6</td><td class='cellBorder'>66.67</td>", standard);
@@ -24,6 +24,11 @@ public class ClassAttendanceTests
             Assert.Contains(bina, html);
             Assert.DoesNotContain(anil, html);
         }
+        Site.Sql("UPDATE students SET SectionId = 2 WHERE RollNo = @r", ("@r", bina));
+        string sectionB = await site.AjaxText(Report, "ShowAllAttendance", Args(false, false, false, 2));
+        Assert.Contains("I Sem, Section B</td>", sectionB);
+        Assert.Contains($"{bina}</td><td class='cellBorder' align='left'>Bina</td>", sectionB);
+        Assert.DoesNotContain(anil, sectionB);
 
         Site.Sql("UPDATE subjects SET SubjectType = 'O' WHERE SubjectId = @s", ("@s", c.Subject2));
         string withoutOthers = await site.AjaxText(Report, "ShowAllAttendance", Args(false, false, true));

@@ -39,7 +39,7 @@ public class RecordsTests
         var site = await LoggedIn(teacher.Code);
         Assert.Equal("Achievement saved successfully", await site.AjaxText(Page, "SaveAchievement", 0, "Best paper", 0, "02/11/2026"));
         int serial = Convert.ToInt32(Site.Scalar("SELECT SerialNo FROM facultyachievements WHERE EmployeeId = @e", ("@e", teacher.Id)));
-        Assert.Equal("Achievement updated successfully", await site.AjaxText(Page, "SaveAchievement", serial, "Best paper award", 0, "03/11/2026"));
+        Assert.Equal("Achievement updated successfully", await site.AjaxText(Page, "SaveAchievement", serial, "Best paper award", 0, "3/11/2026"));
         Assert.Contains("<td align='left'>Best paper award</td><td align='left'>03/11/2026</td>", await site.AjaxText(Page, "FillAchievements", true, true, 0));
 
         var admin = await LoggedIn(Site.Employee(dept, levelId: 1).Code);

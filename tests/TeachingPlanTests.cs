@@ -74,7 +74,8 @@ public class TeachingPlanTests
         var (c, teacher, _, _, _) = PlannedClass();
         var site = new Site();
         await site.Login(teacher.Code, "pw");
-        string sheet = await site.AjaxText("rptsyllabuscoverage", "ShowSyllabusCoverage", c.Course, c.Branch, c.Semester, 1, "01/12/2026", "15/12/2026");
+        string sheet = await site.AjaxText("rptsyllabuscoverage", "ShowSyllabusCoverage", c.Course, c.Branch, c.Semester, 1, "1/12/2026", "15/12/2026");
+        Assert.Contains("<td align='left'>CSE, A</td>", sheet);
         // Two periods a week; Mondays 7 and 14 and Tuesdays 1, 8 and 15 give 5; 2 engaged; 1 unit planned by 15/12; 2 of 5 units covered.
         Assert.Contains("<td class='cellBorder' align='left'>Programming</td><td class='cellBorder' align='left'>Teacher T</td><td class='cellBorder' align='center'>15/12/2026</td>"
             + "<td class='cellBorder' align='center'>2</td><td class='cellBorder' align='center'>5</td><td class='cellBorder' align='center'>2</td><td class='cellBorder' align='center'>1</td>"

@@ -61,7 +61,9 @@ function OnAttendanceSaveClick()
 }
 function OnUploadClick()
 {
-    var result = AttendanceOnline.btnUpldClick($('#spnTable').text(), $('#txtFile').val(), $('#txtFrom').val(), $('#txtTo').val(),
+    // The class's register, named as getStudentsForAttendance gives it (spnTable): the Excel mode loads no table.
+    var register = 'ATT_' + _ctlcourse.value + '_' + _ctlbranch.value + '_' + _ctlsemester.value + '_' + _ctlsection.value;
+    var result = AttendanceOnline.btnUpldClick(register, $('#txtFile').val(), $('#txtFrom').val(), $('#txtTo').val(),
         parseInt(_ctlcourse.value), parseInt(_ctlsemester.value), parseInt(_ctlbranch.value), parseInt(_ctlsection.value)).value;
     document.getElementById('<%= lblErr.ClientID %>').innerHTML = result;
 }

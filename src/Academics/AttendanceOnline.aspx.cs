@@ -336,7 +336,6 @@ public class AttendanceOnline : System.Web.UI.Page, System.Web.SessionState.IReq
                             break;
                         }
                     }
-                    radOffLine.Checked = true;
                     connection.Close();
                 }
                 catch

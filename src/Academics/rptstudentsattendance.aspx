@@ -42,6 +42,7 @@ function getAtt()
     if ($('#txtRollNo').val() == '' || !_checkDate(f) || !_checkDate(t)) { alert('Please enter the roll number and the dates as dd/mm/yyyy'); return; }
     _showAttendance(Academics_rptstudentsattendance.ShowAttendanceOfStudent($('#txtRollNo').val(), f, t, $('#excludeothersubjects').prop('checked')));
 }
+function _onCancelClick() { $('#divAttendance').html(''); }
 </script>
     <table cellpadding="0" cellspacing="0" border="0" width="100%">
         <tr>
@@ -122,7 +123,7 @@ function getAtt()
         <tr id="trClass">
             
             <td colspan="4" align="left">
-                <uc1:coursebranchsemester ID="CourseBranchSemester1" runat="server" />
+                <uc1:coursebranchsemester ID="CourseBranchSemester1" runat="server" IsShowSection="true" />
                         </td>
                         <td colspan="3">
                             <input type="button" id="btnGetAttendance" value="Get Attendance" onclick="GetAttendance()" />

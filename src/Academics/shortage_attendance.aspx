@@ -155,6 +155,7 @@
         id.selectedIndex=-1;
         document.getElementById('DivEmptyTable').innerHTML='';
     }
+    function _onCancelClick() { _refreshReport(); }
     // The course list, and the branches and semesters of the chosen course, from the course picker's lists.
     function _fillCourses()
     {

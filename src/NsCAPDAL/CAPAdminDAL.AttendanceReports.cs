@@ -291,24 +291,35 @@ namespace NsCAPDAL
 
         /// <summary>
         /// A student's performance so far: [0] periods held and [1] attended per subject (a column per
-        /// short form), [2] exam marks (none are recorded here), [3] achievements (DOA, Remarks), [4]
-        /// paper presentations (none recorded), [5] the student (StudentName, CourseName,
-        /// SemesterName, BranchName), [6] subjects, [7] exams (none), [8] labs (SubjectId, TotalLabs).
+        /// short form), [2] exam marks (ExamId, then a column per short form; 250: absent), [3]
+        /// achievements (DOA, Remarks), [4] paper presentations (PresentationDate, Remarks), [5] the
+        /// student (StudentName, CourseName, SemesterName, BranchName), [6] subjects, [7] the exams
+        /// with marks (ExamId, ExamName), [8] labs (SubjectId, TotalLabs).
         /// </summary>
         public DataSet ShowStudentPresentPerformance(string rollNo)
         {
             DataSet attendance = StudentMonth(rollNo, DateTime.MinValue, DateTime.MaxValue, false);
             if (attendance == null)
                 return null;
-            DataSet read = DBHelper.GetDataSet("SELECT 0 AS ExamId FROM students WHERE 1 = 0;"
+            const string marksOfClass = " FROM exammarks m JOIN students s ON s.StudentId = m.StudentId JOIN subjects sub ON sub.SubjectId = m.SubjectId"
+                + " AND sub.CourseId = s.CourseId AND sub.BranchId = s.BranchId AND sub.SemesterId = s.SemesterId WHERE s.RollNo = @roll";
+            DataSet read = DBHelper.GetDataSet("SELECT m.ExamId, IF(sub.ShortForm = '', sub.SubjectCode, sub.ShortForm) AS ShortForm, m.Marks" + marksOfClass + ";"
                 + " SELECT DATE_FORMAT(a.DOA, '%d/%m/%Y') AS DOA, a.Remarks FROM studentachievements a JOIN students s ON s.StudentId = a.StudentId WHERE s.RollNo = @roll ORDER BY a.DOA;"
-                + " SELECT '' AS PresentationDate, '' AS Remarks FROM students WHERE 1 = 0;"
+                + " SELECT DATE_FORMAT(p.PresentationDate, '%d/%m/%Y') AS PresentationDate, p.Remarks FROM paperpresentations p JOIN students s ON s.StudentId = p.StudentId WHERE s.RollNo = @roll ORDER BY p.PresentationDate;"
                 + " SELECT s.StudentName, c.CourseName, sem.SemesterName, COALESCE(b.BranchName, '') AS BranchName, COALESCE(b.BranchName, '') AS Branch FROM students s JOIN courses c ON c.CourseId = s.CourseId"
                 + " JOIN semesters sem ON sem.SemesterId = s.SemesterId LEFT JOIN branches b ON b.BranchId = s.BranchId WHERE s.RollNo = @roll;"
-                + " SELECT 0 AS ExamId, '' AS ExamName FROM students WHERE 1 = 0", "@roll", rollNo);
+                + " SELECT e.ExamId, e.ExamName FROM exams e WHERE e.ExamId IN (SELECT m.ExamId" + marksOfClass + ") ORDER BY e.ExamId", "@roll", rollNo);
             DataTable[] a = { attendance.Tables[1], attendance.Tables[2], attendance.Tables[3], attendance.Tables[4] };
             attendance.Tables.Clear();
-            return Tables(read, a[0], a[1], read.Tables[0], read.Tables[1], read.Tables[2], read.Tables[3], a[2], read.Tables[4], a[3]);
+            DataTable marks = new DataTable();
+            marks.Columns.Add("ExamId", typeof(int));
+            foreach (DataRow subject in a[2].Rows)
+                marks.Columns.Add(subject["ShortForm"].ToString());
+            foreach (DataRow exam in read.Tables[4].Rows)
+                marks.Rows.Add(exam["ExamId"]);
+            foreach (DataRow mark in read.Tables[0].Rows)
+                marks.Select("ExamId = " + mark["ExamId"])[0][mark["ShortForm"].ToString()] = mark["Marks"];
+            return Tables(read, a[0], a[1], marks, read.Tables[1], read.Tables[2], read.Tables[3], a[2], read.Tables[4], a[3]);
         }
 
         /// <summary>The sections of a branch of a batch (noofsections).</summary>

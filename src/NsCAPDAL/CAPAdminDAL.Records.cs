@@ -9,7 +9,7 @@ namespace NsCAPDAL
     {
         static DateTime PageDate(string date)
         {
-            return DateTime.ParseExact(date, "MM/dd/yyyy", CultureInfo.InvariantCulture);
+            return DateTime.ParseExact(date, "M/d/yyyy", CultureInfo.InvariantCulture);
         }
 
         /// <summary>All departments, or the one with departmentId when it is above 0.</summary>

@@ -7,10 +7,10 @@ namespace NsCAPDAL
     /// <summary>Opens connections to the database named by the "CAPConnection" connection string of Web.config.</summary>
     internal static class DBHelper
     {
-        /// <summary>A dd/MM/yyyy date, as the pages' text boxes hold it.</summary>
+        /// <summary>A dd/MM/yyyy date, as the pages' text boxes hold it (one or two digits for day and month).</summary>
         public static System.DateTime IndianDate(string date)
         {
-            return System.DateTime.ParseExact(date, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
+            return System.DateTime.ParseExact(date, "d/M/yyyy", System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public static MySqlConnection GetConnection()
