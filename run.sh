@@ -29,7 +29,8 @@ mysql academics < "$top/db/schema.sql"
 # Build, then serve a copy that www-data can read
 dotnet build "$top/src/Academics.csproj" -nologo -v q -clp:ErrorsOnly
 if [ -f "$run/apache.pid" ]; then apache2 -f "$run/apache.conf" -k stop || true; sleep 2; fi
-pkill -f mod-mono-server4 || true
+# the site's own mono server, started with the run folder's socket (stopping Apache leaves it running)
+pkill -f "mod-mono-server4.exe --filename $run/mod_mono_server" || true
 rm -rf "$site" "$run" && mkdir -p "$site" "$run"
 cp -a "$top/src/." "$site/" && rm -rf "$site/obj"
 # folders the pages write to

@@ -456,3 +456,18 @@ CREATE TABLE IF NOT EXISTS resources (
   FileExtension VARCHAR(10) NOT NULL,
   UploadedOn DATETIME NOT NULL
 );
+
+-- Files and videos a faculty member uploads for a faculty course (uploadresources.aspx?facultycourseid=N);
+-- cap_facultylogin gives the faculty id by login name (the employee code).
+CREATE TABLE IF NOT EXISTS cap_facultyresources (
+  FacultyResourceId INT AUTO_INCREMENT PRIMARY KEY,
+  ResourceName VARCHAR(200) NOT NULL,
+  FacultyId INT NOT NULL,
+  FacultyCourseId INT NOT NULL,
+  ResourceType INT NOT NULL,
+  URL VARCHAR(300) NOT NULL,
+  ModifiedBy INT NULL,
+  ModifiedDt DATETIME NOT NULL
+);
+
+CREATE OR REPLACE VIEW cap_facultylogin AS SELECT EmployeeId AS facultyid, EmployeeCode AS emailid FROM employees;

@@ -43,6 +43,12 @@ public partial class General
         return section.ToString();
     }
 
+    /// <summary>The logged-in user's login name (the session's UserCode).</summary>
+    public string loginName
+    {
+        get { return Convert.ToString(HttpContext.Current.Session["UserCode"]); }
+    }
+
     public static string ConvertIntegerToRoman(int number)
     {
         int[] values = { 1000, 900, 500, 400, 100, 90, 50, 40, 10, 9, 5, 4, 1 };

@@ -2,7 +2,7 @@ namespace AcademicsTests;
 
 public class DocumentTests
 {
-    static readonly string SiteDir = Environment.GetEnvironmentVariable("ACADEMICS_SITE_DIR") ?? "/var/www/academics";
+    internal static readonly string SiteDir = Environment.GetEnvironmentVariable("ACADEMICS_SITE_DIR") ?? "/var/www/academics";
     const string Certificate = "Academics_enquirycertificate";
 
     /// <summary>A student (father Ramesh) in the II Year of a 4-year course whose year's fees are 35000 tuition and 5000.50 special.</summary>
@@ -67,7 +67,8 @@ public class DocumentTests
     {
         var (c, _, dept) = StudentWithFees();
         var site = new Site();
-        await site.Login(Site.Employee(dept).Code, "pw");
+        var teacher = Site.Employee(dept);
+        await site.Login(teacher.Code, "pw");
         string path = $"/Academics/uploadresources.aspx?ResourceType=3&CourseId={c.Course}&BranchId={c.Branch}&SemId={c.Semester}";
         string title = "Notes" + c.Course;
         var fields = new Dictionary<string, string> { ["ctl00$CapPlaceHolder$txtResTitle"] = title, ["ctl00$CapPlaceHolder$rbtResFileType"] = "rbtFile", ["ctl00$CapPlaceHolder$upload"] = "Upload" };
@@ -88,6 +89,16 @@ public class DocumentTests
         fields["ctl00$CapPlaceHolder$txtResTitle"] = "../../escape";
         Assert.Contains("Invalid resource title", await (await site.PostFile(path, await site.Get(path), fields, "ctl00$CapPlaceHolder$fileUploader", "x.pdf", "x")).Content.ReadAsStringAsync());
         Assert.Contains("id=\"txtUserCode\"", await new Site().Get(path));
+
+        // For a faculty course: under the file's own name in its folder, recorded with the uploader.
+        string forCourse = $"/Academics/uploadresources.aspx?facultycourseid={c.Course}";
+        fields["ctl00$CapPlaceHolder$txtResTitle"] = "Syllabus";
+        await site.PostFile(forCourse, await site.Get(forCourse), fields, "ctl00$CapPlaceHolder$fileUploader", "syllabus.pdf", "pdf");
+        Assert.True(File.Exists(Path.Combine(SiteDir, "Academics", "ResourceFiles", "Content", c.Course.ToString(), "syllabus.pdf")));
+        Assert.Equal(teacher.Id, Convert.ToInt32(Site.Scalar("SELECT ModifiedBy FROM cap_facultyresources WHERE FacultyCourseId = @c AND URL = 'syllabus.pdf' AND ResourceType = 1", ("@c", c.Course))));
+        Assert.Contains("File with same name already exists.", await (await site.PostFile(forCourse, await site.Get(forCourse), fields, "ctl00$CapPlaceHolder$fileUploader", "syllabus.pdf", "pdf")).Content.ReadAsStringAsync());
+        string outside = "/Academics/uploadresources.aspx?facultycourseid=../../x";
+        Assert.Contains("Invalid course.", await (await site.PostFile(outside, await site.Get(outside), fields, "ctl00$CapPlaceHolder$fileUploader", "x.pdf", "x")).Content.ReadAsStringAsync());
     }
 
     [Fact]
@@ -108,7 +119,8 @@ public class DocumentTests
     {
         var (c, student, dept) = StudentWithFees();
         var site = new Site();
-        await site.Login(Site.Employee(dept).Code, "pw");
+        var staff = Site.Employee(dept);
+        await site.Login(staff.Code, "pw");
         Assert.Contains("Marks Report", await site.Get("/Academics/marks_report.aspx"));
         string page = await site.Get("/Academics/GenerateStudentBarcode.aspx");
         var fields = new Dictionary<string, string> { ["ctl00$CapPlaceHolder$rbtPeople"] = "rbtStd", ["ctl00$CapPlaceHolder$drpCourse"] = c.Course.ToString(),
@@ -124,6 +136,14 @@ public class DocumentTests
             byte[] pdf = await response.Content.ReadAsByteArrayAsync();
             Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(pdf, 0, 4));
         }
+        // All staff of all departments: the sheet's barcodes carry their codes as text in the PDF's compressed streams.
+        var sheet = await site.PostFile("/Academics/GenerateStudentBarcode.aspx", branches, new(fields) { ["ctl00$CapPlaceHolder$rbtPeople"] = "rbtEmp", ["ctl00$CapPlaceHolder$Button1"] = "Barcodes" }, "unused", "none.txt", "");
+        byte[] staffPdf = await sheet.Content.ReadAsByteArrayAsync();
+        string raw = System.Text.Encoding.Latin1.GetString(staffPdf), text = "";
+        foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(raw, "(?<!end)stream\r?\n"))
+            try { text += new StreamReader(new System.IO.Compression.ZLibStream(new MemoryStream(staffPdf, m.Index + m.Length, raw.IndexOf("endstream", m.Index) - m.Index - m.Length), System.IO.Compression.CompressionMode.Decompress)).ReadToEnd(); }
+            catch (InvalidDataException) { }
+        Assert.Contains($"({staff.Code})", text);
         Assert.Equal(System.Text.Json.JsonValueKind.Null, (await site.Ajax("Academics_GenerateStudentBarcode", "GetAllAttendence", c.Course, c.Branch, c.Semester, 1, "B.Tech", "CSE")).ValueKind);
     }
 }

@@ -30,6 +30,13 @@ public class FeedbackTests
         Assert.Equal("", await site.AjaxText(Feedback, "InsertFeedback", new[] { c.Subject1 }, new[] { teacher.Id }, new[] { 1, 2 }, new[] { "4", "5" }, new[] { "4", "5" }, 1, new[] { 1 }, new[] { 3 }));
         Assert.Equal(9, Convert.ToInt32(Site.Scalar("SELECT SUM(d.GradePoints) FROM studentfeedback f JOIN studentfeedbackdetails d ON d.SerialNo = f.SerialNo WHERE f.StudentId = @s", ("@s", student.Id))));
         Assert.Contains("You have already given the feedback of this term", await site.AjaxText(Feedback, "ShowSubjectsAndQuestions", 1));
+
+        // In the next semester its term 1 is offered again.
+        int semester2 = Site.Id("INSERT INTO semesters (CourseId, SemesterName, Batch) VALUES (@c, 'II Sem', 2026)", ("@c", c.Course));
+        int subject = Site.Id("INSERT INTO subjects (SubjectCode, SubjectName, CourseId, BranchId, SemesterId) VALUES ('CS201', 'Data Structures', @c, @b, @s)", ("@c", c.Course), ("@b", c.Branch), ("@s", semester2));
+        Site.Period(c with { Semester = semester2 }, 1, 1, subject, teacher.Id);
+        Site.Sql("UPDATE students SET SemesterId = @s WHERE StudentId = @id", ("@s", semester2), ("@id", student.Id));
+        Assert.Contains($"<td id='{subject}' title='Teacher One'><span name='{teacher.Id}'>CS201</span></td>", await site.AjaxText(Feedback, "ShowSubjectsAndQuestions", 1));
     }
 
     [Fact]

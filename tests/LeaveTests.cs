@@ -42,6 +42,11 @@ public class LeaveTests
 
         var adminSite = new Site();
         await adminSite.Login(admin.Code, "pw");
+        // The department chosen as fillstaff() does: by its place in the list after "All".
+        int place = Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM departments WHERE DepartmentId <= @d", ("@d", dept)));
+        string chosen = await adminSite.AjaxText(Report, "showReport", "01/12/2026", "31/12/2026", place, -1);
+        Assert.Contains($"<option selected=\"selected\" value=\"{dept}\">CSE</option>", chosen);
+        Assert.Contains("<option selected=\"selected\" value=\"0\">All</option>", chosen);
         string report = await adminSite.AjaxText(Report, "showReportDetails", "01/12/2026", "31/12/2026", dept, teacher.Id);
         Assert.Contains("<td class = 'cellBorder'>Asha</td><td class = 'cellBorder'>CSE</td><td class = 'cellBorder'>14/12/2026</td>", report);
         Assert.Contains("<td class = 'cellBorder'>Bala</td><td class = 'cellBorder'>CSE</td><td class = 'cellBorder'>Maths</td>", report);

@@ -28,6 +28,11 @@ public class RecordsTests
         Assert.Contains("Guide G</td><td align='left'><a href='#' class='spanLink' onclick='viewReview(", projects);
         Assert.Contains("<td align='left'>01/10/2026</td><td align='left' style='height:20px'>On track</td>", projects);
         Assert.DoesNotContain("Elsewhere", projects);
+
+        Site.Sql("UPDATE projects SET FileExtension = '.pdf' WHERE ProjectId = @p", ("@p", project));
+        Directory.CreateDirectory(Path.Combine(DocumentTests.SiteDir, "ProjectReviews"));
+        File.WriteAllText(Path.Combine(DocumentTests.SiteDir, "ProjectReviews", $"Project_{project}_{guide.Id}.pdf"), "pdf");
+        Assert.Contains($"<option value='../ProjectReviews/Project_{project}_{guide.Id}.pdf'>Heat engine</option>", await site.AjaxText("Academics_projreviewreport", "FillGuideProjects", guide.Id));
     }
 
     [Fact]

@@ -146,7 +146,7 @@ public partial class Academics_SubstituteRequestReport : System.Web.UI.Page
                     ddlstaff.DataSource = objAdmin.showAllStaff(deptid);
                     ddlstaff.DataBind();
                     ddlstaff.Style.Value = "width:auto";
-                    ddlstaff.Items.Insert(0, li);
+                    ddlstaff.Items.Insert(0, new ListItem("All", "0"));
                     ddlstaff.ID = "ddlstaff";
                     if (staffid == -1)
                     {
@@ -348,7 +348,7 @@ public partial class Academics_SubstituteRequestReport : System.Web.UI.Page
                     ddlstaff.DataSource = objAdmin.showAllStaff(deptid);
                     ddlstaff.DataBind();
                     ddlstaff.Style.Value = "width:auto";
-                    ddlstaff.Items.Insert(0, li);
+                    ddlstaff.Items.Insert(0, new ListItem("All", "0"));
                     ddlstaff.ID = "ddlstaff";
                     if (staffid == -1)
                     {
@@ -478,7 +478,7 @@ public partial class Academics_SubstituteRequestReport : System.Web.UI.Page
         ddlstaff.DataValueField = "EID";
         ddlstaff.DataSource = objAdmin.showAllStaff(deptid);
         ddlstaff.DataBind();
-        ddlstaff.Items.Insert(0, li);
+        ddlstaff.Items.Insert(0, new ListItem("All", "0"));
         if (staffid != -1)
         {
             ddlstaff.SelectedIndex = staffid;

@@ -10,7 +10,8 @@ function _employeeId()
 }
 function AchievementsOnLoad()
 {
-    if (document.getElementById('<%= ddlDepartment.ClientID %>') == null) FillAchievements();
+    var ddl = document.getElementById('<%= ddlDepartment.ClientID %>');
+    if (ddl == null || ddl.options.length == 0) FillAchievements();
 }
 function FillEmployees(controlid)
 {

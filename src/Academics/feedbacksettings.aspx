@@ -44,7 +44,7 @@ function onDeleteSettingClick(element)
 </script>
 <table align="center">
     <tr><td colspan="2" align="center"><span class="reportMainHeading">Feedback Settings</span></td></tr>
-    <uc1:CourseBranchSemester ID="CourseBranchSemester1" runat="server" />
+    <uc1:CourseBranchSemester ID="CourseBranchSemester1" runat="server" CourseMethods="showSettings()" />
     <tr id="trnew" style="display:none"><td align="right">Phase:</td><td align="left">
         <select id="ddlterm"><option value="1">1</option><option value="2">2</option></select>
         From (dd/mm/yyyy): <input type="text" id="txtfdate" /> To: <input type="text" id="txttdate" />

@@ -28,6 +28,7 @@ function _onShowClick()
     if ($('#ddlSemester').val() == '-1' || $('#ddlElective').val() == '-1') { alert('Please select the semester and the elective'); return; }
     $('#divTimeTable').html(Academics_mbaspetimetable.ShowTimeTable(_course(), _branch(), parseInt($('#ddlSemester').val()), parseInt($('#ddlSection').val()),
         parseInt($('#ddlElective').val()), AllowNew, AllowEdit).value);
+    $('#tblShow').show();
 }
 function _onEditClick()
 {

@@ -7,11 +7,17 @@ function _fillFaculty(ddl)
     $('#divfaculty').html(Academics_projreviewreport.FillFaculties(parseInt(ddl.value)).value);
     $('#divprojects').html(Academics_projreviewreport.FillProjects(parseInt(ddl.value)).value);
 }
-// A guide picked in the list marks the reviews they posted.
+// A guide picked in the list: their projects, and the reviews they posted marked.
 function _fillProjects(ddl)
 {
     var name = ddl.options[ddl.selectedIndex].text;
+    $('#divguideprojects').html(Academics_projreviewreport.FillGuideProjects(parseInt(ddl.value)).value);
     $('#divprojects td:first-child').each(function() { this.style.fontWeight = this.innerText == name ? 'bold' : ''; });
+}
+// The Download link of the chosen project's document, shown when it has one.
+function _setLinkPath(ddl)
+{
+    $('#lnkDownLoad').attr('href', ddl.value).toggle(ddl.value != '' && ddl.value != '0');
 }
 function viewReview(reviewId, projectId, employeeId)
 {
@@ -25,7 +31,7 @@ function showDocument(link)
 <table align="center" width="95%">
     <tr><td align="center"><span class="reportMainHeading">Project Reviews</span></td></tr>
     <tr><td align="center">Department: <asp:DropDownList ID="ddlDept" runat="server" /></td></tr>
-    <tr><td align="center"><div id="divfaculty"></div></td></tr>
+    <tr><td align="center"><div id="divfaculty"></div><div id="divguideprojects"></div></td></tr>
     <tr><td align="center"><div id="divprojects"></div></td></tr>
 </table>
 </asp:Content>

@@ -50,6 +50,48 @@ public partial class Academics_projreviewreport : System.Web.UI.Page
         return sb.ToString();
     }
 
+    /// <summary>The guide's projects in a list, each with its document's link when the file exists.</summary>
+    [AjaxMethod(HttpSessionStateRequirement.Read)]
+    public string FillGuideProjects(int FacultyId)
+    {
+        StringBuilder sb = new StringBuilder();
+        objAdmin = new CAPAdminDAL();
+        string msg = "";
+
+        DataTable dt = objAdmin.GetProjectsByGuideId(FacultyId, out msg);
+        if (msg == "")
+        {
+            if (dt.Rows.Count > 0)
+            {
+                sb.Append("<table>");
+                sb.Append("<tr><td align='left'>");
+                sb.Append("<select id='ddlProject' onchange='_setLinkPath(this)'>" +
+                                "<option value='0'>[ Select Project ]</option>");
+                string link;
+                foreach (DataRow dr in dt.Rows)
+                {
+                    link = string.Empty;
+                    if (dr["fileextension"].ToString() != string.Empty)                   
+                    {
+                        link = "Project_" + dr["projectid"].ToString() + "_" + FacultyId + dr["fileextension"].ToString();
+                        link = HttpContext.Current.Server.MapPath(link).Replace("ajax", "ProjectReviews");
+                        if (!File.Exists(link))
+                            link = string.Empty;
+                        else link ="../ProjectReviews/Project_" + dr["ProjectId"].ToString() + "_" 
+                                                + FacultyId + dr["FileExtension"].ToString();
+                    }
+                    sb.Append("<option value='"+ link +"'>" + dr["ProjectName"].ToString() + "</option>");
+                }
+                sb.Append("</select>");
+                sb.Append("</td></tr>");
+                sb.Append("<tr><td align='left'><a href='#' id='lnkDownLoad' class='spanLink' style='display:none' >Download</a></td></tr>");
+            }
+            else sb.Append("<span class='style24'>No projects...</span>");
+        } else
+            sb.Append("<span class='style24'>" + msg + "</span>");
+        return sb.ToString();
+    }
+
     /// <summary>
     /// CAPAdminDAL object to provide all database operations
     /// </summary>

@@ -14,6 +14,74 @@ using System.Collections.Generic;
 
 public partial class Academics_uploadresources : System.Web.UI.Page
 {
+    /// <summary>The logged-in user (loginName) and the data layer that SaveResources records the upload with.</summary>
+    General cmn = new General();
+    CAPAdminDAL DALObject = new CAPAdminDAL();
+
+    /// <summary>Upload for a faculty course (the query string's facultycourseid), under the file's own name.</summary>
+    private void SaveFile()
+    {
+        string folderpath;
+        string basepath;
+        if (rbtFile.Checked)
+        {
+            basepath = Server.MapPath("~/Academics/ResourceFiles/Content");
+        }
+        else
+        {
+            basepath = Server.MapPath("~/Academics/ResourceFiles/Videos");
+        }
+        folderpath = Path.GetFullPath(Path.Combine(basepath, "" + Request.QueryString["facultycourseid"]));
+        if (!IsWithinFolder(basepath, folderpath))
+        {
+            lblError.Text = "Invalid course.";
+            return;
+        }
+        if (!Directory.Exists(folderpath))
+        {
+            Directory.CreateDirectory(folderpath);
+        }
+
+        if (fileUploader.PostedFile != null && fileUploader.PostedFile.FileName != "")
+        {
+            string fileName = Path.GetFileName(fileUploader.PostedFile.FileName);
+
+            if (File.Exists(folderpath + "\\" + fileName))
+            {
+                lblError.Text = "File with same name already exists.";
+                return;
+            }
+            fileUploader.PostedFile.SaveAs(folderpath + "\\" + fileName);
+            this.SaveResources(fileName);
+        }
+    }
+    private static bool IsWithinFolder(string basepath, string fullpath)
+    {
+        string sep = Path.DirectorySeparatorChar.ToString();
+        string root = Path.GetFullPath(basepath).TrimEnd(Path.DirectorySeparatorChar) + sep;
+        string target = fullpath.TrimEnd(Path.DirectorySeparatorChar) + sep;
+        return target.StartsWith(root, StringComparison.OrdinalIgnoreCase);
+    }
+    private void SaveResources(string filename)
+    {
+        int facultyCourseId;
+        int.TryParse(Request.QueryString["facultycourseid"], out facultyCourseId);
+        string strSQL = "insert into cap_facultyresources (FacultyResourceId,ResourceName,FacultyId,FacultyCourseId,ResourceType,URL,ModifiedBy,ModifiedDt)";
+              strSQL +=" select Max(case when FacultyResourceId is null then 0 else FacultyResourceId end)+1," + 
+                     "'" + txtResTitle.Text.Trim().Replace("'", "''") + "',0," + facultyCourseId + ",";
+        if (rbtFile.Checked)
+        {
+            strSQL = strSQL + "1,";
+        }
+        else
+        {
+            strSQL = strSQL + "2,";
+        }
+        strSQL = strSQL + "'" + filename.Replace("'", "''") + "'," +
+            "(select facultyid from cap_facultylogin where emailid= '" + ("" + cmn.loginName).Replace("'", "''") +
+            "'),now() from cap_facultyresources";
+        DALObject.ExecuteNonQuery(strSQL);
+    }
 
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -78,6 +146,11 @@ public partial class Academics_uploadresources : System.Web.UI.Page
     }
     protected void upload_Click(object sender, EventArgs e)
     {
+        if (Request.QueryString["facultycourseid"] != null)
+        {
+            this.SaveFile();
+            return;
+        }
         int recId = 0;
         int ResType = 3;
         if (rbtVideo.Checked)

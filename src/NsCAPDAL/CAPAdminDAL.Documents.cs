@@ -7,6 +7,12 @@ namespace NsCAPDAL
     /// <summary>Certificates and letters of students, uploaded resources, parents' addresses.</summary>
     public partial class CAPAdminDAL
     {
+        /// <summary>Runs a statement that a page builds itself (its SQL as given) on the site's connection.</summary>
+        public int ExecuteNonQuery(string sql)
+        {
+            return DBHelper.Execute(sql);
+        }
+
         const string StudentClassSql = " FROM students s JOIN courses c ON c.CourseId = s.CourseId JOIN semesters sem ON sem.SemesterId = s.SemesterId"
             + " LEFT JOIN courseyears y ON y.YearId = sem.YearId LEFT JOIN branches b ON b.BranchId = s.BranchId";
 

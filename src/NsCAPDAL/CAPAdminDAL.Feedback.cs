@@ -80,10 +80,11 @@ namespace NsCAPDAL
             return DBHelper.GetTable("SELECT SerialNo AS serialno, GeneralDescription FROM feedbackactivities ORDER BY SerialNo");
         }
 
-        /// <summary>The subjects of the student's class with their teachers; errorMessage when the term's feedback is given already.</summary>
+        /// <summary>The subjects of the student's class with their teachers; errorMessage when the term's feedback on them is given already.</summary>
         public DataTable GetSubjectsAndFacultiesByRollNo(string rollNo, int termId, ref string errorMessage)
         {
-            if (Convert.ToInt32(DBHelper.GetTable("SELECT COUNT(*) FROM studentfeedback f JOIN students st ON st.StudentId = f.StudentId WHERE st.RollNo = @roll AND f.TermId = @term",
+            if (Convert.ToInt32(DBHelper.GetTable("SELECT COUNT(*) FROM studentfeedback f JOIN students st ON st.StudentId = f.StudentId JOIN subjects sub ON sub.SubjectId = f.SubjectId"
+                + " AND sub.CourseId = st.CourseId AND sub.BranchId = st.BranchId AND sub.SemesterId = st.SemesterId WHERE st.RollNo = @roll AND f.TermId = @term",
                 "@roll", rollNo, "@term", termId).Rows[0][0]) > 0)
             {
                 errorMessage = "You have already given the feedback of this term";

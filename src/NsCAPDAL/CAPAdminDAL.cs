@@ -65,7 +65,7 @@ namespace NsCAPDAL
             message = "";
             try
             {
-                return DBHelper.GetTable("SELECT ProjectId, ProjectName FROM projects WHERE GuideId = @guide ORDER BY ProjectName", "@guide", guideId);
+                return DBHelper.GetTable("SELECT ProjectId, ProjectName, FileExtension FROM projects WHERE GuideId = @guide ORDER BY ProjectName", "@guide", guideId);
             }
             catch (Exception ex)
             {

@@ -7,10 +7,10 @@ namespace NsCAPDAL
 {
     public partial class CAPEmpDAL
     {
-        /// <summary>Staff of a department of one staff type (EmployeeId, EmployeeName, EmployeeCode, Designation).</summary>
+        /// <summary>Staff of a department (0: all) of one staff type ('0': all) (EmployeeId, EmployeeName, EmployeeCode, Designation).</summary>
         public DataTable GetEmployeeList(int departmentId, char staffType)
         {
-            return DBHelper.GetTable("SELECT EmployeeId, EmployeeName, EmployeeCode, Designation FROM employees WHERE DepartmentId = @dept AND StaffType = @type ORDER BY EmployeeName",
+            return DBHelper.GetTable("SELECT EmployeeId, EmployeeName, EmployeeCode, Designation FROM employees WHERE (@dept = 0 OR DepartmentId = @dept) AND (@type = '0' OR StaffType = @type) ORDER BY EmployeeName",
                 "@dept", departmentId, "@type", staffType.ToString());
         }
 

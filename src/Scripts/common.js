@@ -1,9 +1,9 @@
 // Script functions shared by the Academics pages (loaded by CAPMaster.master).
 
-// The check boxes in column `col` of the table's rows from `firstRow` on (default 1, after the header).
-function _columnCheckBoxes(tableId, col, firstRow) {
+// The check boxes in column `col` of the table's rows after the header row `headerRow` (default 0).
+function _columnCheckBoxes(tableId, col, headerRow) {
     var boxes = [], rows = document.getElementById(tableId).rows;
-    for (var i = firstRow || 1; i < rows.length; i++) {
+    for (var i = (headerRow || 0) + 1; i < rows.length; i++) {
         var cell = rows[i].cells[col];
         var box = cell ? cell.querySelector("input[type='checkbox']") : null;
         if (box != null) boxes.push(box);
@@ -12,16 +12,16 @@ function _columnCheckBoxes(tableId, col, firstRow) {
 }
 
 // The header check box ticks or clears every row's check box in its column.
-function OnClickHeaderCheckBox(tableId, col, header, firstRow) {
-    var boxes = _columnCheckBoxes(tableId, col, firstRow);
+function OnClickHeaderCheckBox(tableId, col, header, headerRow) {
+    var boxes = _columnCheckBoxes(tableId, col, headerRow);
     for (var i = 0; i < boxes.length; i++) boxes[i].checked = header.checked;
 }
 
 // The header check box of the column is ticked when every row's check box is.
-function OnClickRowCheckBox(tableId, col, firstRow) {
-    var boxes = _columnCheckBoxes(tableId, col, firstRow), all = boxes.length > 0;
+function OnClickRowCheckBox(tableId, col, headerRow) {
+    var boxes = _columnCheckBoxes(tableId, col, headerRow), all = boxes.length > 0;
     for (var i = 0; i < boxes.length; i++) all = all && boxes[i].checked;
-    var header = document.getElementById(tableId).rows[(firstRow || 1) - 1].querySelector("input[type='checkbox']");
+    var header = document.getElementById(tableId).rows[headerRow || 0].querySelector("input[type='checkbox']");
     if (header != null) header.checked = all;
 }
 
