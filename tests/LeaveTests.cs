@@ -6,7 +6,8 @@ public class LeaveTests
 
     static (int Dept, (int Id, string Code) Teacher) TeacherWithLeaves()
     {
-        int dept = Site.Department("CSE");
+        Site.Sql("DELETE FROM departments WHERE DepartmentId = @d", ("@d", Site.Department("Old")));   // ids not in list order
+        int dept = Site.Department("CSE (AI&ML)");
         var teacher = Site.Employee(dept, name: "Asha");
         Site.Sql("INSERT IGNORE INTO leavetypes VALUES (1, 'Casual Leave', '12 per year')");
         Site.Sql("INSERT INTO leaveeligibility VALUES (@e, 1, 12)", ("@e", teacher.Id));
@@ -35,21 +36,25 @@ public class LeaveTests
         var substituteSite = new Site();
         await substituteSite.Login(substitute.Code, "pw");
         string requests = await substituteSite.AjaxText(Accept, "showRequests");
-        Assert.Contains("<td>Asha</td><td>CSE</td><td>B.Tech_CSE_I Sem- A</td><td>2</td>", requests);
+        Assert.Contains("<td>Asha</td><td>CSE (AI&amp;ML)</td><td>B.Tech_CSE_I Sem- A</td><td>2</td>", requests);
         int requestId = Convert.ToInt32(Site.Scalar("SELECT ID FROM substitutes WHERE PEID = @p", ("@p", substitute.Id)));
+        Assert.Equal("Sorry. This request was not sent to you.", await site.AjaxText(Accept, "acceptRequest", requestId, c.Subject2));
         Assert.Equal("Request accepted", await substituteSite.AjaxText(Accept, "acceptRequest", requestId, c.Subject2));
         Assert.Contains("<td>Accepted</td>", await substituteSite.AjaxText(Accept, "showRequests"));
 
         var adminSite = new Site();
         await adminSite.Login(admin.Code, "pw");
-        // The department chosen as fillstaff() does: by its place in the list after "All".
-        int place = Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM departments WHERE DepartmentId <= @d", ("@d", dept)));
-        string chosen = await adminSite.AjaxText(Report, "showReport", "01/12/2026", "31/12/2026", place, -1);
-        Assert.Contains($"<option selected=\"selected\" value=\"{dept}\">CSE</option>", chosen);
+        // The department chosen as fillstaff() does: by its value.
+        string chosen = await adminSite.AjaxText(Report, "showReport", "01/12/2026", "31/12/2026", dept, -1);
+        Assert.Contains($"<option selected=\"selected\" value=\"{dept}\">CSE (AI&amp;ML)</option>", chosen);
         Assert.Contains("<option selected=\"selected\" value=\"0\">All</option>", chosen);
+        Assert.Contains($"<option selected=\"selected\" value=\"{teacher.Id}\">Asha</option>", await adminSite.AjaxText(Report, "showReport", "01/12/2026", "31/12/2026", dept, teacher.Id));
         string report = await adminSite.AjaxText(Report, "showReportDetails", "01/12/2026", "31/12/2026", dept, teacher.Id);
-        Assert.Contains("<td class = 'cellBorder'>Asha</td><td class = 'cellBorder'>CSE</td><td class = 'cellBorder'>14/12/2026</td>", report);
-        Assert.Contains("<td class = 'cellBorder'>Bala</td><td class = 'cellBorder'>CSE</td><td class = 'cellBorder'>Maths</td>", report);
+        Assert.Contains("<td class = 'cellBorder'>Asha</td><td class = 'cellBorder'>CSE (AI&amp;ML)</td><td class = 'cellBorder'>14/12/2026</td>", report);
+        Assert.Contains("<td class = 'cellBorder'>Bala</td><td class = 'cellBorder'>CSE (AI&amp;ML)</td><td class = 'cellBorder'>Maths</td>", report);
+        Assert.Contains("<td class = 'cellBorder'>Asha</td>", await adminSite.AjaxText(Report, "getReport", admin.Id, "01/12/2026", "31/12/2026", dept, teacher.Id));
+        // getReport shows what the logged-in user may see, whatever id the caller names
+        Assert.Contains("No Substitutes requests", await substituteSite.AjaxText(Report, "getReport", admin.Id, "01/12/2026", "31/12/2026", -1, -1));
         Assert.Contains("No Substitutes requests", await site.AjaxText(Report, "showReport", "01/01/2026", "30/11/2026", -1, -1));
     }
 
@@ -77,6 +82,11 @@ public class LeaveTests
         int slno = Convert.ToInt32(Site.Scalar("SELECT SlNo FROM staffleaves WHERE EmployeeId = @e", ("@e", teacher.Id)));
         Assert.Contains($"<td>09/12/2026</td><td>09/12/2026</td><td>0.5</td>", details);
         Assert.Contains($"<input type='checkbox' value='{slno}' name='leaveslno'>", details);
+        Site.Sql("UPDATE staffleaves SET HODRemarks = 'See <circular>' WHERE SlNo = @s", ("@s", slno));
+        Assert.Contains("<td>See &lt;circular&gt;</td>", await site.AjaxText(Leave, "ShowStaffLeaveDetails", 1, "a"));
+        var other = new Site();
+        await other.Login(Site.Employee(dept).Code, "pw");
+        Assert.Equal("0 leave(s) cancelled", await other.AjaxText(Leave, "CancelLeave", new[] { slno }));   // not his leave
         Assert.Equal("1 leave(s) cancelled", await site.AjaxText(Leave, "CancelLeave", new[] { slno }));
         Assert.Contains("Cancelled", await site.AjaxText(Leave, "ShowStaffLeaveDetails", 1, "a"));
     }
@@ -93,6 +103,7 @@ public class LeaveTests
 
         string leaves = await site.AjaxText(Cancel, "showApprovedLeaves", teacher.Code);
         Assert.Contains("<td colspan='4'>Asha</td>", leaves);
+        Assert.Contains("<td colspan='4'>CSE (AI&amp;ML), </td>", leaves);
         Assert.Contains($"<input type ='checkbox' value='{approved}'", leaves);
         Assert.Contains("<td align='center'>02/11/2026</td><td align='center'>03/11/2026</td><td align='center'>2</td>", leaves);
         Assert.Equal("1 leave(s) cancelled", await site.AjaxText(Cancel, "CancelLeave", new[] { approved }));
@@ -110,6 +121,8 @@ public class LeaveTests
         Assert.Equal("SE", await site.AjaxText(Cancel, "CancelLeave", new[] { 1 }));
         Assert.Contains("Session expired. Please Login again.", await site.AjaxText(Accept, "showRequests"));
         Assert.Contains("Session expired. Please login again.", await site.AjaxText(Report, "showReport", "01/12/2026", "31/12/2026", -1, -1));
+        Assert.Equal("Session expired. Please Login again.", await site.AjaxText(Accept, "acceptRequest", 1, 1));
+        Assert.Contains("Session expired. Please login again.", await site.AjaxText(Report, "getReport", 1, "01/12/2026", "31/12/2026", -1, -1));
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
@@ -34,7 +35,7 @@ public partial class Academics_AcceptRequest : System.Web.UI.Page
         sbRequests.Append("<table id='tblRequests' cellpadding='2' cellspacing='0' class='popupTableSmall' >");
         if ((Session["LevelId"] != null) && (Session["UserId"] != null))
         {
-            int employeeID = Convert.ToInt16(Session["UserId"].ToString());
+            int employeeID = Convert.ToInt32(Session["UserId"].ToString());
             objAdmin = new CAPAdminDAL();
             DataTable dt = objAdmin.showSubstituteRequests(employeeID);
             if (dt != null && dt.Rows.Count > 0)
@@ -78,9 +79,9 @@ public partial class Academics_AcceptRequest : System.Web.UI.Page
                         acceptStatus = "Accept";
                     sbRequests.Append("<tr>");
                     sbRequests.Append("<td>" + index + "</td>");
-                    sbRequests.Append("<td>" + dr["EmployeeName"].ToString() + "</td>");
-                    sbRequests.Append("<td>" + dr["DepartmentName"].ToString() + "</td>");
-                    sbRequests.Append("<td>" + details + "</td>");
+                    sbRequests.Append("<td>" + HttpUtility.HtmlEncode(dr["EmployeeName"].ToString()) + "</td>");
+                    sbRequests.Append("<td>" + HttpUtility.HtmlEncode(dr["DepartmentName"].ToString()) + "</td>");
+                    sbRequests.Append("<td>" + HttpUtility.HtmlEncode(details) + "</td>");
                     sbRequests.Append("<td>" + dr["Period"].ToString() + "</td>");
                     sbRequests.Append("<td>" + htmlWriter.InnerWriter.ToString() + "</td>");
                     sbRequests.Append("<td>" + dr["RDate"].ToString() + "</td>");
@@ -105,12 +106,14 @@ public partial class Academics_AcceptRequest : System.Web.UI.Page
         return sbRequests.ToString();
     }
 
-    [Ajax.AjaxMethod]
+    [Ajax.AjaxMethod(Ajax.HttpSessionStateRequirement.Read)]
     public string acceptRequest(int ID, int SubjetID)
     {
         string result = "";
+        if (Session["UserId"] == null)
+            return "Session expired. Please Login again.";
         objAdmin = new CAPAdminDAL();
-        result = objAdmin.acceptRequest(ID, SubjetID);
+        result = objAdmin.acceptRequest(ID, SubjetID, Convert.ToInt32(Session["UserId"]));
         return result;
     }
 }

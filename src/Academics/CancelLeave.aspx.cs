@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Web;
 using System.Web.UI;
 using Ajax;
 using NsCAPDAL;
@@ -35,7 +36,7 @@ public partial class Academics_CancelLeave : System.Web.UI.Page
             objAdmin = new CAPAdminDAL();
             
             DataTable allLeaveData;
-                  allLeaveData = objAdmin.ShowApprovedLeaves(empcode, Convert.ToInt16(Session["UserId"]), out messg);
+                  allLeaveData = objAdmin.ShowApprovedLeaves(empcode, Convert.ToInt32(Session["UserId"]), out messg);
                   if (messg == "")
                   {
                           
@@ -44,8 +45,8 @@ public partial class Academics_CancelLeave : System.Web.UI.Page
                                 result.Append("<table id = 'tblleaves' cellpadding='2' cellspacing='0' class='popupTable' width='80%'>");
                           
                                 int i = 1;
-                                result.Append("<tr><td align='left' colspan='2'>Name:</td><td colspan='4'>" + allLeaveData.Rows[0]["employeename"].ToString() + "</td></tr>");
-                                result.Append("<tr><td align='left' colspan='2'>Department:</td><td colspan='4'>" + allLeaveData.Rows[0]["departmentname"].ToString() + ", " + allLeaveData.Rows[0]["designation"].ToString() + "</td></tr>");
+                                result.Append("<tr><td align='left' colspan='2'>Name:</td><td colspan='4'>" + HttpUtility.HtmlEncode(allLeaveData.Rows[0]["employeename"].ToString()) + "</td></tr>");
+                                result.Append("<tr><td align='left' colspan='2'>Department:</td><td colspan='4'>" + HttpUtility.HtmlEncode(allLeaveData.Rows[0]["departmentname"].ToString() + ", " + allLeaveData.Rows[0]["designation"].ToString()) + "</td></tr>");
                                 result.Append("<tr class='gvHeaderStyle'>");
                                 result.Append("<td align='center'>Sl.No</td>");
                                 result.Append("<td align='center'><input type='checkbox' onclick=\"OnClickHeaderCheckBox('tblleaves',1,this,2) \"><br>All</td>");
@@ -62,7 +63,7 @@ public partial class Academics_CancelLeave : System.Web.UI.Page
                                      result.Append("<td align='center'>");
                                      result.Append("<input type ='checkbox' value='" + dr["slno"].ToString()+ "' onclick=\"OnClickRowCheckBox('tblleaves',1,2)\" />");
                                      result.Append("</td>");
-                                     result.Append("<td align='left'>" + dr["LeaveType"].ToString()  + "</td>");
+                                     result.Append("<td align='left'>" + HttpUtility.HtmlEncode(dr["LeaveType"].ToString())  + "</td>");
                                      result.Append("<td align='center'>" + dr["FromDate"].ToString() + "</td>");
                                      result.Append("<td align='center'>" + dr["ToDate"].ToString() + "</td>");
                                      result.Append("<td align='center'>" + dr["noofdays"].ToString()  + "</td>");
@@ -115,12 +116,13 @@ public partial class Academics_CancelLeave : System.Web.UI.Page
         {
 
             objAdmin = new CAPAdminDAL();
-            int userid = Convert.ToInt16(Session["UserId"]);
+            int userid = Convert.ToInt32(Session["UserId"]);
             for (int i = 0; i < slnos.Length; i++)
             {
                 slnosStrBuilder = slnosStrBuilder + slnos[i] + ",";
             }
-            slnosStrBuilder = slnosStrBuilder.Remove(slnosStrBuilder.Length - 1);
+            if (slnosStrBuilder != "")
+                slnosStrBuilder = slnosStrBuilder.Remove(slnosStrBuilder.Length - 1);
             result = objAdmin.cancelApprovedLeaves(slnosStrBuilder);
 
         }

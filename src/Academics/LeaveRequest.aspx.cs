@@ -28,7 +28,7 @@ public partial class Academics_LeaveRequest : System.Web.UI.Page
         if ((HttpContext.Current.Session["LevelId"] != null) && (HttpContext.Current.Session["UserId"] != null))
         {
             CAPEmpDAL objEmp = new CAPEmpDAL();
-            int employeeId = Convert.ToInt16(HttpContext.Current.Session["UserId"].ToString());
+            int employeeId = Convert.ToInt32(HttpContext.Current.Session["UserId"].ToString());
             int academicYear = 0;
             DataTable dt = objEmp.ShowStaffLeaves(employeeId, ref academicYear);
             if (academicYear > 0)
@@ -100,7 +100,7 @@ public partial class Academics_LeaveRequest : System.Web.UI.Page
         StringBuilder sbDetails = new StringBuilder();
         if (HttpContext.Current.Session["UserId"] != null)
         {
-            int employeeId = Convert.ToInt16(HttpContext.Current.Session["UserId"].ToString());
+            int employeeId = Convert.ToInt32(HttpContext.Current.Session["UserId"].ToString());
             if ((type == "a") || (type == "g") || (type == "d") || (type == "p"))
             {
                 char approver = '-';
@@ -131,8 +131,8 @@ public partial class Academics_LeaveRequest : System.Web.UI.Page
                             sbDetails.Append("<td>" + dr["FromDate"].ToString() + "</td>");
                             sbDetails.Append("<td>" + dr["ToDate"].ToString() + "</td>");
                             sbDetails.Append("<td>" + dr["NoofDays"].ToString() + "</td>");
-                            sbDetails.Append("<td>" + dr["HODRemarks"].ToString() + "</td>");
-                            sbDetails.Append("<td>" + dr["PrincipalRemarks"].ToString() + "</td>");
+                            sbDetails.Append("<td>" + HttpUtility.HtmlEncode(dr["HODRemarks"].ToString()) + "</td>");
+                            sbDetails.Append("<td>" + HttpUtility.HtmlEncode(dr["PrincipalRemarks"].ToString()) + "</td>");
                             sbDetails.Append("<td align='center'>");
                             if ((status == "C") || (status == "D"))
                                 sbDetails.Append("Cancelled");
@@ -173,7 +173,7 @@ public partial class Academics_LeaveRequest : System.Web.UI.Page
                 leaveTo = General.DateConversion(leaveTo);
             if (leaveFrom != "")
                 leaveFrom = General.DateConversion(leaveFrom);
-            result = objEmp.InsertUpdateStaffLeave(0, Convert.ToInt16(Session["UserId"]), leaveId, leaveFrom, leaveTo, halfdaytype, 'P', null, leavereason, filename, true);
+            result = objEmp.InsertUpdateStaffLeave(0, Convert.ToInt32(Session["UserId"]), leaveId, leaveFrom, leaveTo, halfdaytype, 'P', null, leavereason, filename, true);
         }
         else
             result = "SE";
@@ -186,7 +186,7 @@ public partial class Academics_LeaveRequest : System.Web.UI.Page
         StringBuilder sbclasses = new StringBuilder();
         if (HttpContext.Current.Session["UserId"] != null)
         {
-            int employeeId = Convert.ToInt16(HttpContext.Current.Session["UserId"].ToString());
+            int employeeId = Convert.ToInt32(HttpContext.Current.Session["UserId"].ToString());
             objAdmin = new CAPAdminDAL();
             string message = "";
             leavefrom = General.DateConversion(leavefrom);
@@ -214,7 +214,7 @@ public partial class Academics_LeaveRequest : System.Web.UI.Page
                         DataTable dtemployees = objEmp.GetEmployeeList(Convert.ToInt16(HttpContext.Current.Session["Departmentid"]), 'T');
                         foreach (DataRow dr in dtfacultyclasses.Rows)
                         {
-                            DataTable dt = dtemployees;
+                            DataTable dt = dtemployees.Copy();
                             DataSet ds = objAdmin.GetAssignedFaculty(Convert.ToInt16(dr["courseid"]), Convert.ToInt16(dr["branchid"]), Convert.ToInt16(dr["semesterid"]), Convert.ToInt16(dr["sectionname"]));
                             StringBuilder sbemployeelist = new StringBuilder();
                             sbemployeelist.Append("<select><option value='0'>-Select Substitute-</option>");
@@ -224,7 +224,7 @@ public partial class Academics_LeaveRequest : System.Web.UI.Page
                                 DataTable dtassigned = ds.Tables[0];
                                 foreach (DataRow drassigned in dtassigned.Rows)
                                 {
-                                    if (employeeId != Convert.ToInt16(drassigned["employeeid"]))
+                                    if (employeeId != Convert.ToInt32(drassigned["employeeid"]))
                                     {
                                         drselected = dtemployees.Select("employeeid=" + drassigned["employeeid"].ToString());
                                         if (drselected.Length == 0)
@@ -239,7 +239,7 @@ public partial class Academics_LeaveRequest : System.Web.UI.Page
                             }
                             drselected = dt.Select("employeeid<>" + employeeId, "employeename");
                             foreach (DataRow dremployee in drselected)
-                                sbemployeelist.Append("<option value='" + dremployee["employeeid"].ToString() + "'>" + dremployee["employeename"].ToString() + "</option>");
+                                sbemployeelist.Append("<option value='" + dremployee["employeeid"].ToString() + "'>" + HttpUtility.HtmlEncode(dremployee["employeename"].ToString()) + "</option>");
                             sbemployeelist.Append("</select>");
                             sbclasses.Append("<tr name='" + dr["selectionid"].ToString() + "'>");
                             sbclasses.Append("<td align='center'>" + i + "</td>");
@@ -277,13 +277,13 @@ public partial class Academics_LeaveRequest : System.Web.UI.Page
         string result = "";
         if (HttpContext.Current.Session["UserId"] != null)
         {
-            int employeeId = Convert.ToInt16(HttpContext.Current.Session["UserId"].ToString());
+            int employeeId = Convert.ToInt32(HttpContext.Current.Session["UserId"].ToString());
             DataTable dtworkorder = new DataTable();
             dtworkorder.Columns.Add("ID", typeof(int));
             dtworkorder.Columns.Add("SelectionID", typeof(int));
             dtworkorder.Columns.Add("Period", typeof(short));
-            dtworkorder.Columns.Add("EID", typeof(short));
-            dtworkorder.Columns.Add("PEID", typeof(short));
+            dtworkorder.Columns.Add("EID", typeof(int));
+            dtworkorder.Columns.Add("PEID", typeof(int));
             dtworkorder.Columns.Add("HODApproval", typeof(bool));
             dtworkorder.Columns.Add("PrincipalApproval", typeof(bool));
             dtworkorder.Columns.Add("RDate", typeof(DateTime));
@@ -319,7 +319,7 @@ public partial class Academics_LeaveRequest : System.Web.UI.Page
         if (HttpContext.Current.Session["LevelId"] != null)
         {
             CAPAdminDAL objAdmin = new CAPAdminDAL();
-            return objAdmin.CancelApprovedLeave(arrslno, 'S');
+            return objAdmin.CancelApprovedLeave(arrslno, 'S', Convert.ToInt32(HttpContext.Current.Session["UserId"]));
         }
         else
             return "SE";

@@ -26,7 +26,7 @@ function fillstaff()
 {
     var d = _dates();
     if (d == null) return;
-    $('#divreport').html(Academics_SubstituteRequestReport.showReport(d[0], d[1], document.getElementById('ddldept').selectedIndex, -1).value);
+    $('#divreport').html(Academics_SubstituteRequestReport.showReport(d[0], d[1], parseInt($('#ddldept').val()), -1).value);
     showReportDetails();
 }
 function showReportDetails()

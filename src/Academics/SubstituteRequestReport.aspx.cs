@@ -29,7 +29,7 @@ public partial class Academics_SubstituteRequestReport : System.Web.UI.Page
         sb.Append("<table id = 'tblReport' cellpadding='2' style='background-color:White;'>");
         if (Session["UserId"] != null)
         {
-            int eid = System.Convert.ToInt16(Session["UserId"]);
+            int eid = System.Convert.ToInt32(Session["UserId"]);
             objAdmin = new CAPAdminDAL();
             DataSet ds = objAdmin.showSubstituteRequests(eid, fdate, tdate, deptid, staffid);
             fdate = HttpUtility.HtmlEncode(fdate);
@@ -60,12 +60,12 @@ public partial class Academics_SubstituteRequestReport : System.Web.UI.Page
                             sb.Append("<tr>");
                             sb.Append("<td class = 'cellBorder'>" + cnt + "</td>");
                             sb.Append("<td class = 'cellBorder'>" + row["RequestDate"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + course + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(course) + "</td>");
                             sb.Append("<td class = 'cellBorder'> " + row["Period"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["SubjectName"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["ProposedFaculty"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["DepartmentName"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'> " + row["ProposedSubject"].ToString() + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["SubjectName"].ToString()) + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["ProposedFaculty"].ToString()) + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["DepartmentName"].ToString()) + "</td>");
+                            sb.Append("<td class = 'cellBorder'> " + HttpUtility.HtmlEncode(row["ProposedSubject"].ToString()) + "</td>");
                             if (row["ApprovalByHOD"].ToString().Equals("Approved") && row["ApprovalByPrincipal"].ToString().Equals("Approved"))
                             {
                                 sb.Append("<td class = 'cellBorder' style = 'color:green'> Approved </td>");
@@ -107,7 +107,7 @@ public partial class Academics_SubstituteRequestReport : System.Web.UI.Page
                     }
                     else
                     {
-                        ddlstaff.SelectedIndex = staffid;
+                        ddlstaff.SelectedIndex = ddlstaff.Items.IndexOf(ddlstaff.Items.FindByValue(staffid.ToString()));
                     }
                     ddlstaff.Attributes.Add("onchange", "showReportDetails()");
                     StringWriter swstaff = new StringWriter();
@@ -137,7 +137,7 @@ public partial class Academics_SubstituteRequestReport : System.Web.UI.Page
                     }
                     else
                     {
-                        ddldept.SelectedIndex = deptid;
+                        ddldept.SelectedIndex = ddldept.Items.IndexOf(ddldept.Items.FindByValue(deptid.ToString()));
                     }
                     ddldept.Attributes.Add("onchange", "fillstaff()");
                     DropDownList ddlstaff = new DropDownList();
@@ -154,7 +154,7 @@ public partial class Academics_SubstituteRequestReport : System.Web.UI.Page
                     }
                     else
                     {
-                        ddlstaff.SelectedIndex = staffid;
+                        ddlstaff.SelectedIndex = ddlstaff.Items.IndexOf(ddlstaff.Items.FindByValue(staffid.ToString()));
                     }
                     ddlstaff.Attributes.Add("onchange", "showReportDetails()");
                     StringWriter swdept = new StringWriter();
@@ -186,7 +186,7 @@ public partial class Academics_SubstituteRequestReport : System.Web.UI.Page
         sb.Append("<table id = 'tblReport' cellpadding='2' style='background-color:White;'>");
         if (Session["UserId"] != null)
         {
-            int eid = System.Convert.ToInt16(Session["UserId"]);
+            int eid = System.Convert.ToInt32(Session["UserId"]);
             objAdmin = new CAPAdminDAL();
             DataSet ds = objAdmin.showSubstituteRequests(eid, fdate, tdate, deptid, staffid);
             fdate = HttpUtility.HtmlEncode(fdate);
@@ -201,7 +201,7 @@ public partial class Academics_SubstituteRequestReport : System.Web.UI.Page
                     if ((dtreports != null) && (dtreports.Rows.Count > 0))
                     {
                         sb.Append("<tr><td class = 'style24' colspan = '9' align = 'center'> Report on Substitutes during the period from &nbsp; " + fdate + " &nbsp; to  &nbsp;" + tdate + "</td></tr>");
-                        sb.Append("<tr class = 'gvHeaderStyle'><td class = 'cellBorder'>Sl.No</td><td class = 'cellBorder'>Date</td><td class = 'cellBorder'>Class</td><td class = 'cellBorder'>Period</td><td class = 'cellBorder'>Subject</td><td class = 'cellBorder'><Substitute</td><td class = 'cellBorder'>Department</td><td class = 'cellBorder'>Subject Proposed(Held)</td><td class = 'cellBorder'>Status</td></tr>");
+                        sb.Append("<tr class = 'gvHeaderStyle'><td class = 'cellBorder'>Sl.No</td><td class = 'cellBorder'>Date</td><td class = 'cellBorder'>Class</td><td class = 'cellBorder'>Period</td><td class = 'cellBorder'>Subject</td><td class = 'cellBorder'>Substitute</td><td class = 'cellBorder'>Department</td><td class = 'cellBorder'>Subject Proposed(Held)</td><td class = 'cellBorder'>Status</td></tr>");
                         string course;
                         foreach (DataRow row in dtreports.Rows)
                         {
@@ -217,12 +217,12 @@ public partial class Academics_SubstituteRequestReport : System.Web.UI.Page
                             sb.Append("<tr>");
                             sb.Append("<td class = 'cellBorder'>" + cnt + "</td>");
                             sb.Append("<td class = 'cellBorder'>" + row["RequestDate"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + course + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(course) + "</td>");
                             sb.Append("<td class = 'cellBorder'> " + row["Period"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["SubjectName"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["EmployeeName"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["DepartmentName"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'> " + row["ProposedSubject"].ToString() + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["SubjectName"].ToString()) + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["EmployeeName"].ToString()) + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["DepartmentName"].ToString()) + "</td>");
+                            sb.Append("<td class = 'cellBorder'> " + HttpUtility.HtmlEncode(row["ProposedSubject"].ToString()) + "</td>");
                             if (row["ApprovalByHOD"].ToString().Equals("Approved") && row["ApprovalByPrincipal"].ToString().Equals("Approved"))
                             {
                                 sb.Append("<td class = 'cellBorder' color = 'green'> Approved </td>");
@@ -250,6 +250,7 @@ public partial class Academics_SubstituteRequestReport : System.Web.UI.Page
                     ddlstaff.DataTextField = "EmployeeName";
                     ddlstaff.DataValueField = "EID";
                     ddlstaff.DataSource = objAdmin.showDeptStaff(System.Convert.ToInt16(dtaccess.Rows[0]["DepartmentId"].ToString()));
+                    ddlstaff.DataBind();
                     ddlstaff.ID = "ddlstaff";
                     ddlstaff.Style.Value = "width:auto";
                     ListItem li = new ListItem();
@@ -263,7 +264,7 @@ public partial class Academics_SubstituteRequestReport : System.Web.UI.Page
                     }
                     else
                     {
-                        ddlstaff.SelectedIndex = staffid;
+                        ddlstaff.SelectedIndex = ddlstaff.Items.IndexOf(ddlstaff.Items.FindByValue(staffid.ToString()));
                     }
                     ddlstaff.Attributes.Add("onchange", "getReport()");
                     StringWriter swstaff = new StringWriter();
@@ -291,14 +292,14 @@ public partial class Academics_SubstituteRequestReport : System.Web.UI.Page
                             }
                             sb.Append("<tr>");
                             sb.Append("<td class = 'cellBorder'>" + srno + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["EmployeeName"].ToString() + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["EmployeeName"].ToString()) + "</td>");
                             sb.Append("<td class = 'cellBorder'>" + row["RDate"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + course + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(course) + "</td>");
                             sb.Append("<td class = 'cellBorder'>" + row["Period"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["SubjectName"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["ProposedFaculty"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["Department"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["ProposedSubject"].ToString() + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["SubjectName"].ToString()) + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["ProposedFaculty"].ToString()) + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["Department"].ToString()) + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["ProposedSubject"].ToString()) + "</td>");
                             if (row["ApprovalByHOD"].ToString().Equals("Approved") && row["ApprovalByPrincipal"].ToString().Equals("Approved"))
                             {
                                 sb.Append("<td class = 'cellBorder' color = 'green'> Approved </td>");
@@ -339,7 +340,7 @@ public partial class Academics_SubstituteRequestReport : System.Web.UI.Page
                     }
                     else
                     {
-                        ddldept.SelectedIndex = deptid;
+                        ddldept.SelectedIndex = ddldept.Items.IndexOf(ddldept.Items.FindByValue(deptid.ToString()));
                     }
                     ddldept.Attributes.Add("onchange", "fillstaff(" + eid + ")");
                     DropDownList ddlstaff = new DropDownList();
@@ -356,7 +357,7 @@ public partial class Academics_SubstituteRequestReport : System.Web.UI.Page
                     }
                     else
                     {
-                        ddlstaff.SelectedIndex = staffid;
+                        ddlstaff.SelectedIndex = ddlstaff.Items.IndexOf(ddlstaff.Items.FindByValue(staffid.ToString()));
                     }
                     ddlstaff.Attributes.Add("onchange", "getReport(" + eid + ")");
                     StringWriter swdept = new StringWriter();
@@ -390,15 +391,15 @@ public partial class Academics_SubstituteRequestReport : System.Web.UI.Page
                             }
                             sb.Append("<tr>");
                             sb.Append("<td class = 'cellBorder'>" + srno + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["EmployeeName"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["DepartmentName"].ToString() + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["EmployeeName"].ToString()) + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["DepartmentName"].ToString()) + "</td>");
                             sb.Append("<td class = 'cellBorder'>" + row["RDate"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + course + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(course) + "</td>");
                             sb.Append("<td class = 'cellBorder'>" + row["Period"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["SubjectName"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["ProposedFaculty"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["ProposedFacultyDepartment"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["ProposedSubject"].ToString() + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["SubjectName"].ToString()) + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["ProposedFaculty"].ToString()) + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["ProposedFacultyDepartment"].ToString()) + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["ProposedSubject"].ToString()) + "</td>");
                             if (row["ApprovalByHOD"].ToString().Equals("Approved") && row["ApprovalByPrincipal"].ToString().Equals("Approved"))
                             {
                                 sb.Append("<td class = 'cellBorder' style='color:green;'> Approved </td>");
@@ -442,16 +443,19 @@ public partial class Academics_SubstituteRequestReport : System.Web.UI.Page
             foreach (DataRow row in dtstaff.Rows)
             {
                 sb.Append("<tr>");
-                sb.Append("<td class = 'cellBorder'>" + row["EID"].ToString() + "</td><td class = 'cellBorder'>" + row["EmployeeName"].ToString() + "</td>");
+                sb.Append("<td class = 'cellBorder'>" + row["EID"].ToString() + "</td><td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["EmployeeName"].ToString()) + "</td>");
                 sb.Append("</tr>");
             }
             sb.Append("</table>");
         }
         return sb.ToString();
     }
-    [Ajax.AjaxMethod()]
+    [Ajax.AjaxMethod(Ajax.HttpSessionStateRequirement.Read)]
     public string getReport(int eid, string fdate, string tdate, int deptid, int staffid)
     {
+        if (Session["UserId"] == null)
+            return "<table><tr><td class = 'style24' align = 'center'> Session expired. Please login again.</td></tr></table>";
+        eid = System.Convert.ToInt32(Session["UserId"]);
         objAdmin = new CAPAdminDAL();
         StringBuilder sb = new StringBuilder();
         DropDownList ddldept = new DropDownList();
@@ -466,7 +470,7 @@ public partial class Academics_SubstituteRequestReport : System.Web.UI.Page
         ddldept.Items.Insert(0, li);
         if (deptid != -1)
         {
-            ddldept.SelectedIndex = deptid;
+            ddldept.SelectedIndex = ddldept.Items.IndexOf(ddldept.Items.FindByValue(deptid.ToString()));
 
         }
         else
@@ -481,7 +485,7 @@ public partial class Academics_SubstituteRequestReport : System.Web.UI.Page
         ddlstaff.Items.Insert(0, new ListItem("All", "0"));
         if (staffid != -1)
         {
-            ddlstaff.SelectedIndex = staffid;
+            ddlstaff.SelectedIndex = ddlstaff.Items.IndexOf(ddlstaff.Items.FindByValue(staffid.ToString()));
 
         }
         else
@@ -522,15 +526,15 @@ public partial class Academics_SubstituteRequestReport : System.Web.UI.Page
                 }
                 sb.Append("<tr>");
                 sb.Append("<td class = 'cellBorder'>" + srno + "</td>");
-                sb.Append("<td class = 'cellBorder'>" + row["EmployeeName"].ToString() + "</td>");
-                sb.Append("<td class = 'cellBorder'>" + row["DepartmentName"].ToString() + "</td>");
+                sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["EmployeeName"].ToString()) + "</td>");
+                sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["DepartmentName"].ToString()) + "</td>");
                 sb.Append("<td class = 'cellBorder'>" + row["RDate"].ToString() + "</td>");
-                sb.Append("<td class = 'cellBorder'>" + course + "</td>");
+                sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(course) + "</td>");
                 sb.Append("<td class = 'cellBorder'>" + row["Period"].ToString() + "</td>");
-                sb.Append("<td class = 'cellBorder'>" + row["SubjectName"].ToString() + "</td>");
-                sb.Append("<td class = 'cellBorder'>" + row["ProposedFaculty"].ToString() + "</td>");
-                sb.Append("<td class = 'cellBorder'>" + row["ProposedFacultyDepartment"].ToString() + "</td>");
-                sb.Append("<td class = 'cellBorder'>" + row["ProposedSubject"].ToString() + "</td>");
+                sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["SubjectName"].ToString()) + "</td>");
+                sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["ProposedFaculty"].ToString()) + "</td>");
+                sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["ProposedFacultyDepartment"].ToString()) + "</td>");
+                sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["ProposedSubject"].ToString()) + "</td>");
                 if (row["ApprovalByHOD"].ToString().Equals("Approved") && row["ApprovalByPrincipal"].ToString().Equals("Approved"))
                 {
                     sb.Append("<td class = 'cellBorder' style='color:green;'> Approved </td>");
@@ -561,7 +565,7 @@ public partial class Academics_SubstituteRequestReport : System.Web.UI.Page
         sb.Append("<table id = 'tblReportDetails' cellpadding='2' style='background-color:White;'>");
         if (Session["UserId"] != null)
         {
-            int eid = System.Convert.ToInt16(Session["UserId"]);
+            int eid = System.Convert.ToInt32(Session["UserId"]);
             DataSet ds = objAdmin.showSubstituteRequests(eid, fdate, tdate, deptid, staffid);
             fdate = HttpUtility.HtmlEncode(fdate);
             tdate = HttpUtility.HtmlEncode(tdate);
@@ -588,14 +592,14 @@ public partial class Academics_SubstituteRequestReport : System.Web.UI.Page
 
                             sb.Append("<tr>");
                             sb.Append("<td class = 'cellBorder'>" + cnt + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["EmployeeName"].ToString() + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["EmployeeName"].ToString()) + "</td>");
                             sb.Append("<td class = 'cellBorder'>" + row["RequestDate"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + course + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(course) + "</td>");
                             sb.Append("<td class = 'cellBorder'>" + row["Period"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["SubjectName"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["ProposedFaculty"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["DepartmentName"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["ProposedSubject"].ToString() + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["SubjectName"].ToString()) + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["ProposedFaculty"].ToString()) + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["DepartmentName"].ToString()) + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["ProposedSubject"].ToString()) + "</td>");
                             if (row["ApprovalByHOD"].ToString().Equals("Approved") && row["ApprovalByPrincipal"].ToString().Equals("Approved"))
                             {
                                 sb.Append("<td class = 'cellBorder' style = 'color:green'> Approved </td>");
@@ -632,12 +636,12 @@ public partial class Academics_SubstituteRequestReport : System.Web.UI.Page
                             sb.Append("<tr>");
                             sb.Append("<td class = 'cellBorder'>" + cnt + "</td>");
                             sb.Append("<td class = 'cellBorder'>" + row["RequestDate"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + course + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(course) + "</td>");
                             sb.Append("<td class = 'cellBorder'> " + row["Period"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["SubjectName"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["ProposedFaculty"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["DepartmentName"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'> " + row["ProposedSubject"].ToString() + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["SubjectName"].ToString()) + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["ProposedFaculty"].ToString()) + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["DepartmentName"].ToString()) + "</td>");
+                            sb.Append("<td class = 'cellBorder'> " + HttpUtility.HtmlEncode(row["ProposedSubject"].ToString()) + "</td>");
                             if (row["ApprovalByHOD"].ToString().Equals("Approved") && row["ApprovalByPrincipal"].ToString().Equals("Approved"))
                             {
                                 sb.Append("<td class = 'cellBorder' style = 'color:green'> Approved </td>");
@@ -671,15 +675,15 @@ public partial class Academics_SubstituteRequestReport : System.Web.UI.Page
                             }
                             sb.Append("<tr>");
                             sb.Append("<td class = 'cellBorder'>" + srno + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["EmployeeName"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["DepartmentName"].ToString() + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["EmployeeName"].ToString()) + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["DepartmentName"].ToString()) + "</td>");
                             sb.Append("<td class = 'cellBorder'>" + row["RequestDate"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + course + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(course) + "</td>");
                             sb.Append("<td class = 'cellBorder'>" + row["Period"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["SubjectName"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["ProposedFaculty"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["ProposedFacultyDepartment"].ToString() + "</td>");
-                            sb.Append("<td class = 'cellBorder'>" + row["ProposedSubject"].ToString() + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["SubjectName"].ToString()) + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["ProposedFaculty"].ToString()) + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["ProposedFacultyDepartment"].ToString()) + "</td>");
+                            sb.Append("<td class = 'cellBorder'>" + HttpUtility.HtmlEncode(row["ProposedSubject"].ToString()) + "</td>");
                             if (row["ApprovalByHOD"].ToString().Equals("Approved") && row["ApprovalByPrincipal"].ToString().Equals("Approved"))
                             {
                                 sb.Append("<td class = 'cellBorder' style='color:green;'> Approved </td>");

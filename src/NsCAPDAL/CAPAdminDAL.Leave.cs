@@ -64,21 +64,24 @@ namespace NsCAPDAL
                 "@course", courseId, "@branch", branchId, "@sem", semesterId, "@section", section);
         }
 
-        /// <summary>Cancels leaves (by 'S' the employee, 'A' an administrator, 'U' a user); returns the message to show.</summary>
-        public string CancelApprovedLeave(int[] slNos, char cancelledBy)
+        /// <summary>
+        /// Cancels leaves (by 'S' the employee, 'A' an administrator, 'U' a user), only the employee's
+        /// own when employeeId is above 0; returns the message to show.
+        /// </summary>
+        public string CancelApprovedLeave(int[] slNos, char cancelledBy, int employeeId = 0)
         {
             if (slNos == null || slNos.Length == 0)
                 return "Please select the leaves to cancel";
-            List<object> parameters = new List<object> { "@by", cancelledBy.ToString() };
+            List<object> parameters = new List<object> { "@by", cancelledBy.ToString(), "@emp", employeeId };
             string ids = DBHelper.InList(parameters, slNos);
-            int count = DBHelper.Execute("UPDATE staffleaves SET Status = 'C', CancelledBy = @by WHERE SlNo IN (" + ids + ")", parameters.ToArray());
+            int count = DBHelper.Execute("UPDATE staffleaves SET Status = 'C', CancelledBy = @by WHERE SlNo IN (" + ids + ") AND (@emp <= 0 OR EmployeeId = @emp)", parameters.ToArray());
             return count + " leave(s) cancelled";
         }
 
         /// <summary>Cancels the leaves whose numbers are given as "1,2,3".</summary>
         public string cancelApprovedLeaves(string slNos)
         {
-            return CancelApprovedLeave(Array.ConvertAll(slNos.Split(','), int.Parse), 'U');
+            return CancelApprovedLeave(slNos == "" ? new int[0] : Array.ConvertAll(slNos.Split(','), int.Parse), 'U');
         }
 
         /// <summary>The approved leaves of the employee with this code; message tells of an unknown code.</summary>
@@ -98,7 +101,7 @@ namespace NsCAPDAL
 
         const string SubstituteColumns = "SELECT s.ID, DATE_FORMAT(s.RDate, '%d/%m/%Y') AS RDate, DATE_FORMAT(s.RDate, '%d/%m/%Y') AS RequestDate, s.Period, s.PSID,"
             + " e.EmployeeName, d.DepartmentName, c.CourseName, c.CourseName AS Course, COALESCE(b.BranchName, '') AS Branch, sem.SemesterName, sem.SemesterName AS Semester,"
-            + " t.SectionId AS SectionName, t.SubjectId, sub.SubjectName, pe.EmployeeName AS ProposedFaculty, pd.DepartmentName AS ProposedFacultyDepartment,"
+            + " t.SectionId AS SectionName, t.SubjectId, sub.SubjectName, pe.EmployeeName AS ProposedFaculty, pd.DepartmentName AS ProposedFacultyDepartment, pd.DepartmentName AS Department,"
             + " COALESCE(ps.SubjectName, '') AS ProposedSubject, IF(s.AStatus, 'Yes', 'No') AS AStatus,"
             + " IF(s.HODApproval, 'Approved', 'Pending') AS ApprovalByHOD, IF(s.PrincipalApproval, 'Approved', 'Pending') AS ApprovalByPrincipal"
             + " FROM substitutes s JOIN staffleaves l ON l.SlNo = s.LeaveSlNo JOIN timetable t ON t.TimeTableId = s.SelectionID"
@@ -139,12 +142,13 @@ namespace NsCAPDAL
                 + " WHERE o.SubjectId = @subject ORDER BY s.SubjectName", "@subject", subjectId);
         }
 
-        /// <summary>The substitute accepts a request, holding the given subject.</summary>
-        public string acceptRequest(int id, int subjectId)
+        /// <summary>The substitute accepts a request sent to him, holding the given subject.</summary>
+        public string acceptRequest(int id, int subjectId, int employeeId)
         {
             if (subjectId <= 0)
                 return "Please select the subject";
-            DBHelper.Execute("UPDATE substitutes SET AStatus = 1, PSID = @subject WHERE ID = @id", "@subject", subjectId, "@id", id);
+            if (DBHelper.Execute("UPDATE substitutes SET AStatus = 1, PSID = @subject WHERE ID = @id AND PEID = @emp", "@subject", subjectId, "@id", id, "@emp", employeeId) == 0)
+                return "Sorry. This request was not sent to you.";
             return "Request accepted";
         }
 
