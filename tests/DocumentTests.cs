@@ -5,7 +5,7 @@ public class DocumentTests
     internal static readonly string SiteDir = Environment.GetEnvironmentVariable("ACADEMICS_SITE_DIR") ?? "/var/www/academics";
     const string Certificate = "Academics_enquirycertificate";
 
-    /// <summary>A student (father Ramesh) in the II Year of a 4-year course whose year's fees are 35000 tuition and 5000.50 special.</summary>
+    /// <summary>A student (father Ramesh D'Souza) in the II Year of a 4-year course whose year's fees are 35000 tuition and 5000.50 special.</summary>
     static (Class C, (int Id, string RollNo) Student, int Dept) StudentWithFees()
     {
         int dept = Site.Department("ECE");
@@ -16,7 +16,7 @@ public class DocumentTests
         Site.Sql("UPDATE semesters SET YearId = @y WHERE SemesterId = @s", ("@y", year2), ("@s", c.Semester));
         Site.Sql("INSERT INTO fees VALUES (@c, @y, 'Tuition Fee', 35000), (@c, @y, 'Special Fee', 5000.50), (@c, @y1, 'Admission Fee', 100)", ("@c", c.Course), ("@y", year2), ("@y1", year1));
         var student = Site.Student("Anil", c);
-        Site.Sql("UPDATE students SET FatherName = 'Ramesh', Gender = 'M', SeatType = 'Convener', Batch = 2025 WHERE StudentId = @s", ("@s", student.Id));
+        Site.Sql("UPDATE students SET FatherName = 'Ramesh D''Souza', Gender = 'M', SeatType = 'Convener', Batch = 2025 WHERE StudentId = @s", ("@s", student.Id));
         return (c, student, dept);
     }
 
@@ -31,6 +31,7 @@ public class DocumentTests
         string fees = await site.AjaxText(Certificate, "ShowStudentFees", student.RollNo, "EQ");
         Assert.Contains($"id='tblStudent' title='M' name='{student.Id}'>", fees);
         Assert.Contains("<td>Tuition Fee</td><td align='right'>35000.00</td>", fees);
+        Assert.Contains("<td align='left'>Ramesh D&#39;Souza</td>", fees);
         Assert.DoesNotContain("Admission Fee", fees);
         string certificate = await site.AjaxText(Certificate, "ShowCertificate", new[] { "Anil", "Ramesh", "II Year", "B.Tech", "CSE", "2026-2027" },
             new[] { "Tuition Fee", "Special Fee" }, new[] { "35000.00", "5000.50" }, "M", new[] { student.Id });
@@ -56,7 +57,7 @@ public class DocumentTests
 
         string letter = await site.AjaxText(Certificate, "PrintEstimationLetter", new[] { "II Year", "III Year" }, new[] { "Tuition Fee", "Special Fee" },
             new[] { "35000.00~35000.00", "5000.50~0" }, student.RollNo, new[] { student.Id });
-        Assert.Contains("Mr.&nbsp;Anil&nbsp;S/O&nbsp;&nbsp;Ramesh was studying in II Year&nbsp;B.Tech course  in CSE branch&nbsp;through Convener quota admission.", letter);
+        Assert.Contains("Mr.&nbsp;Anil&nbsp;S/O&nbsp;&nbsp;Ramesh D&#39;Souza was studying in II Year&nbsp;B.Tech course  in CSE branch&nbsp;through Convener quota admission.", letter);
         Assert.Contains("course period is 2025 - 2029.", letter);
         Assert.Contains("<td align='right' class='cellBorder'><b>75000.50</td>", letter);
         Assert.Contains("Rupees seventy-five thousand and fifty paise only", letter);
@@ -120,6 +121,7 @@ public class DocumentTests
         var (c, student, dept) = StudentWithFees();
         var site = new Site();
         var staff = Site.Employee(dept);
+        int other = Site.Department("Stores");
         await site.Login(staff.Code, "pw");
         Assert.Contains("Marks Report", await site.Get("/Academics/marks_report.aspx"));
         string page = await site.Get("/Academics/GenerateStudentBarcode.aspx");
@@ -144,6 +146,13 @@ public class DocumentTests
             try { text += new StreamReader(new System.IO.Compression.ZLibStream(new MemoryStream(staffPdf, m.Index + m.Length, raw.IndexOf("endstream", m.Index) - m.Index - m.Length), System.IO.Compression.CompressionMode.Decompress)).ReadToEnd(); }
             catch (InvalidDataException) { }
         Assert.Contains($"({staff.Code})", text);
+        // A code that a barcode cannot hold (typed with a dash from a word processor): the error is shown, no PDF is sent.
+        int odd = Site.Employee(other).Id;
+        Site.Sql("UPDATE employees SET EmployeeCode = @c WHERE EmployeeId = @e", ("@c", "S\u2013" + odd), ("@e", odd));
+        var failed = await site.PostFile("/Academics/GenerateStudentBarcode.aspx", branches, new(fields) { ["ctl00$CapPlaceHolder$rbtPeople"] = "rbtEmp",
+            ["ctl00$CapPlaceHolder$ddlDepartment"] = other.ToString(), ["ctl00$CapPlaceHolder$Button1"] = "Barcodes" }, "unused", "none.txt", "");
+        Site.Sql("DELETE FROM employees WHERE EmployeeId = @e", ("@e", odd));
+        Assert.Contains("illegal characters", await failed.Content.ReadAsStringAsync());
         Assert.Equal(System.Text.Json.JsonValueKind.Null, (await site.Ajax("Academics_GenerateStudentBarcode", "GetAllAttendence", c.Course, c.Branch, c.Semester, 1, "B.Tech", "CSE")).ValueKind);
     }
 }

@@ -27,8 +27,9 @@ public class FeedbackTests
         Assert.Contains($"<td id='{c.Subject1}' title='Teacher One'><span name='{teacher.Id}'>CS101</span></td>", form);
         Assert.Contains("<td align='left' title='1'>Comes prepared for the class</td>", form);
 
-        Assert.Equal("", await site.AjaxText(Feedback, "InsertFeedback", new[] { c.Subject1 }, new[] { teacher.Id }, new[] { 1, 2 }, new[] { "4", "5" }, new[] { "4", "5" }, 1, new[] { 1 }, new[] { 3 }));
-        Assert.Equal(9, Convert.ToInt32(Site.Scalar("SELECT SUM(d.GradePoints) FROM studentfeedback f JOIN studentfeedbackdetails d ON d.SerialNo = f.SerialNo WHERE f.StudentId = @s", ("@s", student.Id))));
+        // The second question left blank for the first subject: its grade stays with the second.
+        Assert.Equal("", await site.AjaxText(Feedback, "InsertFeedback", new[] { c.Subject1, c.Subject2 }, new[] { teacher.Id, teacher.Id }, new[] { 1, 2 }, new[] { "4,4", ",5" }, new[] { "4,4", ",5" }, 1, new[] { 1 }, new[] { 3 }));
+        Assert.Equal(9, Convert.ToInt32(Site.Scalar("SELECT SUM(d.GradePoints) FROM studentfeedback f JOIN studentfeedbackdetails d ON d.SerialNo = f.SerialNo WHERE f.StudentId = @s AND f.SubjectId = @sub", ("@s", student.Id), ("@sub", c.Subject2))));
         Assert.Contains("You have already given the feedback of this term", await site.AjaxText(Feedback, "ShowSubjectsAndQuestions", 1));
 
         // In the next semester its term 1 is offered again.

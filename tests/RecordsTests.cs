@@ -44,8 +44,16 @@ public class RecordsTests
         var site = await LoggedIn(teacher.Code);
         Assert.Equal("Achievement saved successfully", await site.AjaxText(Page, "SaveAchievement", 0, "Best paper", 0, "02/11/2026"));
         int serial = Convert.ToInt32(Site.Scalar("SELECT SerialNo FROM facultyachievements WHERE EmployeeId = @e", ("@e", teacher.Id)));
-        Assert.Equal("Achievement updated successfully", await site.AjaxText(Page, "SaveAchievement", serial, "Best paper award", 0, "3/11/2026"));
-        Assert.Contains("<td align='left'>Best paper award</td><td align='left'>03/11/2026</td>", await site.AjaxText(Page, "FillAchievements", true, true, 0));
+        Assert.Equal("Achievement updated successfully", await site.AjaxText(Page, "SaveAchievement", serial, "Best paper award <IEEE>", 0, "3/11/2026"));
+        Assert.Contains("<td align='left'>Best paper award &lt;IEEE&gt;</td><td align='left'>03/11/2026</td>", await site.AjaxText(Page, "FillAchievements", true, true, 0));
+
+        // Another teacher neither changes, deletes nor adds to them.
+        var colleague = await LoggedIn(Site.Employee(dept).Code);
+        Assert.Equal("Sorry, the achievement could not be updated", await colleague.AjaxText(Page, "SaveAchievement", serial, "Changed", teacher.Id, "3/11/2026"));
+        Assert.Equal("Sorry, the achievement could not be deleted", await colleague.AjaxText(Page, "DeleteAchievement", serial));
+        await colleague.AjaxText(Page, "SaveAchievement", 0, "His own", teacher.Id, "3/11/2026");
+        Assert.DoesNotContain("His own", await site.AjaxText(Page, "FillAchievements", true, true, 0));
+        Assert.Contains("His own", await colleague.AjaxText(Page, "FillAchievements", true, true, 0));
 
         var admin = await LoggedIn(Site.Employee(dept, levelId: 1).Code);
         Assert.Contains($"<option value='{teacher.Id}'>Teacher T</option>", await admin.AjaxText(Page, "LoadEmployees", dept, "ddlEmployee"));
@@ -56,6 +64,7 @@ public class RecordsTests
 
         Assert.Equal("Sorry, your session has expired", await new Site().AjaxText(Page, "SaveAchievement", 0, "x", 0, "02/11/2026"));
         Assert.Contains("Sorry, your session has expired", await new Site().AjaxText(Page, "FillAchievements", true, true, 0));
+        Assert.Equal("Sorry, your session has expired", await new Site().AjaxText(Page, "DeleteAchievement", serial));
     }
 
     [Fact]
@@ -67,8 +76,8 @@ public class RecordsTests
         Assert.Contains("No achievements", await site.AjaxText(Page, "getAchievements", student.RollNo, true, true));
         Assert.Equal("Achievement saved successfully", await site.AjaxText(Page, "SaveUpdateAchievement", "0", student.RollNo, "04/11/2026", "Won quiz"));
         int serial = Convert.ToInt32(Site.Scalar("SELECT SerialNo FROM studentachievements WHERE StudentId = @s", ("@s", student.Id)));
-        Assert.Equal("Achievement updated successfully", await site.AjaxText(Page, "SaveUpdateAchievement", serial.ToString(), student.RollNo, "05/11/2026", "Won state quiz"));
-        Assert.Contains($"<tr name='{serial}'><td>1</td><td align='left'>05/11/2026</td><td align='left'>Won state quiz</td>", await site.AjaxText(Page, "getAchievements", student.RollNo, true, true));
+        Assert.Equal("Achievement updated successfully", await site.AjaxText(Page, "SaveUpdateAchievement", serial.ToString(), student.RollNo, "05/11/2026", "Won state quiz <first>"));
+        Assert.Contains($"<tr name='{serial}'><td>1</td><td align='left'>05/11/2026</td><td align='left'>Won state quiz &lt;first&gt;</td>", await site.AjaxText(Page, "getAchievements", student.RollNo, true, true));
         Assert.Equal("Achievement deleted successfully", await site.AjaxText(Page, "deleteAchievement", serial.ToString()));
         Assert.Contains("No achievements", await site.AjaxText(Page, "getAchievements", student.RollNo, true, true));
         Assert.Equal("Invalid roll number", await site.AjaxText(Page, "SaveUpdateAchievement", "0", "NOSUCHROLL", "04/11/2026", "x"));
@@ -93,6 +102,10 @@ public class RecordsTests
         Assert.Contains("Name :Kiran", complaints);
         Assert.Contains("<td>05/11/2026</td><td>Warden</td><td>Late to class</td><td title='Warned'>Warned</td>", complaints);
         Assert.DoesNotContain("deleteimage", complaints);
+        Assert.Equal("Sorry, you are not allowed to do this", await site.AjaxText(Page, "RemoveComplaint", int.Parse(id)));
+        Assert.Equal("Sorry, you are not allowed to do this", await new Site().AjaxText(Page, "UpdtComplaintAction", int.Parse(id), "Nothing"));
+        Assert.Contains("Warned", await site.AjaxText(Page, "getComplaints", true, student.RollNo, true, false));
+        Site.Sql("UPDATE userpermissions SET AllowDelete = 1 WHERE UserId = @u", ("@u", admin.Id));
         Assert.Equal("Complaint removed successfully", await site.AjaxText(Page, "RemoveComplaint", int.Parse(id)));
         Assert.Contains("No Complaints", await site.AjaxText(Page, "getComplaints", true, student.RollNo, true, true));
 
@@ -115,9 +128,10 @@ public class RecordsTests
 
         Assert.Equal("Tour saved successfully", await site.AjaxText(Page, "SaveIndustrailTour", 0, "BHEL", "Hyderabad", c.Semester, c.Branch, "06/11/2026", 2, organizer.Id));
         int serial = Convert.ToInt32(Site.Scalar("SELECT SerialNo FROM industrialtours WHERE DepartmentId = @d", ("@d", dept)));
-        Assert.Equal("Tour updated successfully", await site.AjaxText(Page, "SaveIndustrailTour", serial, "BHEL Unit 2", "Hyderabad", c.Semester, c.Branch, "07/11/2026", 3, organizer.Id));
-        Assert.Contains("<td align='left'>B.Tech, I Sem, CSE</td><td align='left'>BHEL Unit 2</td><td align='left'>Hyderabad</td><td align='center'>07/11/2026</td><td align='center'>3</td>",
+        Assert.Equal("Tour updated successfully", await site.AjaxText(Page, "SaveIndustrailTour", serial, "L&T Unit 2", "Hyderabad", c.Semester, c.Branch, "07/11/2026", 3, organizer.Id));
+        Assert.Contains("<td align='left'>B.Tech, I Sem, CSE</td><td align='left'>L&amp;T Unit 2</td><td align='left'>Hyderabad</td><td align='center'>07/11/2026</td><td align='center'>3</td>",
             await site.AjaxText(Page, "FillTours", true, true, true));
+        Assert.Equal("SE", await new Site().AjaxText(Page, "DeleteITour", serial));
         Assert.Equal("Tour deleted successfully", await site.AjaxText(Page, "DeleteITour", serial));
         Assert.DoesNotContain("tbltours", await site.AjaxText(Page, "FillTours", true, true, true));
 

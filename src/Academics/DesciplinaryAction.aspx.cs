@@ -8,6 +8,8 @@ using System.Text;
 public partial class Academics_DesciplinaryAction : System.Web.UI.Page
 {
     NsCAPDAL.CAPAdminDAL AdmDal = new NsCAPDAL.CAPAdminDAL();
+    // This screen's number in the users' permissions (the page's script asks GetPermissions for it too).
+    const int ScreenId = 5;
     protected void Page_Load(object sender, EventArgs e)
     {
         Utility.RegisterTypeForAjax(typeof(Academics_DesciplinaryAction));
@@ -86,17 +88,21 @@ public partial class Academics_DesciplinaryAction : System.Web.UI.Page
 
         return sb.ToString();
     }
-    [AjaxMethodAttribute]
+    [AjaxMethodAttribute(HttpSessionStateRequirement.Read)]
     public string saveComplaint(string cmplt, string cmpltDt, string CmpltBy, string code, bool isStdOrEmp)
     {
+        if (!Allowed(1))
+            return "Sorry, you are not allowed to do this";
         string sId = AdmDal.InsertDesciplinaryAction(cmplt, General.DateConversion(cmpltDt), CmpltBy, code, isStdOrEmp);
 
 
         return sId;
     }
-    [AjaxMethodAttribute]
+    [AjaxMethodAttribute(HttpSessionStateRequirement.Read)]
     public string UpdtComplaintAction(int cmpltId, string actionTaken)
     {
+        if (!Allowed(2))
+            return "Sorry, you are not allowed to do this";
         try
         {
             string resStr = AdmDal.UpdateDesciplinaryAction(cmpltId, actionTaken);
@@ -107,10 +113,18 @@ public partial class Academics_DesciplinaryAction : System.Web.UI.Page
             return ex.Message;
         }
     }
-    [AjaxMethodAttribute]
+    [AjaxMethodAttribute(HttpSessionStateRequirement.Read)]
     public string RemoveComplaint(int complaintid)
     {
+        if (!Allowed(3))
+            return "Sorry, you are not allowed to do this";
         return AdmDal.DeleteDesciplinaryAction(complaintid);
+    }
+    // Whether the logged-in user's permissions on this screen give the right (1 new, 2 edit, 3 delete) or all.
+    bool Allowed(int right)
+    {
+        string[] allow = GetPermissions(ScreenId).Split(',');
+        return allow.Length == 5 && (allow[right] == "True" || allow[4] == "True");
     }
     [AjaxMethodAttribute(HttpSessionStateRequirement.Read)]
     public string GetPermissions(int ScreenId)

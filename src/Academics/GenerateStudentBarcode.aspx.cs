@@ -58,6 +58,8 @@ public class Academics_GenerateStudentBarcode : System.Web.UI.Page, System.Web.S
     protected void fillBranches()
     {
         NsCAPDAL.CAPAdminDAL adminDal = new NsCAPDAL.CAPAdminDAL();
+        if (drpCourse.SelectedValue == "")
+            return;
         DataSet branchData = adminDal.GetBranchesAndSemestersByCourseId(Convert.ToInt16(drpCourse.SelectedValue));
         if (drpCourse.SelectedValue != "" && branchData != null && branchData.Tables.Count > 0)
         {
@@ -140,7 +142,8 @@ public class Academics_GenerateStudentBarcode : System.Web.UI.Page, System.Web.S
         if (people != null && people.Rows.Count > 0)
         {
             iTextSharp.text.Document document = new iTextSharp.text.Document(iTextSharp.text.PageSize.A4, 10f, 10f, 10f, 10f);
-            string pdfPath = Server.MapPath("..\\TempPhotos") + "\\studentbarcode.pdf";
+            string pdfPath = Server.MapPath("..\\TempPhotos") + "\\studentbarcode_" + Session.SessionID + ".pdf";
+            bool succeeded = true;
             try
             {
                 // Document.Close does not close the stream, so the file stays open until the stream is
@@ -207,13 +210,18 @@ public class Academics_GenerateStudentBarcode : System.Web.UI.Page, System.Web.S
                 }
                 document.Add(sheet);
             }
-            catch
+            catch (Exception ex)
             {
+                Response.Write(ex.Message);
+                succeeded = false;
             }
             finally
             {
-                document.Close();
-                downloadPdf(pdfPath);
+                if (succeeded)
+                {
+                    document.Close();
+                    downloadPdf(pdfPath);
+                }
             }
         }
     }

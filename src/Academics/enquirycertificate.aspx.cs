@@ -73,11 +73,11 @@ public partial class Academics_enquirycertificate : System.Web.UI.Page
                     
                     DataRow dr = dt.Rows[0];
                     tbl.Append("<table width='75%' class='popupTable' cellspacing='0' cellpadding='2' id='tblStudent' title='" + dr["Gender"].ToString() + "' name='" + dr["studentid"].ToString() + "'>");
-                    tbl.Append("<tr title='" + dr["Batch"].ToString() + "'><td align='right' style='width:45%'>Name</td><td style='width:1%'>:</td><td align='left'>" + dr["StudentName"].ToString() + "</td></tr>");
-                    tbl.Append("<tr><td align='right'>Father Name</td><td>:</td><td align='left'>" + dr["FatherName"].ToString() + "</td></tr>");
-                    tbl.Append("<tr><td align='right'>Course</td><td>:</td><td align='left'>" + dr["Course"].ToString() + "</td></tr>");
-                    tbl.Append("<tr><td align='right'>Branch</td><td>:</td><td align='left'>" + dr["Branch"].ToString() + "</td></tr>");
-                    tbl.Append("<tr><td align='right'>Year</td><td>:</td><td align='left'>" + dr["YearName"].ToString() + "</td></tr>");
+                    tbl.Append("<tr title='" + dr["Batch"].ToString() + "'><td align='right' style='width:45%'>Name</td><td style='width:1%'>:</td><td align='left'>" + HttpUtility.HtmlEncode(dr["StudentName"].ToString()) + "</td></tr>");
+                    tbl.Append("<tr><td align='right'>Father Name</td><td>:</td><td align='left'>" + HttpUtility.HtmlEncode(dr["FatherName"].ToString()) + "</td></tr>");
+                    tbl.Append("<tr><td align='right'>Course</td><td>:</td><td align='left'>" + HttpUtility.HtmlEncode(dr["Course"].ToString()) + "</td></tr>");
+                    tbl.Append("<tr><td align='right'>Branch</td><td>:</td><td align='left'>" + HttpUtility.HtmlEncode(dr["Branch"].ToString()) + "</td></tr>");
+                    tbl.Append("<tr><td align='right'>Year</td><td>:</td><td align='left'>" + HttpUtility.HtmlEncode(dr["YearName"].ToString()) + "</td></tr>");
                     tbl.Append("</table>");
 
                     tbl.Append("<table width='75%' class='popupTable' cellspacing='0' cellpadding='2' id='tblFees'>");
@@ -146,19 +146,19 @@ public partial class Academics_enquirycertificate : System.Web.UI.Page
                 EstimationLetter.Append("<tr><td style='width:30%' align='right'>Roll.No</td><td style='width:1%'>:</td>");
                 EstimationLetter.Append("<td align='left'>" + HttpUtility.HtmlEncode(rollNo) + "</td></tr>");
                 EstimationLetter.Append("<tr>");
-                EstimationLetter.Append("<td align='right'>Student Name</td><td>:</td><td align='left'>" + dr["StudentName"].ToString() + "</td>");
+                EstimationLetter.Append("<td align='right'>Student Name</td><td>:</td><td align='left'>" + HttpUtility.HtmlEncode(dr["StudentName"].ToString()) + "</td>");
                 EstimationLetter.Append("</tr>");
                 EstimationLetter.Append("<tr>");
-                EstimationLetter.Append("<td align='right'>Course</td><td>:</td><td align='left'>" + dr["Course"].ToString() + "</td>");
+                EstimationLetter.Append("<td align='right'>Course</td><td>:</td><td align='left'>" + HttpUtility.HtmlEncode(dr["Course"].ToString()) + "</td>");
                 EstimationLetter.Append("</tr>");
                 EstimationLetter.Append("<tr>");
-                EstimationLetter.Append("<td align='right'>Semester</td><td>:</td><td align='left'>" + dr["Semester"].ToString() + "</td>");
+                EstimationLetter.Append("<td align='right'>Semester</td><td>:</td><td align='left'>" + HttpUtility.HtmlEncode(dr["Semester"].ToString()) + "</td>");
                 EstimationLetter.Append("</tr>");
 
                 if (dr["Branch"].ToString() != "")
                 {
                     EstimationLetter.Append("<tr>");
-                    EstimationLetter.Append("<td align='right'>Branch</td><td>:</td><td align='left'>" + dr["Branch"].ToString() + "</td>");
+                    EstimationLetter.Append("<td align='right'>Branch</td><td>:</td><td align='left'>" + HttpUtility.HtmlEncode(dr["Branch"].ToString()) + "</td>");
                     EstimationLetter.Append("</tr>");
                 }
                 EstimationLetter.Append("</table><br/>");
@@ -307,10 +307,10 @@ public partial class Academics_enquirycertificate : System.Web.UI.Page
                 tbl.Append("<tr><td align='center' class='reportHeading1'><u>FEE ESTIMATION</u></td></tr>");
                 tbl.Append("<tr><td style='height:10mm'>&nbsp;</td></tr>");
                 tbl.Append("<tr><td><p style='text-align:justify;text-indent:100px;line-height:30px'>");
-                tbl.Append("This is to certify that " + (gender == 'F' ? "Ms." : "Mr.") + "&nbsp;" + dr["studentname"].ToString());
-                tbl.Append("&nbsp;" + (gender == 'F' ? "D/O" : "S/O") + "&nbsp;&nbsp;" + dr["fathername"].ToString() + " was studying in " + dr["yearname"].ToString());
-                tbl.Append("&nbsp;" + dr["course"].ToString() + " course " + (dr["branch"].ToString() == string.Empty ? string.Empty : " in " + dr["branch"].ToString() + " branch"));
-                tbl.Append("&nbsp;through " + dr["seattype"].ToString() + " quota admission. " + (gender == 'F' ? "Her" : "His")
+                tbl.Append("This is to certify that " + (gender == 'F' ? "Ms." : "Mr.") + "&nbsp;" + HttpUtility.HtmlEncode(dr["studentname"].ToString()));
+                tbl.Append("&nbsp;" + (gender == 'F' ? "D/O" : "S/O") + "&nbsp;&nbsp;" + HttpUtility.HtmlEncode(dr["fathername"].ToString()) + " was studying in " + HttpUtility.HtmlEncode(dr["yearname"].ToString()));
+                tbl.Append("&nbsp;" + HttpUtility.HtmlEncode(dr["course"].ToString()) + " course " + (dr["branch"].ToString() == string.Empty ? string.Empty : " in " + HttpUtility.HtmlEncode(dr["branch"].ToString()) + " branch"));
+                tbl.Append("&nbsp;through " + HttpUtility.HtmlEncode(dr["seattype"].ToString()) + " quota admission. " + (gender == 'F' ? "Her" : "His")
                     + "&nbsp;course period is " + iyear + " - " + Convert.ToString(iyear + Convert.ToInt16(dr["noofyears"])) + ".");
                 tbl.Append("&nbsp;Following are the particulars of " + (gender == 'F' ? "her" : "his") + "  fee structure in this Institution.");
                 tbl.Append("</p></td></tr>");
@@ -394,10 +394,10 @@ public partial class Academics_enquirycertificate : System.Web.UI.Page
             foreach (DataRow row in DtIssuedDetails.Rows)
             {
                 IssuedDetails.Append("<tr>");
-                IssuedDetails.Append("<td align='left'>" + row["rollno"].ToString() + "</td>");
-                IssuedDetails.Append("<td align='left'>" + row["studentname"].ToString() + "</td>");
+                IssuedDetails.Append("<td align='left'>" + HttpUtility.HtmlEncode(row["rollno"].ToString()) + "</td>");
+                IssuedDetails.Append("<td align='left'>" + HttpUtility.HtmlEncode(row["studentname"].ToString()) + "</td>");
                 IssuedDetails.Append("<td align='left'>" + row["issueddates"].ToString() + "</td>");
-                IssuedDetails.Append("<td align='left'>" + row["usernames"].ToString() + "</td>");
+                IssuedDetails.Append("<td align='left'>" + HttpUtility.HtmlEncode(row["usernames"].ToString()) + "</td>");
                 IssuedDetails.Append("</tr>");
             }
             IssuedDetails.Append("</table>");

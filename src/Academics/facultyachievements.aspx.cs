@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Web;
 using Ajax;
 using NsCAPDAL;
 using System.Text;
@@ -34,7 +35,7 @@ public partial class Academics_facultyachievements : System.Web.UI.Page
     public string SaveAchievement(int SerialNo, string Description, int EmployeeId,string doa)
     {
         string result = "";
-        if (SerialNo == 0 && EmployeeId == 0)
+        if (EmployeeId == 0 || Convert.ToString(System.Web.HttpContext.Current.Session["LevelId"]) != "1")
         {
             if (System.Web.HttpContext.Current.Session["UserId"] != null)
                 EmployeeId = (int)System.Web.HttpContext.Current.Session["UserId"];
@@ -72,7 +73,7 @@ public partial class Academics_facultyachievements : System.Web.UI.Page
                     DataRow dr = dt.Rows[i];
                     result.Append("<tr>");
                     result.Append("<td align='center'>" + Convert.ToString(i + 1) + "</td>");
-                    result.Append("<td align='left'>" + dr["AchievementDescription"].ToString() + "</td>");
+                    result.Append("<td align='left'>" + HttpUtility.HtmlEncode(dr["AchievementDescription"].ToString()) + "</td>");
                     result.Append("<td align='left'>" + dr["achievedate"].ToString() + "</td>");
                     result.Append("<td><span style='display:" + ((AllowEdit) ? "block" : "none") + "' class='spanLink' onclick='OnAchievementsEditClick(this," + dr["SerialNo"].ToString() + ")'>Edit</span></td>");
                     result.Append("<td><span style='display:" + ((AllowDelete) ? "block" : "none") + "' onclick='OnAchievementDeleteClick(" + dr["SerialNo"].ToString() + ")' class='spanLink'>Delete</span></td></tr>");
@@ -94,16 +95,18 @@ public partial class Academics_facultyachievements : System.Web.UI.Page
         result.Append("<select id='" + controlid + "'><option value='-1'>Select Employee</option>");
         foreach (DataRow dr in dt.Rows)
         {
-            result.Append("<option value='" + dr["EmployeeId"].ToString() + "'>" + dr["EmployeeName"].ToString() + "</option>");
+            result.Append("<option value='" + dr["EmployeeId"].ToString() + "'>" + HttpUtility.HtmlEncode(dr["EmployeeName"].ToString()) + "</option>");
         }
         result.Append("</select>");
         return result.ToString();
     }
 
-    [AjaxMethod]
+    [AjaxMethod(HttpSessionStateRequirement.Read)]
     public string DeleteAchievement(int SerialNo)
     {
+        if (System.Web.HttpContext.Current.Session["UserId"] == null)
+            return "Sorry, your session has expired";
         objAdmin = new CAPAdminDAL();
-        return objAdmin.DeleteFacultyAchievement(SerialNo);
+        return objAdmin.DeleteFacultyAchievement(SerialNo, Convert.ToString(Session["LevelId"]) == "1" ? 0 : (int)Session["UserId"]);
     }
 }

@@ -110,11 +110,11 @@ public partial class Academics_industrailtour : System.Web.UI.Page
                     {                     
                         sb.Append("<tr>");
                         sb.Append("<td>" + slno + "</td>");
-                        sb.Append("<td align='left'>" + row["coursename"].ToString() + ", " + row["semestername"].ToString() +
-                                    (row["branch"].ToString() != string.Empty ? ", " + row["branch"].ToString() : string.Empty) +
+                        sb.Append("<td align='left'>" + HttpUtility.HtmlEncode(row["coursename"].ToString() + ", " + row["semestername"].ToString() +
+                                    (row["branch"].ToString() != string.Empty ? ", " + row["branch"].ToString() : string.Empty)) +
                                     "</td>");
-                        sb.Append("<td align='left'>" + row["industryname"].ToString() + "</td>");
-                        sb.Append("<td align='left'>" + row["placename"].ToString() + "</td>");
+                        sb.Append("<td align='left'>" + HttpUtility.HtmlEncode(row["industryname"].ToString()) + "</td>");
+                        sb.Append("<td align='left'>" + HttpUtility.HtmlEncode(row["placename"].ToString()) + "</td>");
                         sb.Append("<td align='center'>" + row["sdate"].ToString() + "</td>");
                         sb.Append("<td align='center'>" + row["noofdays"].ToString() + "</td>");
                         sb.Append("<td align='center'>");
@@ -159,10 +159,15 @@ public partial class Academics_industrailtour : System.Web.UI.Page
         return result;
     }
 
-    [AjaxMethod()]
+    [AjaxMethod(HttpSessionStateRequirement.Read)]
     public string DeleteITour(int serialno)
     {        
+        int DeptId = 0;
+        if (Session["DepartmentId"] != null)
+            DeptId = Convert.ToInt16(Session["DepartmentId"]);
+        if (DeptId <= 0)
+            return "SE";
         CAPAdminDAL objAttn = new CAPAdminDAL();
-        return objAttn.DeleteIndustrailTour(serialno);
+        return objAttn.DeleteIndustrailTour(serialno, DeptId);
     }
 }

@@ -248,9 +248,8 @@ public partial class Academics_stdfeedback : System.Web.UI.Page
                         dr1["GradePoints"] = arrayofGradePoints[j];
 
                         dtFeedbackDetails.Rows.Add(dr1);
-
-                        serialNo--;
                     }
+                    serialNo--;
                 }
             }
 

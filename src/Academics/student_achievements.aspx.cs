@@ -61,7 +61,7 @@ public partial class Academics_student_achievements : System.Web.UI.Page
                     sb.Append("<tr name='" + dr["SerialNo"].ToString() + "'>");
                     sb.Append("<td>" + slno + "</td>");
                     sb.Append("<td align='left'>" + dr["DOA"].ToString() + "</td>");
-                    sb.Append("<td align='left'>" + dr["Remarks"].ToString() + "</td>");
+                    sb.Append("<td align='left'>" + HttpUtility.HtmlEncode(dr["Remarks"].ToString()) + "</td>");
                     sb.Append("<td><span class='spanLink' onclick=\"OnEditClk('" + dr["SerialNo"].ToString() + "',this)\" style='display:" 
                                             + (AllowEdit?"block":"none") +"'>Edit</span></td>");
                     sb.Append("<td><span class='spanLink' onclick=\"OnDelClk(" + dr["SerialNo"].ToString() + 
@@ -70,7 +70,7 @@ public partial class Academics_student_achievements : System.Web.UI.Page
 
                     slno++;
                 }
-                sb.Append("</table></td></tr></table>");
+                sb.Append("</table>");
             }
             else
             {

@@ -26,8 +26,9 @@ namespace NsCAPDAL
                     "@emp", employeeId, "@desc", description, "@date", PageDate(date));
                 return "Achievement saved successfully";
             }
-            DBHelper.Execute("UPDATE facultyachievements SET AchievementDescription = @desc, AchieveDate = @date WHERE SerialNo = @serial",
-                "@desc", description, "@date", PageDate(date), "@serial", serialNo);
+            if (DBHelper.Execute("UPDATE facultyachievements SET AchievementDescription = @desc, AchieveDate = @date WHERE SerialNo = @serial AND EmployeeId = @emp",
+                "@desc", description, "@date", PageDate(date), "@serial", serialNo, "@emp", employeeId) == 0)
+                return "Sorry, the achievement could not be updated";
             return "Achievement updated successfully";
         }
 
@@ -37,9 +38,11 @@ namespace NsCAPDAL
                 "@emp", employeeId);
         }
 
-        public string DeleteFacultyAchievement(int serialNo)
+        /// <summary>Deletes an achievement, only the employee's own when employeeId is above 0.</summary>
+        public string DeleteFacultyAchievement(int serialNo, int employeeId)
         {
-            DBHelper.Execute("DELETE FROM facultyachievements WHERE SerialNo = @serial", "@serial", serialNo);
+            if (DBHelper.Execute("DELETE FROM facultyachievements WHERE SerialNo = @serial AND (@emp <= 0 OR EmployeeId = @emp)", "@serial", serialNo, "@emp", employeeId) == 0)
+                return "Sorry, the achievement could not be deleted";
             return "Achievement deleted successfully";
         }
 
@@ -144,9 +147,11 @@ namespace NsCAPDAL
             return "Tour updated successfully";
         }
 
-        public string DeleteIndustrailTour(int serialNo)
+        /// <summary>Deletes a tour of the department.</summary>
+        public string DeleteIndustrailTour(int serialNo, int departmentId)
         {
-            DBHelper.Execute("DELETE FROM industrialtours WHERE SerialNo = @serial", "@serial", serialNo);
+            if (DBHelper.Execute("DELETE FROM industrialtours WHERE SerialNo = @serial AND DepartmentId = @dept", "@serial", serialNo, "@dept", departmentId) == 0)
+                return "Sorry, the tour could not be deleted";
             return "Tour deleted successfully";
         }
 
