@@ -87,6 +87,8 @@ public class DocumentTests
         Assert.Contains($"{videoId}.flv", File.ReadAllText(Path.Combine(SiteDir, "db", "xml", $"{videoId}.xml")));
 
         fields["ctl00$CapPlaceHolder$rbtResFileType"] = "rbtFile";
+        Assert.Contains("Only .doc and .pdf files (.flv for a video) can be uploaded.", await (await site.PostFile(path, await site.Get(path), fields, "ctl00$CapPlaceHolder$fileUploader", "notes.txt", "x")).Content.ReadAsStringAsync());
+        Assert.Equal(2L, Site.Scalar("SELECT COUNT(*) FROM resources WHERE Title = @t", ("@t", title)));
         fields["ctl00$CapPlaceHolder$txtResTitle"] = "../../escape";
         Assert.Contains("Invalid resource title", await (await site.PostFile(path, await site.Get(path), fields, "ctl00$CapPlaceHolder$fileUploader", "x.pdf", "x")).Content.ReadAsStringAsync());
         Assert.Contains("id=\"txtUserCode\"", await new Site().Get(path));
@@ -99,6 +101,8 @@ public class DocumentTests
         Assert.Equal(teacher.Id, Convert.ToInt32(Site.Scalar("SELECT ModifiedBy FROM cap_facultyresources WHERE FacultyCourseId = @c AND URL = 'syllabus.pdf' AND ResourceType = 1", ("@c", c.Course))));
         Assert.Contains("File with same name already exists.", await (await site.PostFile(forCourse, await site.Get(forCourse), fields, "ctl00$CapPlaceHolder$fileUploader", "syllabus.pdf", "pdf")).Content.ReadAsStringAsync());
         string outside = "/Academics/uploadresources.aspx?facultycourseid=../../x";
+        Assert.Contains("Only .doc and .pdf files (.flv for a video) can be uploaded.", await (await site.PostFile(forCourse, await site.Get(forCourse), fields, "ctl00$CapPlaceHolder$fileUploader", "syllabus.txt", "x")).Content.ReadAsStringAsync());
+        Assert.False(File.Exists(Path.Combine(SiteDir, "Academics", "ResourceFiles", "Content", c.Course.ToString(), "syllabus.txt")));
         Assert.Contains("Invalid course.", await (await site.PostFile(outside, await site.Get(outside), fields, "ctl00$CapPlaceHolder$fileUploader", "x.pdf", "x")).Content.ReadAsStringAsync());
     }
 
@@ -113,6 +117,15 @@ public class DocumentTests
         Assert.Contains($"window.opener.displayAttachments('{name}')", done);
         Assert.True(File.Exists(Path.Combine(SiteDir, "tmpAttachments", name)));
         Assert.Contains("Please select any file to upload", await site.PostBack("/Academics/SaveFile.aspx", page, new() { ["btnUpload"] = "Upload" }));
+        // Another user opening the page leaves the attachment waiting for its opener.
+        var other = new Site();
+        await other.Login(Site.Employee(Site.Department("Office")).Code, "pw");
+        await other.Get("/Academics/SaveFile.aspx");
+        Assert.True(File.Exists(Path.Combine(SiteDir, "tmpAttachments", name)));
+        // A page of the server's own kind is not attached.
+        string pageName = $"notes{Guid.NewGuid():N}.aspx";
+        Assert.Contains("Files of this type cannot be attached", await (await site.PostFile("/Academics/SaveFile.aspx", page, new() { ["btnUpload"] = "Upload" }, "fileupload1", pageName, "text")).Content.ReadAsStringAsync());
+        Assert.False(File.Exists(Path.Combine(SiteDir, "tmpAttachments", pageName)));
     }
 
     [Fact]

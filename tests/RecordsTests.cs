@@ -13,26 +13,26 @@ public class RecordsTests
     public async Task ProjectReviewReportShowsADepartmentsProjectsWithTheirReviews()
     {
         int dept = Site.Department("Mechanical");
-        var guide = Site.Employee(dept, name: "Guide G");
+        var guide = Site.Employee(dept, name: "Guide D'Souza");
         var student = Site.Student("Ravi");
-        int project = Site.Id("INSERT INTO projects (ProjectName, GuideId) VALUES ('Heat engine', @g)", ("@g", guide.Id));
+        int project = Site.Id("INSERT INTO projects (ProjectName, GuideId) VALUES ('Heat & Mass Transfer', @g)", ("@g", guide.Id));
         Site.Sql("INSERT INTO projectmembers VALUES (@p, @s)", ("@p", project), ("@s", student.Id));
         Site.Sql("INSERT INTO projectreviews (ProjectId, EmployeeId, DOR, PercentageCompletion, Remarks) VALUES (@p, @g, '2026-10-01', 30, 'On track')", ("@p", project), ("@g", guide.Id));
         Site.Id("INSERT INTO projects (ProjectName, GuideId) VALUES ('Elsewhere', @g)", ("@g", Site.Employee(Site.Department("Other")).Id));
         var site = await LoggedIn(Site.Employee(dept, levelId: 1).Code);
 
         Assert.Contains($"<option value=\"{dept}\">Mechanical</option>", await site.Get("/Academics/projreviewreport.aspx"));
-        Assert.Contains($"<option value='{guide.Id}'>Guide G</option>", await site.AjaxText("Academics_projreviewreport", "FillFaculties", dept));
+        Assert.Contains($"<option value='{guide.Id}'>Guide D&#39;Souza</option>", await site.AjaxText("Academics_projreviewreport", "FillFaculties", dept));
         string projects = await site.AjaxText("Academics_projreviewreport", "FillProjects", dept);
-        Assert.Contains("<td align='left'>Heat engine</td><td align='left'>Ravi</td>", projects);
-        Assert.Contains("Guide G</td><td align='left'><a href='#' class='spanLink' onclick='viewReview(", projects);
+        Assert.Contains("<td align='left'>Heat &amp; Mass Transfer</td><td align='left'>Ravi</td>", projects);
+        Assert.Contains("Guide D&#39;Souza</td><td align='left'><a href='#' class='spanLink' onclick='viewReview(", projects);
         Assert.Contains("<td align='left'>01/10/2026</td><td align='left' style='height:20px'>On track</td>", projects);
         Assert.DoesNotContain("Elsewhere", projects);
 
         Site.Sql("UPDATE projects SET FileExtension = '.pdf' WHERE ProjectId = @p", ("@p", project));
         Directory.CreateDirectory(Path.Combine(DocumentTests.SiteDir, "ProjectReviews"));
         File.WriteAllText(Path.Combine(DocumentTests.SiteDir, "ProjectReviews", $"Project_{project}_{guide.Id}.pdf"), "pdf");
-        Assert.Contains($"<option value='../ProjectReviews/Project_{project}_{guide.Id}.pdf'>Heat engine</option>", await site.AjaxText("Academics_projreviewreport", "FillGuideProjects", guide.Id));
+        Assert.Contains($"<option value='../ProjectReviews/Project_{project}_{guide.Id}.pdf'>Heat &amp; Mass Transfer</option>", await site.AjaxText("Academics_projreviewreport", "FillGuideProjects", guide.Id));
     }
 
     [Fact]

@@ -98,7 +98,8 @@ public class Academics_ProjectReviews : System.Web.UI.Page
         string astr = reviewDate;
         string[] strArr;
         strArr = astr.Split('/');
-        astr = strArr[1] + "/" + strArr[0] + "/" + strArr[2];
+        if (strArr.Length == 3)
+            astr = strArr[1] + "/" + strArr[0] + "/" + strArr[2];
         admDal = new CAPAdminDAL();
         return admDal.InsertUpdateDeleteProjectReview(int.Parse(reviewId), int.Parse(ProjId),
              empId, astr, int.Parse(percComplete), remarks, char.Parse(mode));

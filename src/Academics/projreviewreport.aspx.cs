@@ -44,7 +44,7 @@ public partial class Academics_projreviewreport : System.Web.UI.Page
         sb.Append("<select id='ddlFaculty' style='width:75%' size='5' onchange='_fillProjects(this)'>");
         foreach (DataRow dr in dt.Rows)
         {
-            sb.Append("<option value='" + dr["EmployeeId"].ToString() + "'>" + dr["EmployeeName"].ToString() + "</option>");
+            sb.Append("<option value='" + dr["EmployeeId"].ToString() + "'>" + HttpUtility.HtmlEncode(dr["EmployeeName"].ToString()) + "</option>");
         }
         sb.Append("</select>");
         return sb.ToString();
@@ -80,7 +80,7 @@ public partial class Academics_projreviewreport : System.Web.UI.Page
                         else link ="../ProjectReviews/Project_" + dr["ProjectId"].ToString() + "_" 
                                                 + FacultyId + dr["FileExtension"].ToString();
                     }
-                    sb.Append("<option value='"+ link +"'>" + dr["ProjectName"].ToString() + "</option>");
+                    sb.Append("<option value='"+ link +"'>" + HttpUtility.HtmlEncode(dr["ProjectName"].ToString()) + "</option>");
                 }
                 sb.Append("</select>");
                 sb.Append("</td></tr>");

@@ -45,6 +45,11 @@ public partial class Academics_uploadresources : System.Web.UI.Page
         if (fileUploader.PostedFile != null && fileUploader.PostedFile.FileName != "")
         {
             string fileName = Path.GetFileName(fileUploader.PostedFile.FileName);
+            if (!IsOfferedType(fileName))
+            {
+                lblError.Text = OfferedTypes;
+                return;
+            }
 
             if (File.Exists(folderpath + "\\" + fileName))
             {
@@ -54,6 +59,13 @@ public partial class Academics_uploadresources : System.Web.UI.Page
             fileUploader.PostedFile.SaveAs(folderpath + "\\" + fileName);
             this.SaveResources(fileName);
         }
+    }
+    const string OfferedTypes = "Only .doc and .pdf files (.flv for a video) can be uploaded.";
+    /// <summary>Whether the file has an extension that lblNote offers: .doc or .pdf for content, .flv for a video.</summary>
+    private bool IsOfferedType(string fileName)
+    {
+        string extension = Path.GetExtension(fileName).ToLower();
+        return rbtVideo.Checked ? extension == ".flv" : (extension == ".doc" || extension == ".pdf");
     }
     private static bool IsWithinFolder(string basepath, string fullpath)
     {
@@ -66,9 +78,9 @@ public partial class Academics_uploadresources : System.Web.UI.Page
     {
         int facultyCourseId;
         int.TryParse(Request.QueryString["facultycourseid"], out facultyCourseId);
-        string strSQL = "insert into cap_facultyresources (FacultyResourceId,ResourceName,FacultyId,FacultyCourseId,ResourceType,URL,ModifiedBy,ModifiedDt)";
-              strSQL +=" select Max(case when FacultyResourceId is null then 0 else FacultyResourceId end)+1," + 
-                     "'" + txtResTitle.Text.Trim().Replace("'", "''") + "',0," + facultyCourseId + ",";
+        // The id is the table's own (AUTO_INCREMENT), so uploads at the same time get ids of their own.
+        string strSQL = "insert into cap_facultyresources (ResourceName,FacultyId,FacultyCourseId,ResourceType,URL,ModifiedBy,ModifiedDt)";
+              strSQL +=" select @title,0,@course,";
         if (rbtFile.Checked)
         {
             strSQL = strSQL + "1,";
@@ -77,10 +89,9 @@ public partial class Academics_uploadresources : System.Web.UI.Page
         {
             strSQL = strSQL + "2,";
         }
-        strSQL = strSQL + "'" + filename.Replace("'", "''") + "'," +
-            "(select facultyid from cap_facultylogin where emailid= '" + ("" + cmn.loginName).Replace("'", "''") +
-            "'),now() from cap_facultyresources";
-        DALObject.ExecuteNonQuery(strSQL);
+        strSQL = strSQL + "@url," +
+            "(select facultyid from cap_facultylogin where emailid= @login),now()";
+        DALObject.ExecuteNonQuery(strSQL, "@title", txtResTitle.Text.Trim(), "@course", facultyCourseId, "@url", filename, "@login", "" + cmn.loginName);
     }
 
     protected void Page_Load(object sender, EventArgs e)
@@ -164,6 +175,11 @@ public partial class Academics_uploadresources : System.Web.UI.Page
 
         if (this.fileUploader.PostedFile != null)
         {
+            if (!IsOfferedType(this.fileUploader.PostedFile.FileName))
+            {
+                this.lblError.Text = OfferedTypes;
+                return;
+            }
 
             CAPAdminDAL Admin = new CAPAdminDAL();
 

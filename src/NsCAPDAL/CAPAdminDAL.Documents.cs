@@ -7,10 +7,10 @@ namespace NsCAPDAL
     /// <summary>Certificates and letters of students, uploaded resources, parents' addresses.</summary>
     public partial class CAPAdminDAL
     {
-        /// <summary>Runs a statement that a page builds itself (its SQL as given) on the site's connection.</summary>
-        public int ExecuteNonQuery(string sql)
+        /// <summary>Runs a statement that a page builds itself on the site's connection, with its parameters as name, value pairs.</summary>
+        public int ExecuteNonQuery(string sql, params object[] parameters)
         {
-            return DBHelper.Execute(sql);
+            return DBHelper.Execute(sql, parameters);
         }
 
         const string StudentClassSql = " FROM students s JOIN courses c ON c.CourseId = s.CourseId JOIN semesters sem ON sem.SemesterId = s.SemesterId"
