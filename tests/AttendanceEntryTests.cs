@@ -27,12 +27,16 @@ public class AttendanceEntryTests
         await site.Login(teacher.Code, "pw");
         Assert.Contains("var AttendanceOnline = {", await site.Get("/Academics/AttendanceOnline.aspx"));
 
+        Site.Sql("UPDATE students SET StudentName = 'Bina D''Cruz' WHERE RollNo = @r", ("@r", roll2));
         string form = await site.AjaxText(Online, "getStudentsForAttendance", c.Course, c.Branch, c.Semester, 1, "14/12/2026", true);
         Assert.Contains($"<tr><td align='left'>{roll1}</td><td align='left'>Anil</td>", form);
+        Assert.Contains("<td align='left'>Bina D&#39;Cruz</td>", form);
         Assert.Contains("<td>CS101</td><td>MA101</td><td>CS101</td></tr>", form);
         string register = $"ATT_{c.Course}_{c.Branch}_{c.Semester}_1";
         Assert.Contains($"<span id='spnTable' style='display:none'>{register}</span>", form);
 
+        Assert.NotEqual("", await site.AjaxText(Online, "SaveAttendance", register, "CS101,MA101,Not Held,", $"{roll1},{roll2},", "P,A,N,~P,P,N,~", "31/11/2026", c.Course, c.Semester, c.Branch, 1));   // no such day
+        Assert.Equal("Session expired. Please login again.", await new Site().AjaxText(Online, "SaveAttendance", register, "CS101,MA101,Not Held,", $"{roll1},{roll2},", "P,A,N,~P,P,N,~", "14/12/2026", c.Course, c.Semester, c.Branch, 1));
         Assert.Equal("", await site.AjaxText(Online, "SaveAttendance", register, "CS101,MA101,Not Held,", $"{roll1},{roll2},", "P,A,N,~P,P,N,~", "14/12/2026", c.Course, c.Semester, c.Branch, 1));
         Assert.Equal("A", Status(roll1, "2026-12-14", 2));
         Assert.Equal("P", Status(roll2, "2026-12-14", 2));
@@ -70,7 +74,9 @@ public class AttendanceEntryTests
         object[] Args(string date, params object[] rest) => new object[] { $"ATT_{c.Course}_{c.Branch}_{c.Semester}_1", new[] { "Period1", "Period2", "Period3" },
             new[] { "CS101", "MA101", "-Not Held-" }, new[] { roll1, roll2 } }.Concat(rest).ToArray();
 
+        Site.Sql("UPDATE students SET StudentName = 'Bina D''Cruz' WHERE RollNo = @r", ("@r", roll2));
         string day = await site.AjaxText(Day, "ShowTimeTableAndStudents", c.Course, c.Branch, c.Semester, 1, "14/12/2026", true, true, "A");
+        Assert.Contains("<td>Bina D&#39;Cruz</td>", day);
         Assert.Contains("<td title='CS101'>", day);
         Assert.Contains("<td title='MA101'>", day);
         Assert.Contains("value='Save'", day);
@@ -97,12 +103,33 @@ public class AttendanceEntryTests
         int lab2 = Site.Id("INSERT INTO subjects (SubjectCode, SubjectName, SubjectType, CourseId, BranchId, SemesterId) VALUES ('CS1L', 'Lab', 'L', @c, @b, @s)", ("@c", c.Course), ("@b", c.Branch), ("@s", c.Semester));
         var site = new Site();
         await site.Login(teacher.Code, "pw");
+        Assert.Contains($"<option id='{lab2}' value='-Lab-' title='L'>", await site.AjaxText(Day, "ShowTimeTableAndStudents", c.Course, c.Branch, c.Semester, 1, "14/12/2026", true, true, "A"));
 
         await site.AjaxText(Day, "InsertOnlineAttendance", $"ATT_{c.Course}_{c.Branch}_{c.Semester}_1", new[] { "Period1", "Period2" }, new[] { "-Lab-", "-Lab-" }, new[] { roll1, roll2 },
             new[] { "P|P", "A|A" }, c.Course, c.Branch, c.Semester, 1, "14/12/2026", new[] { c.Subject1, c.Subject1, lab2, lab2 }, new[] { 1, 2, 1, 2 }, new[] { 1, 1, 2, 2 },
             new int[0], new string[0], new string[0], new[] { "0" }, new[] { "" });
         Assert.Equal(c.Subject1, Convert.ToInt32(Site.Scalar("SELECT SubjectId FROM attendance WHERE RollNo = @r AND Period = 2", ("@r", roll1))));
         Assert.Equal(lab2, Convert.ToInt32(Site.Scalar("SELECT SubjectId FROM attendance WHERE RollNo = @r AND Period = 2", ("@r", roll2))));
+    }
+
+    [Fact]
+    public async Task ADayWithTwoElectivePeriodsIsSavedAndUpdated()
+    {
+        var (c, teacher, roll1, roll2) = MondayClass();
+        var site = new Site();
+        await site.Login(teacher.Code, "pw");
+        string register = $"ATT_{c.Course}_{c.Branch}_{c.Semester}_1";
+        string[] periods = { "Period1", "Period2", "Period3" }, held = { "-SPZ-", "-SPZ-", "CS101" }, marks = { "P|P|P", "A|A|P" };
+        Assert.Equal("Attendance saved successfully", await site.AjaxText(Day, "InsertOnlineAttendance", register, periods, held, new[] { roll1, roll2 }, marks, c.Course, c.Branch, c.Semester, 1, "14/12/2026",
+            new int[0], new int[0], new int[0], new int[0], new string[0], new string[0], new[] { "Period1", "Period2" }, new[] { $"{c.Subject1},", $"{c.Subject2}," }));
+        Assert.Equal(2L, Site.Scalar("SELECT COUNT(*) FROM tblElectiveHeld WHERE SubjectId IN (@a, @b) AND HeldDate = '2026-12-14'", ("@a", c.Subject1), ("@b", c.Subject2)));
+        Assert.Equal("You can't set elective in theory/lab period", await site.AjaxText(Day, "UpdateOnlineAttendance", register, periods, held, new[] { roll1, roll2 }, marks, c.Course, c.Branch, c.Semester, 1, "14/12/2026",
+            new int[0], new int[0], new int[0], new[] { "Period1", "Period3" }, new[] { $"{c.Subject1},", $"{c.Subject2}," }));
+        // The second period's elective no longer held: its entry is the placeholder.
+        Assert.Equal("Attendance updated successfully", await site.AjaxText(Day, "UpdateOnlineAttendance", register, periods, held, new[] { roll1, roll2 }, marks, c.Course, c.Branch, c.Semester, 1, "14/12/2026",
+            new int[0], new int[0], new int[0], new[] { "Period1", "0" }, new[] { $"{c.Subject1},", "" }));
+        Assert.Equal("Session expired. Please login again.", await new Site().AjaxText(Day, "InsertOnlineAttendance", register, periods, held, new[] { roll1, roll2 }, marks, c.Course, c.Branch, c.Semester, 1, "15/12/2026",
+            new int[0], new int[0], new int[0], new int[0], new string[0], new string[0], new[] { "0" }, new[] { "" }));
     }
 
     [Fact]
@@ -128,5 +155,7 @@ public class AttendanceEntryTests
         await other.Login(Site.Employee(Site.Department("X")).Code, "pw");
         Assert.Contains("No subjects", await other.AjaxText(Faculty, "ShowStudents", c.Course, c.Branch, c.Semester, 1, "14/12/2026"));
         Assert.Equal("SE", await new Site().AjaxText(Faculty, "ShowStudents", c.Course, c.Branch, c.Semester, 1, "14/12/2026"));
+        Assert.Equal("Session expired. Please login again.", await new Site().AjaxText(Faculty, "SaveAttendance", c.Course, c.Branch, c.Semester, 1, "15/12/2026", "1,", "CS101,", $"{roll1},{roll2},",
+            "A,A,", "1,2,", "T,", "100,", $"{c.Subject1},", new string[0], new string[0], new string[0], new string[0], new string[0], new string[0]));
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Data.OleDb;
+using System.IO;
 using System.Text;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
@@ -122,8 +123,8 @@ public class AttendanceOnline : System.Web.UI.Page, System.Web.SessionState.IReq
 
         for (int student = 0; student < studentCount; student++)
         {
-            html.Append("<tr><td align='left'>" + students.Rows[student]["RollNo"].ToString() + "</td>");
-            html.Append("<td align='left'>" + students.Rows[student]["StudentName"].ToString() + "</td>");
+            html.Append("<tr><td align='left'>" + System.Web.HttpUtility.HtmlEncode(students.Rows[student]["RollNo"].ToString()) + "</td>");
+            html.Append("<td align='left'>" + System.Web.HttpUtility.HtmlEncode(students.Rows[student]["StudentName"].ToString()) + "</td>");
             for (int period = 0; period < periodCount; period++)
             {
                 string cellAttribute = periodsNotHeld.Contains(period + 1) ? "disabled='disabled'" : disabledAttribute;
@@ -171,10 +172,12 @@ public class AttendanceOnline : System.Web.UI.Page, System.Web.SessionState.IReq
         }
     }
 
-    [Ajax.AjaxMethod]
+    [Ajax.AjaxMethod(Ajax.HttpSessionStateRequirement.Read)]
     public string SaveAttendance(string TableName, string SubjectCodes, string RollNos, string AttendanceStatus, string DOA, int CourseId, int SemesterId, int BranchId, int Section)
     {
         string result = "";
+        if (Session["UserId"] == null)
+            return "Session expired. Please login again.";
         try
         {
             string[] subjectCodes = SubjectCodes.Split(',');
@@ -223,16 +226,19 @@ public class AttendanceOnline : System.Web.UI.Page, System.Web.SessionState.IReq
             DOA = DOA.Replace('-', '/');
             result = adminDal.InsertAttendance(TableName, attendance, periods, CourseId, SemesterId, DOA, BranchId, Section);
         }
-        catch
+        catch (Exception ex)
         {
+            result = ex.Message;
         }
         return result;
     }
 
-    [Ajax.AjaxMethod]
+    [Ajax.AjaxMethod(Ajax.HttpSessionStateRequirement.Read)]
     public string btnUpldClick(string tblName, string filname, string frmDt, string toDt, int CourseId, int SemesterId, int BranchId, int Section)
     {
         string result = "";
+        if (Session["UserId"] == null)
+            return "Session expired. Please login again.";
         if (filname.Length != 0)
         {
             if (filname.IndexOf(".xls") > 0)
@@ -246,7 +252,8 @@ public class AttendanceOnline : System.Web.UI.Page, System.Web.SessionState.IReq
 
                     OleDbConnectionStringBuilder connectionBuilder = new OleDbConnectionStringBuilder();
                     connectionBuilder.Provider = "Microsoft.Jet.OlEDB.4.0";
-                    connectionBuilder.DataSource = filname;
+                    // A workbook attached to the site (SaveFile.aspx), by its name in the attachments folder.
+                    connectionBuilder.DataSource = Path.Combine(System.Web.HttpContext.Current.Server.MapPath("~/tmpAttachments/"), Path.GetFileName(filname));
                     connectionBuilder["Extended Properties"] = "Excel 8.0;HDR=YES;ImportMixedTypes=text;imex=1";
                     OleDbConnection connection = new OleDbConnection(connectionBuilder.ConnectionString);
                     connection.Open();
@@ -333,7 +340,7 @@ public class AttendanceOnline : System.Web.UI.Page, System.Web.SessionState.IReq
                         }
                         catch
                         {
-                            break;
+                            result = result + "Exporing Data from Excel File Failed at WorkSheet(" + sheetName + ")<br />";
                         }
                     }
                     connection.Close();

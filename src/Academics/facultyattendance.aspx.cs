@@ -196,7 +196,7 @@ public partial class Academics_facultyattendance : System.Web.UI.Page
         return sbStudents.ToString();
     }
 
-    [Ajax.AjaxMethod]
+    [Ajax.AjaxMethod(Ajax.HttpSessionStateRequirement.Read)]
     public string SaveAttendance(int courseId, int branchId, int semesterId, int section,
         string DOA, string strPeriods, string strSubjects,
         string strRollNo, string strStatus, string strStudentIds,
@@ -204,6 +204,8 @@ public partial class Academics_facultyattendance : System.Web.UI.Page
         string[] arrECSubjects, string[] arrECSerialNo, string[] arrECStudentId,
         string[] arrECAttendanceStatus, string[] arrECPeriods, string[] arrECSubjectType)
     {
+        if (Session["UserId"] == null)
+            return "Session expired. Please login again.";
         string[] arrStrStatus = strStatus.Split('|');
         DOA = General.DateConversion(DOA);
 

@@ -76,7 +76,7 @@ public partial class Academics_onlinedayattendance : System.Web.UI.Page
                     foreach (DataRow dr in dtSubjects.Rows)
                     {
                         char subType = Convert.ToChar(dr["SubjectType"]);
-                        if (subType != 'L' || subType != 'Z')
+                        if (subType != 'L' && subType != 'Z')
                         {
                             strbSubjectsSelect.Append("<option id='" + dr["SubjectId"].ToString() + "' value='" + dr["ShortForm"].ToString() + "' title='" + subType + "'>" + dr["ShortForm"].ToString() + "</option>");
                         }
@@ -266,7 +266,7 @@ public partial class Academics_onlinedayattendance : System.Web.UI.Page
                     {
                         studentIndx++;
                         sbResults.Append("<tr align='left'><td>" + studentIndx + "</td>");
-                        sbResults.Append("<td>" + dr["StudentName"].ToString() + "</td>");
+                        sbResults.Append("<td>" + System.Web.HttpUtility.HtmlEncode(dr["StudentName"].ToString()) + "</td>");
                         sbResults.Append("<td title='" + dr["BatchId"].ToString() + "'>" + dr["RollNo"].ToString() + "</td>");
                         index = 0;
                         foreach (DataRow drInner in dt.Rows)
@@ -372,11 +372,13 @@ public partial class Academics_onlinedayattendance : System.Web.UI.Page
         return sbResults.ToString();
     }
 
-    [Ajax.AjaxMethod()]
+    [Ajax.AjaxMethod(Ajax.HttpSessionStateRequirement.Read)]
     public string InsertOnlineAttendance(string tableName, string[] arrPeriod, string[] arrHeldSubject, string[] arrRollNo, string[] arrAttendStatus, int courseId, int branchId, int semesterId, int sectionId, string doa,
                                         int[] arrLabSubjectId, int[] arrLabPeriod, int[] arrLabBatch,
                                         int[] arrTTLabPeriod, string[] arrTTStrLabBatch, string[] arrTTStrLabSubject, string[] arrElePeriod, string[] arrEleSubject)
     {
+        if (Session["UserId"] == null)
+            return "Session expired. Please login again.";
         doa = General.DateConversion(doa);
         DataTable dtFirst = new DataTable();
         DataTable dtSecond = new DataTable();
@@ -424,7 +426,7 @@ public partial class Academics_onlinedayattendance : System.Web.UI.Page
 
                             }
                         }
-                        else
+                        else if (Array.IndexOf(arrPeriod, arrElePeriod[x]) < 0 || arrHeldSubject[Array.IndexOf(arrPeriod, arrElePeriod[x])] != "-SPZ-")
                         {
                             return "You can't set elective in theory/lab period";
                         }
@@ -527,10 +529,12 @@ public partial class Academics_onlinedayattendance : System.Web.UI.Page
         return objAdmin.InsertOnLineAttendance(tableName, dtSecond, dtFirst, dtThird, courseId, semesterId, doa, branchId, sectionId, dtELE);
     }
 
-    [Ajax.AjaxMethod()]
+    [Ajax.AjaxMethod(Ajax.HttpSessionStateRequirement.Read)]
     public string UpdateOnlineAttendance(string tableName, string[] arrPeriod, string[] arrHeldSubject, string[] arrRollNo, string[] arrAttendStatus, int courseId, int branchId, int semesterId, int sectionId, string doa,
                                         int[] arrLabSubjectId, int[] arrLabPeriod, int[] arrLabBatch, string[] arrElePeriod, string[] arrEleSubject)
     {
+        if (Session["UserId"] == null)
+            return "Session expired. Please login again.";
         String doad = General.DateConversion(doa);
         DataTable dtFirst = new DataTable();
         DataTable dtSecond = new DataTable();
@@ -577,7 +581,7 @@ public partial class Academics_onlinedayattendance : System.Web.UI.Page
                                 }
                             }
                         }
-                        else
+                        else if (Array.IndexOf(arrPeriod, arrElePeriod[x]) < 0 || arrHeldSubject[Array.IndexOf(arrPeriod, arrElePeriod[x])] != "-SPZ-")
                         {
                             return "You can't set elective in theory/lab period";
                         }
@@ -651,7 +655,8 @@ public partial class Academics_onlinedayattendance : System.Web.UI.Page
             sbDelete.Append("And SectionId=" + sectionId + " And PeriodNo In(0");
             for (int x = 0; x < arrElePeriod.Length; x++)
             {
-                sbDelete.Append("," + KeepDigitsAndCommas(arrElePeriod[x].Substring(6)));
+                if (arrElePeriod[x] != "0")
+                    sbDelete.Append("," + KeepDigitsAndCommas(arrElePeriod[x].Substring(6)));
             }
             sbDelete.Append(") And SubjectId In(");
             for (int y = 0; y < arrEleSubject.Length; y++)
