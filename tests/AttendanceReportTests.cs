@@ -80,5 +80,13 @@ public class AttendanceReportTests
         Assert.Contains($"<td  align='left' class='cellBorder'>{anil}</td><td  align='left' class='cellBorder'>Anil</td><td class='cellBorder' align='center'>P</td><td class='cellBorder' style='color:Red' align='center'>A</td><td class='cellBorder' align='center'>P</td>", day);
         string binaRow = day.Substring(day.IndexOf(bina));
         Assert.DoesNotContain("style='color:Red'", binaRow.Substring(0, binaRow.IndexOf("</tr>")));
+
+        // A lab period in which the two batches study different subjects: one heading cell, as each student has one.
+        Site.Sql("UPDATE students SET LabBatch = 2 WHERE RollNo = @r", ("@r", bina));
+        Assert.Equal("Attendance saved successfully", await site.AjaxText("Academics_onlinedayattendance", "InsertOnlineAttendance", $"ATT_{c.Course}_{c.Branch}_{c.Semester}_1",
+            new[] { "Period1" }, new[] { "-Lab-" }, new[] { anil, bina }, new[] { "P", "A" }, c.Course, c.Branch, c.Semester, 1, "21/12/2026",
+            new[] { c.Subject1, c.Subject2 }, new[] { 1, 1 }, new[] { 1, 2 }, new int[0], new string[0], new string[0], new[] { "0" }, new[] { "" }));
+        day = await site.AjaxText("Academics_dayattendance", "ShowDayAttendanceReport", c.Course, c.Branch, c.Semester, 1, "21/12/2026", "B.Tech", "CSE", "I Sem");
+        Assert.Matches("<td class='cellBorder' align='center'>(CS101/MA101|MA101/CS101)</td>", day);
     }
 }

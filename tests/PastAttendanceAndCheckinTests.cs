@@ -20,7 +20,7 @@ public class PastAttendanceAndCheckinTests
     {
         var (c, site, anil, _) = await AttendanceReportTests.ClassWithTwoMondays();
         const string Page = "Academics_performance_present";
-        Site.Sql("INSERT INTO studentachievements (StudentId, DOA, Remarks) SELECT StudentId, '2026-11-04', 'Won quiz' FROM students WHERE RollNo = @r", ("@r", anil));
+        Site.Sql("INSERT INTO studentachievements (StudentId, DOA, Remarks) SELECT StudentId, '2026-11-04', 'Won quiz <inter-college>' FROM students WHERE RollNo = @r", ("@r", anil));
         string exam = "Mid " + Guid.NewGuid().ToString("N")[..6];
         int examId = Site.Id("INSERT INTO exams (ExamName) VALUES (@n)", ("@n", exam));
         Site.Sql("INSERT INTO exammarks SELECT StudentId, @e, @s1, 18 FROM students WHERE RollNo = @r; INSERT INTO exammarks SELECT StudentId, @e, @s2, 250 FROM students WHERE RollNo = @r;"
@@ -29,13 +29,14 @@ public class PastAttendanceAndCheckinTests
 
         string performance = await site.AjaxText(Page, "ShowPerformance", anil);
         Assert.Contains("<td class='cellBorder' align='left'>CS101</td><td class='cellBorder'>4</td><td class='cellBorder'>3</td><td class='cellBorder'>75.00</td>", performance);
-        Assert.Contains("<td align='left'>04/11/2026</td><td align='left'>Won quiz</td>", performance);
+        Assert.Contains("<td align='left'>04/11/2026</td><td align='left'>Won quiz &lt;inter-college&gt;</td>", performance);
         Assert.Contains($"<tr><td class='cellBorder' align='left'>{exam}</td><td class='cellBorder'>18</td><td class='cellBorder'>A</td></tr>", performance);
         Assert.Contains("<td align='left'>20/11/2026</td><td align='left'>Solar cells</td>", performance);
         string old = await site.AjaxText(Page, "ShowPerformance_Old", anil);
         Assert.Contains("<td>Held</td><td>4</td><td>2</td><td>6</td>", old);
         Assert.Contains($"<tr><td class='reportHeading2'>{exam}</td><td  class='reportData2''>18</td><td  class='reportData2'>A</td></tr>", old);
         Assert.Contains("<td align='left'>20/11/2026</td><td align='left'>Solar cells</td>", old);
+        Assert.Contains("<td align='left'>04/11/2026</td><td align='left'>Won quiz &lt;inter-college&gt;</td>", old);
         Assert.Contains("No marks...", await site.AjaxText(Page, "ShowPerformance", Site.Student("Bina", c).RollNo));
         Assert.Contains("Invalid roll number", await site.AjaxText(Page, "ShowPerformance", "NOSUCHROLL"));
         Assert.Contains("Sorry, database error", await site.AjaxText(Page, "ShowPerformance_Old", "NOSUCHROLL"));

@@ -51,7 +51,6 @@ public class ProjectReviewsTests
         var site = new Site();
         await site.Login(guide.Code, "pw");
 
-        var error = await Assert.ThrowsAsync<InvalidOperationException>(() => site.Ajax(Page, "InsertUpdateDeleteReview", 0, 1, "2026-03-05", "40", "", "I"));
-        Assert.Contains("outside the bounds", error.Message);
+        Assert.Contains("not recognized as a valid DateTime", await site.AjaxText(Page, "InsertUpdateDeleteReview", 0, 1, "2026-03-05", "40", "", "I"));
     }
 }

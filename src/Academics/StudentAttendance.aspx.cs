@@ -56,7 +56,7 @@ public partial class StudentAttendance : System.Web.UI.Page
             ds = admdal.ShowStudentAttendance(RollNo,MonthNYear,true);
         }    
 
-        int count=ds.Tables.Count;
+        int count=ds!=null ? ds.Tables.Count : 0;
         if(ds!=null && count>=5)
         {
             DataTable dtStudData=ds.Tables[0];
@@ -67,10 +67,10 @@ public partial class StudentAttendance : System.Web.UI.Page
             DataTable dtStudentAttn=new DataTable();
             DataTable dtLabOrHoliday=new DataTable();
 
-            if(count>5)
+            if(count>6)
             {
                 dtStudentAttn=ds.Tables[6];
-                if(count>8)
+                if(count>9)
                 {
                     dtLabOrHoliday=ds.Tables[9];
                 }

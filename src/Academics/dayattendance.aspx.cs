@@ -264,11 +264,14 @@ public partial class Academics_dayattendance : System.Web.UI.Page
                         }
                         else
                         {
+                            // One cell for the period, as each student's row has: the subjects of its batches.
+                            sb.Append("<td class='cellBorder' align='center'>");
                             foreach (DataRow drPeriod in drAbscentees)
                             {
                                 Drs = dtSubjects.Select("subjectid=" + drPeriod["subjectid"].ToString());
-                                sb.Append("<td class='cellBorder' align='center'>" + (Drs.Length > 0 ? Drs[0]["ShortForm"].ToString() : "-") + "</td>");
+                                sb.Append((drPeriod == drAbscentees[0] ? "" : "/") + (Drs.Length > 0 ? Drs[0]["ShortForm"].ToString() : "-"));
                             }
+                            sb.Append("</td>");
                         }
                     }
                 }

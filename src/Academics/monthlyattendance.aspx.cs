@@ -222,19 +222,25 @@ public partial class Academics_monthlyattendance : System.Web.UI.Page
                                     // When the student has such details, the cell shows
                                     // attended/held, and held comes from the matching detail's
                                     // ClassesHeld instead of the batch figure. The loop stops at
-                                    // the first detail whose Subject equals the short form.
+                                    // the first detail whose Subject equals the short form; a
+                                    // subject with no such detail shows the attended count alone.
                                     if (isHolidayRefAvailable)
                                     {
+                                        bool written = false;
                                         foreach (DataRow drHolRef in drsHolidayReferences)
                                         {
                                             if (sub == drHolRef["Subject"].ToString())
                                             {
                                                 hours = Convert.ToInt16(drHolRef["ClassesHeld"]);
                                                 sb.Append("<td>" + percentage + "/" + hours.ToString() + "</td>");
-                                                heldHours += hours;
+                                                if (drsSub["SubjectType"].ToString() == "T")
+                                                    heldHours += hours;
+                                                written = true;
                                                 break;
                                             }
                                         }
+                                        if (!written)
+                                            sb.Append("<td>" + percentage + "</td>");
                                     }
                                     else
                                     {
@@ -257,6 +263,7 @@ public partial class Academics_monthlyattendance : System.Web.UI.Page
                                     }
                                     if (isHolidayRefAvailable)
                                     {
+                                        bool written = false;
                                         foreach (DataRow drHolRef in drsHolidayReferences)
                                         {
                                             if (sub == drHolRef["Subject"].ToString())
@@ -264,9 +271,12 @@ public partial class Academics_monthlyattendance : System.Web.UI.Page
                                                 hours = Convert.ToInt16(drHolRef["ClassesHeld"]);
                                                 sb.Append("<td>" + percentage + "/" + hours.ToString() + "</td>");
                                                 heldHours += hours;
+                                                written = true;
                                                 break;
                                             }
                                         }
+                                        if (!written)
+                                            sb.Append("<td>" + percentage + "</td>");
                                     }
                                     else
                                     {
@@ -438,7 +448,7 @@ public partial class Academics_monthlyattendance : System.Web.UI.Page
                                 // SerialNo is 0 from the held sum.
                                 sbFilterOfCurrStudent.Append("SerialNo<>0");
                                 //==============BATCH FILTER============
-                                sbFilterAttendedPeriodsHalts.Append("BatchId=" + batch);
+                                sbFilterAttendedPeriodsHalts.Append("(BatchId=" + batch + " Or BatchId=100)");
                                 //============END OF BATCH FILTER=======
                                 foreach (DataRow drHolRef in drsHolidayReferences)
                                 {
@@ -493,7 +503,8 @@ public partial class Academics_monthlyattendance : System.Web.UI.Page
                                         }
 
                                         sb.Append("<td>" + percentage + "/" + hours.ToString() + "</td>");
-                                        heldHours = heldHours + hours;
+                                        if (drsSub["SubjectType"].ToString() == "T")
+                                            heldHours = heldHours + hours;
                                     }
                                     else
                                     {

@@ -3,6 +3,7 @@ using Ajax;
 using NsCAPDAL;
 using System.Data;
 using System.Text;
+using System.Web;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 
@@ -46,6 +47,8 @@ public partial class Academics_performance_present : System.Web.UI.Page
             DataTable subject = ds.Tables[6];
             DataTable markedexams = ds.Tables[7];
             DataTable subjlect = ds.Tables[8];
+            if (dtstudinfo.Rows.Count == 0)
+                return "<span class='style24'>Invalid roll number</span>";
             DataRow dr =dtstudinfo.Rows[0];
 
             result.Append("<div id='tblReport' style='background-color:White'>");
@@ -53,8 +56,8 @@ public partial class Academics_performance_present : System.Web.UI.Page
             result.Append("<tr><td colspan='6' class='reportMainHeading'>"+General.CollegeName+"</td></tr>");
             result.Append("<tr><td colspan='6' class='reportHeading1'>STUDENT PERFORMANCE</td></tr>");
             result.Append("<tr><td colspan='6'><hr/></td></tr>");
-            result.Append("<tr><td style='width:10%' align='right' class='reportHeading2'>Roll.No</td><td style='wdith:1%'>:</td><td style='width:35%' align='left' class='reportData2'> "+RollNo);
-            result.Append("<td style='width:10%' align='right' class='reportHeading2'>Name</td><td style='wdith:1%'>:</td><td align='left' class='reportData2'>"+dr["StudentName"].ToString()+"</td></tr>");
+            result.Append("<tr><td style='width:10%' align='right' class='reportHeading2'>Roll.No</td><td style='wdith:1%'>:</td><td style='width:35%' align='left' class='reportData2'> "+HttpUtility.HtmlEncode(RollNo));
+            result.Append("<td style='width:10%' align='right' class='reportHeading2'>Name</td><td style='wdith:1%'>:</td><td align='left' class='reportData2'>"+HttpUtility.HtmlEncode(dr["StudentName"].ToString())+"</td></tr>");
             result.Append("<tr><td align='right' class='reportHeading2'>Class</td><td>:</td><td colspan='4' align='left' class='reportData2'>"+dr["CourseName"].ToString()+", "+ dr["SemesterName"].ToString() +", "+dr["BranchName"].ToString()+"</td></tr>");
             result.Append("<tr><td colspan='6'><hr/></td></tr>");
             result.Append("</table>");
@@ -115,7 +118,7 @@ public partial class Academics_performance_present : System.Web.UI.Page
                        total[index] = t;
                        index++;
                    }
-                   result.Append("<td>" + totalheld + "</td>");
+                   result.Append("<td>" + totalheld + "</td></tr>");
 
                    double totalatt = 0;
                    double p = 0;
@@ -168,7 +171,7 @@ public partial class Academics_performance_present : System.Web.UI.Page
                        }
                        result.Append("<td>" + q.ToString("#.00") + "</td>");
                    }
-                   q = (totalatt / totalheld) * 100;
+                   q = totalheld > 0 ? (totalatt / totalheld) * 100 : 0;
                    result.Append("<td>" + q.ToString("#.00") + "</td></tr>");
                    result.Append("</table>");
             }
@@ -265,7 +268,7 @@ public partial class Academics_performance_present : System.Web.UI.Page
                  result.Append("<tr class='reportHeading1'><td style='width:5%' align='left'>Sl.No</td><td style='width:15%' align='left'>Date</td><td align='left'>Description</td></tr>");
                 foreach (DataRow dr1 in achievements.Rows)
                 {
-                     result.Append("<tr class='reportData1'><td>"+j+"</td><td align='left'>" + dr1["DOA"].ToString() +  "</td><td align='left'>"+dr1["Remarks"].ToString()+"</td></tr>");
+                     result.Append("<tr class='reportData1'><td>"+j+"</td><td align='left'>" + dr1["DOA"].ToString() +  "</td><td align='left'>"+HttpUtility.HtmlEncode(dr1["Remarks"].ToString())+"</td></tr>");
                      j++;
                 }
                  result.Append("<tr><td colspan='3'><hr/></td></tr></table>");
@@ -283,7 +286,7 @@ public partial class Academics_performance_present : System.Web.UI.Page
                  result.Append("<tr class='reportHeading1'><td style='width:5%' align='left'>Sl.No</td><td style='width:15%' align='left'>Date</td><td align='left'>Description</td></tr>");
                  foreach (DataRow dr1 in papers.Rows)
                 {
-                    result.Append("<tr class='reportData1'><td>" + j + "</td><td align='left'>" + dr1["PresentationDate"].ToString() + "</td><td align='left'>" + dr1["Remarks"].ToString() + "</td></tr>");
+                    result.Append("<tr class='reportData1'><td>" + j + "</td><td align='left'>" + dr1["PresentationDate"].ToString() + "</td><td align='left'>" + HttpUtility.HtmlEncode(dr1["Remarks"].ToString()) + "</td></tr>");
                     j++;
                 }
                  result.Append("<tr><td colspan='3'><hr/></td></tr></table>");

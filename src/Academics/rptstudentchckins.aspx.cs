@@ -105,7 +105,7 @@ public partial class Academics_rptstudentchckins : System.Web.UI.Page
                         DataRow[] drRolls = dtStudents.Select("branchid=" + arrbranchid[i] + " and semesterid=" + arrsemid[j] + " and sectionid=" + sectionid, "rollno");
                         if (drRolls.Length > 0)
                         {
-                            char sech = (char)(k + 64);
+                            char sech = (char)(sectionid + 64);
                             sbData.Append("<tr><td align='left' colspan='" + numCols + "' class='cellBorder'><b>" + arrbranchname[i] + ", "
                                                 + arrsemstername[j] + "- " + sech + "</b></td></tr>");
                             foreach (DataRow dRow in drRolls)

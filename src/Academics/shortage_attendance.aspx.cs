@@ -361,7 +361,7 @@ public partial class Academics_shortage_attendance : System.Web.UI.Page
                 sb.Append("</td></tr>");
                 sb.Append("</table>");
                 sb.Append("</div></center>");
-                sb.Append("</br>" + General.AppendUtilityButtons(true, "_onCancelClick()"));
+                sb.Append("</br>" + General.AppendUtilityButtons(AllowPrint, "_onCancelClick()"));
                
             }
             else
@@ -471,7 +471,7 @@ public partial class Academics_shortage_attendance : System.Web.UI.Page
         }
         sb.Append("</table>");
         sb.Append("</div></center>");
-        sb.Append("</br>" + General.AppendUtilityButtons(true, "_onCancelClick()"));
+        sb.Append("</br>" + General.AppendUtilityButtons(AllowPrint, "_onCancelClick()"));
 
         return sb.ToString();
     }
