@@ -33,6 +33,7 @@ public class TeachingPlanTests
         var staff = new Site();
         await staff.Login(teacher.Code, "pw");
         Assert.Contains("disabled=\"disabled\"", await staff.Get("/Academics/teachingplanremarks.aspx"));
+        Assert.Contains("disabled=\"disabled\"", await new Site().Get("/Academics/teachingplanremarks.aspx"));   // no session: no level
 
         Assert.Contains($"<option value='{teacher.Id}'>Teacher T</option>", await admin.AjaxText(Page, "FillStaff", dept));
         Assert.Contains($"<option value='{c.Subject1}' title='1'>Programming (B.Tech, I Sem, A)</option>", await admin.AjaxText(Page, "ShowSubjects", teacher.Id));
@@ -59,7 +60,7 @@ public class TeachingPlanTests
         Assert.Contains($"<option value='{c.Subject1}|5'>Programming</option>", subjects);
         Assert.Contains($"<option value='{teacher.Id}'>Teacher T ( ECE )</option>", subjects);
         string report = await site.AjaxText(Page, "ShowReport", teacher.Id, 1, c.Subject1, "Teacher T", "Programming", 3, true);
-        Assert.Contains("<td class='cellBorder' align='center'>1</td><td class='cellBorder' align='center'>01/12/2026</td><td class='cellBorder' align='center'>14/12/2026</td><td align='left' class='cellBorder'>Intro, </td>", report);
+        Assert.Contains("<td class='cellBorder' align='center'>1</td><td class='cellBorder' align='center'>01/12/2026</td><td class='cellBorder' align='center'>14/12/2026</td><td align='left' class='cellBorder'>Intro</td>", report);
         Assert.Contains("<td class='cellBorder' align='center'>2</td><td class='cellBorder' align='center'>20/12/2026</td><td class='cellBorder' align='center'>15/12/2026</td>", report);
         Assert.Contains("<tr><td class='cellBorder'>3</td><td class='cellBorder'>-</td>", report);
         Assert.Contains("Teaching plan not entered to this subject !", await site.AjaxText(Page, "ShowReport", teacher.Id, 1, c.Subject1, "Teacher T", "Programming", 0, true));
@@ -86,7 +87,8 @@ public class TeachingPlanTests
     [Fact]
     public async Task DayClassWorkShowsWhatWasTaughtAndWhoWasAbsent()
     {
-        var (c, teacher, _, _, _) = PlannedClass();
+        var (c, teacher, _, unit1, _) = PlannedClass();
+        Site.Sql("UPDATE tblUnitsCovered SET Topics = 'Basics <I/O>' WHERE SerialNo = @u", ("@u", unit1));
         var anil = Site.Student("Anil", c);
         Site.Student("Bina", c);
         var site = new Site();
@@ -99,7 +101,7 @@ public class TeachingPlanTests
         string report = await site.AjaxText("Academics_rptdayclasswork", "ShowDayClassWork", c.Course, new[] { c.Branch }, new[] { c.Semester }, new[] { 2026 }, new[] { "CSE" }, new[] { "I Sem" }, 1, "14/12/2026", "B.Tech");
         Assert.Contains("<b>Total No of Students:</b>&nbsp;2", report);
         Assert.Contains($"<td class='cellBorder'>1</td><td class='cellBorder' align='left'>Programming</td><td class='cellBorder' align='left'>Teacher T</td><td class='cellBorder' align='left'>1</td>"
-            + $"<td class='cellBorder' align='left'>Basics</td><td class='cellBorder' align='center'>1</td><td class='cellBorder' align='center'>1</td><td class='cellBorder' align='left'>{anil.RollNo}&nbsp;</td>", report);
+            + $"<td class='cellBorder' align='left'>Basics &lt;I/O&gt;</td><td class='cellBorder' align='center'>1</td><td class='cellBorder' align='center'>1</td><td class='cellBorder' align='left'>{anil.RollNo}&nbsp;</td>", report);
         Assert.Contains("<td class='cellBorder'>2</td><td class='cellBorder'>-</td>", report);
         Assert.Contains($"<td class='cellBorder' align='left'>{anil.RollNo}&nbsp;</td>",
             await site.AjaxText("Academics_rptdayclasswork", "ShowDayClassWork_AllCourses", new[] { c.Course }, new[] { "B.Tech" }, "14/12/2026"));

@@ -223,6 +223,7 @@ public partial class Academics_mbaspetimetable : System.Web.UI.Page
                                             {
 
                                                 strTimeTable.Append("<td></td>");
+                                                subName = "-";
                                                 ddlSubjects.SelectedIndex = 0;
                                                 ddlSubjects.RenderControl(oHow);
                                                 strTable.Append("<td>" + oHow.InnerWriter + "</td>");
@@ -260,8 +261,7 @@ public partial class Academics_mbaspetimetable : System.Web.UI.Page
                 else
                 {
                     // When no timetable exists, the view table only holds an edit link and shows
-                    // only if AllowEdit is true. The day loop adds its closing row tags to this
-                    // table, while the day rows themselves go to the edit grid.
+                    // only if AllowEdit is true. The day rows go to the edit grid.
                     strTimeTable.Append("<table width='100%' id='tblShow' style='display:" + (AllowEdit ? "block" : "none") + "'><tr><td>Click <a href='#' class='spanLink' onclick='_onEditClick()'> here </a> to set time table</td></tr></table>");
 
                     for (byte j = 1; j < 7; j++)
@@ -275,7 +275,7 @@ public partial class Academics_mbaspetimetable : System.Web.UI.Page
                             ddlSubjects.RenderControl(oHow);
                             strTable.Append("<td>" + oHow.InnerWriter + "</td>");
                         }
-                        strTimeTable.Append("</tr>");
+                        strTable.Append("</tr>");
                     }
                     strTimeTable.Append("</table>");
                     strTable.Append("<tr><td colspan='" + (periods + 1) + "'>");
@@ -290,11 +290,11 @@ public partial class Academics_mbaspetimetable : System.Web.UI.Page
             {
                 if (periods == 0)
                 {
-                    strTimeTable.Append("No periods entered. Click <a href='../Admin/periodmaster.aspx' targe='capIFrame' class='spanLink'>here</a> to add periods<br/>");
+                    strTimeTable.Append("No periods entered. Click <a href='../Admin/periodmaster.aspx' target='capIFrame' class='spanLink'>here</a> to add periods<br/>");
                 }
                 if (subjCount == 0)
                 {
-                    strTimeTable.Append("No subjects entered. Click <a href='../Admin/subjects.aspx' targe='capIFrame' class='spanLink'>here</a> to add subjects<br/>");
+                    strTimeTable.Append("No subjects entered. Click <a href='../Admin/subjects.aspx' target='capIFrame' class='spanLink'>here</a> to add subjects<br/>");
                 }
             }
         }

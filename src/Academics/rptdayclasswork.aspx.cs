@@ -137,10 +137,10 @@ public partial class Academics_rptdayclasswork : System.Web.UI.Page
                                     {
                                         sbreport.Append("<tr>");
                                         sbreport.Append("<td class='cellBorder'>" + j + "</td>");
-                                        sbreport.Append("<td class='cellBorder' align='left'>" + _sum["subjectname"].ToString() + (_sum["subjecttype"].ToString() == "L" ? " (Batch-" + _sum["batchid"].ToString() + ")" : string.Empty) + "</td>");
-                                        sbreport.Append("<td class='cellBorder' align='left'>" + _sum["employeename"].ToString() + "</td>");
-                                        sbreport.Append("<td class='cellBorder' align='left'>" + _sum["unit"].ToString() + "</td>");
-                                        sbreport.Append("<td class='cellBorder' align='left'>" + _sum["topics"].ToString() + "</td>");
+                                        sbreport.Append("<td class='cellBorder' align='left'>" + HttpUtility.HtmlEncode(_sum["subjectname"].ToString()) + (_sum["subjecttype"].ToString() == "L" ? " (Batch-" + _sum["batchid"].ToString() + ")" : string.Empty) + "</td>");
+                                        sbreport.Append("<td class='cellBorder' align='left'>" + HttpUtility.HtmlEncode(_sum["employeename"].ToString()) + "</td>");
+                                        sbreport.Append("<td class='cellBorder' align='left'>" + HttpUtility.HtmlEncode(_sum["unit"].ToString()) + "</td>");
+                                        sbreport.Append("<td class='cellBorder' align='left'>" + HttpUtility.HtmlEncode(_sum["topics"].ToString()) + "</td>");
                                         DataRow[] activestudents;
                                         int presentcount = periodrows.Length;
                                         StringBuilder strabsent = new StringBuilder();
@@ -341,10 +341,10 @@ public partial class Academics_rptdayclasswork : System.Web.UI.Page
                                             {
                                                 sbreport.Append("<tr>");
                                                 sbreport.Append("<td class='cellBorder'>" + j + "</td>");
-                                                sbreport.Append("<td class='cellBorder' align='left'>" + _sum["subjectname"].ToString() + (_sum["subjecttype"].ToString() == "L" ? " (Batch-" + _sum["batchid"].ToString() + ")" : string.Empty) + "</td>");
-                                                sbreport.Append("<td class='cellBorder' align='left'>" + _sum["employeename"].ToString() + "</td>");
-                                                sbreport.Append("<td class='cellBorder' align='left'>" + _sum["unit"].ToString() + "</td>");
-                                                sbreport.Append("<td class='cellBorder' align='left'>" + _sum["topics"].ToString() + "</td>");
+                                                sbreport.Append("<td class='cellBorder' align='left'>" + HttpUtility.HtmlEncode(_sum["subjectname"].ToString()) + (_sum["subjecttype"].ToString() == "L" ? " (Batch-" + _sum["batchid"].ToString() + ")" : string.Empty) + "</td>");
+                                                sbreport.Append("<td class='cellBorder' align='left'>" + HttpUtility.HtmlEncode(_sum["employeename"].ToString()) + "</td>");
+                                                sbreport.Append("<td class='cellBorder' align='left'>" + HttpUtility.HtmlEncode(_sum["unit"].ToString()) + "</td>");
+                                                sbreport.Append("<td class='cellBorder' align='left'>" + HttpUtility.HtmlEncode(_sum["topics"].ToString()) + "</td>");
                                                 DataRow[] activestudents;
                                                 int presentcount = periodrows.Length;
                                                 StringBuilder strabsent = new StringBuilder();

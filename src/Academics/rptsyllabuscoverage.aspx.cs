@@ -54,6 +54,7 @@ using iTextSharp.text.html;
                         // 'A', 2 becomes 'B' and 3 becomes 'C'. A section of 0 or less gives a
                         // character below 'A'. The Int16 conversion throws on a non-numeric value.
                         char secname = (char)(Convert.ToInt16(dr["section"]) + 64);
+                        i = 1;
                         strSyllabusCoverage.Append("<table cellpadding='2' width='95%' cellspacing='0' class='reportTable' style='page-break-after:always'>");
                         strSyllabusCoverage.Append("<tr><td align='center' colspan='3'>");
                         strSyllabusCoverage.Append(General.ReportHead("SYLLABUS COVERAGE SHEET"));
@@ -154,10 +155,8 @@ using iTextSharp.text.html;
                             {
                                 strSyllabusCoverage.Append("<tr >");
                                 strSyllabusCoverage.Append("<td class='cellBorder'>" + i + "</td>");
-                                // Batches are matched only on subject id and section, not on
-                                // branch or semester. Rows of the same subject and section from
-                                // another branch in the data set would be merged into this cell.
-                                DataRow[] drLabBatches = ds.Tables[0].Select("subjectid=" + drr1["subjectid"].ToString() + " and section=" + drr1["section"].ToString() + "");
+                                // Batches are matched on subject id, section, branch and semester.
+                                DataRow[] drLabBatches = ds.Tables[0].Select("subjectid=" + drr1["subjectid"].ToString() + " and section=" + drr1["section"].ToString() + " and branchname='" + drr1["branchname"].ToString() + "' and semestername='" + drr1["semestername"].ToString() + "'");
                                 string nopaspertt = string.Empty;
                                 string cnopasondate = string.Empty;
                                 string nopengaged = string.Empty;
@@ -181,12 +180,11 @@ using iTextSharp.text.html;
                                     noutobecovered = noutobecovered + batchLabel + HttpUtility.HtmlEncode(drrb["noutobecovered"].ToString()) + "</br>";
                                     noucovered = noucovered + batchLabel + HttpUtility.HtmlEncode(drrb["noucovered"].ToString()) + "</br>";
                                     ucoveredpercent = ucoveredpercent + batchLabel + HttpUtility.HtmlEncode(drrb["ucoveredpercent"].ToString()) + "</br>";
-                                    // Teacher, remarks and date are overwritten on each pass, so
-                                    // the cell shows the values of the last batch row only.
-                                    ltidname = HttpUtility.HtmlEncode(drrb["empname"].ToString());
-                                    facultyremarks = HttpUtility.HtmlEncode(drrb["facultyremarks"].ToString());
-                                    hodremarks = HttpUtility.HtmlEncode(drrb["hodremarks"].ToString());
-                                    labuptodate = HttpUtility.HtmlEncode(drrb["uptodate"].ToString());
+                                    // Teacher, remarks and date are listed the same way, a line per batch.
+                                    ltidname = ltidname + batchLabel + HttpUtility.HtmlEncode(drrb["empname"].ToString()) + "<br/>";
+                                    facultyremarks = facultyremarks + batchLabel + HttpUtility.HtmlEncode(drrb["facultyremarks"].ToString()) + "<br/>";
+                                    hodremarks = hodremarks + batchLabel + HttpUtility.HtmlEncode(drrb["hodremarks"].ToString()) + "<br/>";
+                                    labuptodate = labuptodate + batchLabel + HttpUtility.HtmlEncode(drrb["uptodate"].ToString()) + "<br/>";
                                 }
                                 strSyllabusCoverage.Append("<td class='cellBorder' align='left'>" + HttpUtility.HtmlEncode(drr1["subjectname"].ToString()) + "</td>");
                                 strSyllabusCoverage.Append("<td class='cellBorder' align='left'>" + (ltidname == string.Empty ? "&nbsp;" : ltidname) + "</td>");

@@ -36,7 +36,7 @@ public partial class Academics_teachingplanremarks : System.Web.UI.Page
             ddlDept.DataSource = objDAL.GetDepartments(0);
             ddlDept.DataBind();
             ddlDept.SelectedIndex = ddlDept.Items.IndexOf(ddlDept.Items.FindByValue(depId.ToString()));
-            if (Session["LevelId"].ToString() != "1")
+            if (Convert.ToString(Session["LevelId"]) != "1")
                 ddlDept.Attributes.Add("disabled", "disabled");
             ddlDept.Attributes.Add("onchange", "_fillStaff(this)");
         }

@@ -49,7 +49,7 @@ public partial class Academics_teachingplanreport : System.Web.UI.Page
         sbSubjects.Append(sbFaculties.ToString());
         return sbSubjects.ToString();
     }
-    [Ajax.AjaxMethod(Ajax.HttpSessionStateRequirement.None)]
+    [Ajax.AjaxMethod(Ajax.HttpSessionStateRequirement.ReadWrite)]
     public string ShowReport_Old(int EmployeeId, int Section, int SubjectId, string EmployeeName, string SubjectName,
         int NoOfUnits,bool AllowPrint)
     {
@@ -120,7 +120,7 @@ public partial class Academics_teachingplanreport : System.Web.UI.Page
         return sb.ToString();
     }
 
-    [Ajax.AjaxMethod(Ajax.HttpSessionStateRequirement.None)]
+    [Ajax.AjaxMethod(Ajax.HttpSessionStateRequirement.ReadWrite)]
     public string ShowReport(int EmployeeId, int Section, int SubjectId, string EmployeeName, string SubjectName,int NoOfUnits, bool AllowPrint)
     {
         StringBuilder sb = new StringBuilder();
@@ -171,7 +171,7 @@ public partial class Academics_teachingplanreport : System.Web.UI.Page
                     sb.Append("<td class='cellBorder' align='center'>" + i + "</td>");
                     sb.Append("<td class='cellBorder' align='center'>" + dr["ProbableDate"].ToString() + "</td>");
                     sb.Append("<td class='cellBorder' align='center'>" +strCompletedDate + "</td>");
-                    sb.Append("<td align='left' class='cellBorder'>"+strbuldRemarks.ToString().TrimEnd(',')+"</td>");
+                    sb.Append("<td align='left' class='cellBorder'>"+strbuldRemarks.ToString().TrimEnd(',', ' ')+"</td>");
                     sb.Append("</tr>");
                 }
                 else
@@ -265,7 +265,7 @@ public partial class Academics_teachingplanreport : System.Web.UI.Page
     }
     private string FileChecking(int SubjectId, int EmployeeId, int SectionId)
     {
-        string strAttachement = "";
+        string strAttachement = "false";
         string filename_noext = Server.MapPath("..//TeachingPlans")+"\\TP_" + EmployeeId +"_"+SubjectId+"_"+SectionId+ "";
         string filename_path = "../TeachingPlans/TP_" + EmployeeId + "_" + SubjectId + "_" + SectionId + "";
         bool fileExist = true;

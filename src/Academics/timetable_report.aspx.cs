@@ -463,11 +463,11 @@ public partial class Academics_timetable_report : System.Web.UI.Page
                 // are shown only when a course name is passed.
                 if (noOfPeriods == 0)
                 {
-                    sbHtml.Append("No periods entered. Click <a href='../Admin/periodmaster.aspx' targe='capIFrame' class='spanLink'>here</a> to add periods<br/>");
+                    sbHtml.Append("No periods entered. Click <a href='../Admin/periodmaster.aspx' target='capIFrame' class='spanLink'>here</a> to add periods<br/>");
                 }
                 if (noOfSubjects == 0)
                 {
-                    sbHtml.Append("No subjects entered. Click <a href='../Admin/subjects.aspx' targe='capIFrame' class='spanLink'>here</a> to add subjects<br/>");
+                    sbHtml.Append("No subjects entered. Click <a href='../Admin/subjects.aspx' target='capIFrame' class='spanLink'>here</a> to add subjects<br/>");
                 }
             }
         }
