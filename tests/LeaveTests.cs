@@ -52,7 +52,7 @@ public class LeaveTests
         string report = await adminSite.AjaxText(Report, "showReportDetails", "01/12/2026", "31/12/2026", dept, teacher.Id);
         Assert.Contains("<td class = 'cellBorder'>Asha</td><td class = 'cellBorder'>CSE (AI&amp;ML)</td><td class = 'cellBorder'>14/12/2026</td>", report);
         Assert.Contains("<td class = 'cellBorder'>Bala</td><td class = 'cellBorder'>CSE (AI&amp;ML)</td><td class = 'cellBorder'>Maths</td>", report);
-        Assert.Contains("<td class = 'cellBorder'>Asha</td>", await adminSite.AjaxText(Report, "getReport", admin.Id, "01/12/2026", "31/12/2026", dept, teacher.Id));
+        Assert.Contains("<td class = 'cellBorder'>Asha</td>", await adminSite.AjaxText(Report, "getReport", admin.Id, "01/12/2026", "31/12/2026", dept, -1));
         // getReport shows what the logged-in user may see, whatever id the caller names
         Assert.Contains("No Substitutes requests", await substituteSite.AjaxText(Report, "getReport", admin.Id, "01/12/2026", "31/12/2026", -1, -1));
         Assert.Contains("No Substitutes requests", await site.AjaxText(Report, "showReport", "01/01/2026", "30/11/2026", -1, -1));

@@ -303,7 +303,7 @@ public partial class Academics_monthlyattendance : System.Web.UI.Page
                                 else
                                 {
                                     // With other-period details, the denominator is the sum of
-                                    // ClassesHeld taken from the matched details instead.
+                                    // ClassesHeld taken from the matched details of 'T' subjects and labs instead.
                                     x = attendance / heldHours * 100;
                                 }
                                 // The "#.00" format always prints two decimals. The integer part
