@@ -120,16 +120,18 @@ public class AttendanceEntryTests
         await site.Login(teacher.Code, "pw");
         string register = $"ATT_{c.Course}_{c.Branch}_{c.Semester}_1";
         string[] periods = { "Period1", "Period2", "Period3" }, held = { "-SPZ-", "-SPZ-", "CS101" }, marks = { "P|P|P", "A|A|P" };
-        Assert.Equal("Attendance saved successfully", await site.AjaxText(Day, "InsertOnlineAttendance", register, periods, held, new[] { roll1, roll2 }, marks, c.Course, c.Branch, c.Semester, 1, "14/12/2026",
-            new int[0], new int[0], new int[0], new int[0], new string[0], new string[0], new[] { "Period1", "Period2" }, new[] { $"{c.Subject1},", $"{c.Subject2}," }));
+        object[] Args(string date, params object[] rest) => new object[] { register, periods, held, new[] { roll1, roll2 }, marks, c.Course, c.Branch, c.Semester, 1, date,
+            new int[0], new int[0], new int[0] }.Concat(rest).ToArray();
+        Assert.Equal("Attendance saved successfully", await site.AjaxText(Day, "InsertOnlineAttendance",
+            Args("14/12/2026", new int[0], new string[0], new string[0], new[] { "Period1", "Period2" }, new[] { $"{c.Subject1},", $"{c.Subject2}," })));
         Assert.Equal(2L, Site.Scalar("SELECT COUNT(*) FROM tblElectiveHeld WHERE SubjectId IN (@a, @b) AND HeldDate = '2026-12-14'", ("@a", c.Subject1), ("@b", c.Subject2)));
-        Assert.Equal("You can't set elective in theory/lab period", await site.AjaxText(Day, "UpdateOnlineAttendance", register, periods, held, new[] { roll1, roll2 }, marks, c.Course, c.Branch, c.Semester, 1, "14/12/2026",
-            new int[0], new int[0], new int[0], new[] { "Period1", "Period3" }, new[] { $"{c.Subject1},", $"{c.Subject2}," }));
+        Assert.Equal("You can't set elective in theory/lab period", await site.AjaxText(Day, "UpdateOnlineAttendance",
+            Args("14/12/2026", new[] { "Period1", "Period3" }, new[] { $"{c.Subject1},", $"{c.Subject2}," })));
         // The second period's elective no longer held: its entry is the placeholder.
-        Assert.Equal("Attendance updated successfully", await site.AjaxText(Day, "UpdateOnlineAttendance", register, periods, held, new[] { roll1, roll2 }, marks, c.Course, c.Branch, c.Semester, 1, "14/12/2026",
-            new int[0], new int[0], new int[0], new[] { "Period1", "0" }, new[] { $"{c.Subject1},", "" }));
-        Assert.Equal("Session expired. Please login again.", await new Site().AjaxText(Day, "InsertOnlineAttendance", register, periods, held, new[] { roll1, roll2 }, marks, c.Course, c.Branch, c.Semester, 1, "15/12/2026",
-            new int[0], new int[0], new int[0], new int[0], new string[0], new string[0], new[] { "0" }, new[] { "" }));
+        Assert.Equal("Attendance updated successfully", await site.AjaxText(Day, "UpdateOnlineAttendance",
+            Args("14/12/2026", new[] { "Period1", "0" }, new[] { $"{c.Subject1},", "" })));
+        Assert.Equal("Session expired. Please login again.", await new Site().AjaxText(Day, "InsertOnlineAttendance",
+            Args("15/12/2026", new int[0], new string[0], new string[0], new[] { "0" }, new[] { "" })));
     }
 
     [Fact]

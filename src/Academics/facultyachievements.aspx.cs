@@ -104,7 +104,7 @@ public partial class Academics_facultyachievements : System.Web.UI.Page
     [AjaxMethod(HttpSessionStateRequirement.Read)]
     public string DeleteAchievement(int SerialNo)
     {
-        if (System.Web.HttpContext.Current.Session["UserId"] == null)
+        if (Session["UserId"] == null)
             return "Sorry, your session has expired";
         objAdmin = new CAPAdminDAL();
         return objAdmin.DeleteFacultyAchievement(SerialNo, Convert.ToString(Session["LevelId"]) == "1" ? 0 : (int)Session["UserId"]);
