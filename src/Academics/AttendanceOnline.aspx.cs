@@ -7,15 +7,8 @@ using System.Text;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 
-public class AttendanceOnline : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
+public partial class AttendanceOnline : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
-    protected HtmlInputRadioButton radOnLine;
-    protected HtmlInputRadioButton radOffLine;
-    protected CourseBranchSemester CourseBranchSemester1;
-    protected HtmlInputText txtDate;
-    protected Label lblErr;
-    protected HiddenField hdnAllowNew;
-
     protected void Page_Load(object sender, EventArgs e)
     {
         lblErr.Text = "";

@@ -4,20 +4,8 @@ using System.IO;
 using System.Web.UI.WebControls;
 using iTextSharp.text.pdf;
 
-public class Academics_GenerateStudentBarcode : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
+public partial class Academics_GenerateStudentBarcode : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
-    protected RadioButton rbtStd;
-    protected RadioButton rbtEmp;
-    protected DropDownList drpCourse;
-    protected DropDownList drpBranch;
-    protected DropDownList drpSemester;
-    protected RadioButton rbtAll;
-    protected RadioButton rbtT;
-    protected RadioButton rbtNT;
-    protected DropDownList ddlDepartment;
-    protected Button Button1;
-    protected Button btnproducts;
-
     private NsCAPDAL.CAPAdminDAL dal = new NsCAPDAL.CAPAdminDAL();
 
     protected void Page_Load(object sender, EventArgs e)

@@ -12,20 +12,9 @@ using System.Data.SqlClient;
 using System.Text;
 using NsCAPDAL;
 
-public class Academics_ProjectReviews : System.Web.UI.Page
+public partial class Academics_ProjectReviews : System.Web.UI.Page
 {
-    protected System.Web.UI.HtmlControls.HtmlInputText txtDate;
     CAPAdminDAL admDal;
-
-    protected DefaultProfile Profile
-    {
-        get { return (DefaultProfile)Context.Profile; }
-    }
-
-    protected HttpApplication ApplicationInstance
-    {
-        get { return Context.ApplicationInstance; }
-    }
 
     protected void Page_Load(object sender, EventArgs e)
     {

@@ -1,15 +1,11 @@
-namespace ASP {
+public partial class Academics_ProjectReviews {
     
-    
-    public partial class academics_projectreviews_aspx {
-        
-        /// <summary>
-        /// txtDate control.
-        /// </summary>
-        /// <remarks>
-        /// Auto-generated field.
-        /// To modify move field declaration from designer file to code-behind file.
-        /// </remarks>
-        protected global::System.Web.UI.HtmlControls.HtmlInputText txtDate;
-    }
+    /// <summary>
+    /// txtDate control.
+    /// </summary>
+    /// <remarks>
+    /// Auto-generated field.
+    /// To modify move field declaration from designer file to code-behind file.
+    /// </remarks>
+    protected global::System.Web.UI.HtmlControls.HtmlInputText txtDate;
 }
