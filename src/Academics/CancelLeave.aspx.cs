@@ -116,7 +116,6 @@ public partial class Academics_CancelLeave : System.Web.UI.Page
         {
 
             objAdmin = new CAPAdminDAL();
-            int userid = Convert.ToInt32(Session["UserId"]);
             for (int i = 0; i < slnos.Length; i++)
             {
                 slnosStrBuilder = slnosStrBuilder + slnos[i] + ",";

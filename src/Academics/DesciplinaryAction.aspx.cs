@@ -27,8 +27,7 @@ public partial class Academics_DesciplinaryAction : System.Web.UI.Page
         string type = "Employee";
         if (isStd) type = "Student";
 
-        DataSet ds = new DataSet();
-        ds = AdmDal.GetDesciplainaryActions(isStd, code);
+        DataSet ds = AdmDal.GetDesciplainaryActions(isStd, code);
         if (ds.Tables[0].Rows.Count == 1)
         {
             if (ds.Tables[0].Rows.Count > 0)
@@ -93,10 +92,7 @@ public partial class Academics_DesciplinaryAction : System.Web.UI.Page
     {
         if (!Allowed(1))
             return "Sorry, you are not allowed to do this";
-        string sId = AdmDal.InsertDesciplinaryAction(cmplt, General.DateConversion(cmpltDt), CmpltBy, code, isStdOrEmp);
-
-
-        return sId;
+        return AdmDal.InsertDesciplinaryAction(cmplt, General.DateConversion(cmpltDt), CmpltBy, code, isStdOrEmp);
     }
     [AjaxMethodAttribute(HttpSessionStateRequirement.Read)]
     public string UpdtComplaintAction(int cmpltId, string actionTaken)
@@ -105,8 +101,7 @@ public partial class Academics_DesciplinaryAction : System.Web.UI.Page
             return "Sorry, you are not allowed to do this";
         try
         {
-            string resStr = AdmDal.UpdateDesciplinaryAction(cmpltId, actionTaken);
-            return resStr;
+            return AdmDal.UpdateDesciplinaryAction(cmpltId, actionTaken);
         }
         catch (Exception ex)
         {

@@ -14,7 +14,6 @@ public partial class Academics_LeaveRequest : System.Web.UI.Page
 {
     protected global::System.Web.UI.WebControls.FileUpload ctlfile;
     private CAPAdminDAL objAdmin;
-    private char ttype;
 
     protected void Page_Load(object sender, EventArgs e)
     {

@@ -42,7 +42,6 @@ public partial class Academics_facultyattendance : System.Web.UI.Page
                 DataTable dtSubjects = dsdata.Tables[1];
                 DataTable dtPeriods = dsdata.Tables[2];
                 DataTable dtStuWise = dsdata.Tables[3];
-                DataTable dtBatches = dsdata.Tables[4];
                 DataTable dtLabs = dsdata.Tables[5];
 
                 if (dtSubjects.Rows.Count > 0)

@@ -140,8 +140,6 @@ public partial class Academics_performance_present : System.Web.UI.Page
                        attendcount[index] = p;
                        index++;
                    }
-                   DataTable dt = new DataTable();
-                   DataView dv = new DataView();
                    foreach (DataRow dr1 in drs1)
                    {
                        p = 0;

@@ -13,8 +13,8 @@ public partial class Academics_rptpastattendance : System.Web.UI.Page
         Utility.RegisterTypeForAjax(typeof(Academics_rptpastattendance));
         if (!IsPostBack)
         {
-            ((CourseBatchControl)CourseBatchControl1).BranchOnChange = "onReportCancelClick()";
-            ((CourseBatchControl)CourseBatchControl1).SemesterOnChange = "onReportCancelClick()";
+            CourseBatchControl1.BranchOnChange = "onReportCancelClick()";
+            CourseBatchControl1.SemesterOnChange = "onReportCancelClick()";
         }
     }
 

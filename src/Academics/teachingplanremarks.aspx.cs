@@ -14,10 +14,6 @@ using NsCAPDAL;
 public partial class Academics_teachingplanremarks : System.Web.UI.Page
 {
     CAPEmpDAL objEmp;
-    private string _connectionString = "";
-    private SqlConnection conSQL;
-    private SqlCommand cmdSQL;
-    private DataTable dtSQL;
     protected void Page_Load(object sender, EventArgs e)
     {
         Utility.RegisterTypeForAjax(typeof(Academics_teachingplanremarks));
@@ -82,7 +78,6 @@ public partial class Academics_teachingplanremarks : System.Web.UI.Page
         StringBuilder sbTable = new StringBuilder();
         objEmp = new CAPEmpDAL();
         DataTable dtUnitsCovered = null;
-        cmdSQL = new SqlCommand();
         if (entryDate == "")
             dtUnitsCovered = objEmp.GetUnitsCoveredForRemarksEntry(employeeId, subjectId, section);
         else

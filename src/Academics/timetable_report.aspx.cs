@@ -76,8 +76,6 @@ public partial class Academics_timetable_report : System.Web.UI.Page
         // does not set them.
         DataSet DsTimeTable = objDal.GetTimeTableDetails(CourseId, BranchId, SemesterId, SectionId, ref WEF, ref RoomNo);
 
-        General objGeneral = new General();
-
         StringBuilder sbHtml = new StringBuilder();
         sbHtml.Append("<center><div id='tblReport' style='background-color:White'>");
         // A single timetable is drawn with IsAll false, so it gets the full heading and the

@@ -185,11 +185,10 @@ public partial class Academics_uploadresources : System.Web.UI.Page
 
             string ResFile;
             ResFile = Path.GetExtension(this.fileUploader.PostedFile.FileName);
-            CAPAdminDAL st = new CAPAdminDAL();
 
 
             string res;
-            res = st.saveResource(txtResTitle.Text.Trim(), ResourceType, Session["UserId"].ToString(), CourseId, BranchId, ResFile, ref recId, SemId);
+            res = Admin.saveResource(txtResTitle.Text.Trim(), ResourceType, Session["UserId"].ToString(), CourseId, BranchId, ResFile, ref recId, SemId);
             if (res != "")
             {
                 this.lblError.Text = res;

@@ -102,7 +102,7 @@ namespace NsCAPDAL
                 string digits = Regex.Match(column, @"\d+").Value;
                 int period = digits != "" ? int.Parse(digits) : c;
                 DataRow[] subject = subjects.Select("ShortForm = '" + held.Replace("'", "''") + "' OR SubjectCode = '" + held.Replace("'", "''") + "'");
-                object subjectId = subject.Length > 0 ? subject[0]["SubjectId"] : (object)DBNull.Value;
+                object subjectId = subject.Length > 0 ? subject[0]["SubjectId"] : DBNull.Value;
                 if (held == "-SPZ-")
                 {
                     DataTable electives = Query(con, tx, "SELECT e.SubjectId FROM tblElectiveHeld e JOIN subjects s ON s.SubjectId = e.SubjectId WHERE s." + ClassFilter.Replace(" AND ", " AND s.")
