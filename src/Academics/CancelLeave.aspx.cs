@@ -111,18 +111,18 @@ public partial class Academics_CancelLeave : System.Web.UI.Page
     public string cancelLeaves(int[] slnos)
     {
         string result = "";
-        string slnosStrBuilder = "";
+        string slnosList = "";
         if (Session["UserId"] != null)
         {
 
             objAdmin = new CAPAdminDAL();
             for (int i = 0; i < slnos.Length; i++)
             {
-                slnosStrBuilder = slnosStrBuilder + slnos[i] + ",";
+                slnosList = slnosList + slnos[i] + ",";
             }
-            if (slnosStrBuilder != "")
-                slnosStrBuilder = slnosStrBuilder.Remove(slnosStrBuilder.Length - 1);
-            result = objAdmin.cancelApprovedLeaves(slnosStrBuilder);
+            if (slnosList != "")
+                slnosList = slnosList.Remove(slnosList.Length - 1);
+            result = objAdmin.cancelApprovedLeaves(slnosList);
 
         }
         else

@@ -84,13 +84,13 @@ public partial class Academics_ProjectReviews : System.Web.UI.Page
     {
         int empId = Convert.ToInt32(Session["UserId"]);
 
-        string astr = reviewDate;
-        string[] strArr;
-        strArr = astr.Split('/');
-        if (strArr.Length == 3)
-            astr = strArr[1] + "/" + strArr[0] + "/" + strArr[2];
+        string date = reviewDate;
+        string[] dateParts;
+        dateParts = date.Split('/');
+        if (dateParts.Length == 3)
+            date = dateParts[1] + "/" + dateParts[0] + "/" + dateParts[2];
         admDal = new CAPAdminDAL();
         return admDal.InsertUpdateDeleteProjectReview(int.Parse(reviewId), int.Parse(ProjId),
-             empId, astr, int.Parse(percComplete), remarks, char.Parse(mode));
+             empId, date, int.Parse(percComplete), remarks, char.Parse(mode));
     }
 }

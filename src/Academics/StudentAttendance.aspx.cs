@@ -221,8 +221,8 @@ public partial class StudentAttendance : System.Web.UI.Page
             {
                 percentage = TotalAttend / TotalHeld * 100;
             }
-            string NoticalPercentage = percentage.ToString("#.00");
-            sb.Append("<td>" +NoticalPercentage  + "</td></tr>");
+            string TotalPercentage = percentage.ToString("#.00");
+            sb.Append("<td>" +TotalPercentage  + "</td></tr>");
             sb.Append("</table>");
             if(dtStudentAttn.Rows.Count>0)
             {

@@ -17,9 +17,9 @@ public partial class Academics_SubstituteRequestReport : System.Web.UI.Page
         Ajax.Utility.RegisterTypeForAjax(typeof(Academics_SubstituteRequestReport));
         if (!IsPostBack)
         {
-            HtmlGenericControl body1 = (HtmlGenericControl)Master.FindControl("MasterBody");
-            if (body1 != null)
-                body1.Attributes.Add("onload", "_onBodyLoad()");
+            HtmlGenericControl body = (HtmlGenericControl)Master.FindControl("MasterBody");
+            if (body != null)
+                body.Attributes.Add("onload", "_onBodyLoad()");
         }
     }
     [Ajax.AjaxMethod(Ajax.HttpSessionStateRequirement.ReadWrite)]

@@ -126,7 +126,7 @@ public partial class Academics_enquirycertificate : System.Web.UI.Page
 
         if (ds != null && ds.Tables.Count >= 3)
         {
-            DataTable dtn = ds.Tables[0];
+            DataTable dtFees = ds.Tables[0];
             DataTable dtStudentinfo = ds.Tables[1];
             DataTable dtYears = ds.Tables[2];
 
@@ -165,9 +165,9 @@ public partial class Academics_enquirycertificate : System.Web.UI.Page
 
                 
 
-                if (dtn.Rows.Count > 0)
+                if (dtFees.Rows.Count > 0)
                 {
-                    DataRow[] drYear = dtYears.Select("YearId>=" + dtn.Rows[0]["YearId"].ToString());
+                    DataRow[] drYear = dtYears.Select("YearId>=" + dtFees.Rows[0]["YearId"].ToString());
                     EstimationLetter.Append("<table width='80%' class='popupTable' cellspacing='0' cellpadding='0' id='tblFees'>");
                     EstimationLetter.Append("<tr class='gvHeaderStyle'><td></td><td></td><td></td>");
                     foreach (DataRow rYear in drYear)
@@ -191,7 +191,7 @@ public partial class Academics_enquirycertificate : System.Web.UI.Page
 
                     int iRow = 1;
                     double total = 0;
-                    foreach (DataRow rFee in dtn.Rows)
+                    foreach (DataRow rFee in dtFees.Rows)
                     {
                         EstimationLetter.Append("<tr align='left'>");
                         EstimationLetter.Append("<td>" + iRow + "</td>");
@@ -411,13 +411,13 @@ public partial class Academics_enquirycertificate : System.Web.UI.Page
     {
         string str = string.Empty;
 
-        int useridd = 0;
+        int userId = 0;
         
         if (HttpContext.Current.Session["UserId"] != null)
         {
-            useridd = Convert.ToInt16(HttpContext.Current.Session["UserId"]);
+            userId = Convert.ToInt16(HttpContext.Current.Session["UserId"]);
         }
-        if (useridd > 0)
+        if (userId > 0)
         {
             DataTable dtIssuedCeritificate = new DataTable();
             dtIssuedCeritificate.Columns.Add("studentid", typeof(int));
@@ -431,7 +431,7 @@ public partial class Academics_enquirycertificate : System.Web.UI.Page
                 dr["studentid"] = arrstudentid[i];
                 dr["certificatetype"] = certificatetype;
                 dr["issuedon"] = General.ConvertUTCTimeToIndianTime();
-                dr["issuedby"] = useridd;
+                dr["issuedby"] = userId;
                 dtIssuedCeritificate.Rows.Add(dr);
             }
 

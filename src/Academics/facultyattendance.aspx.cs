@@ -17,10 +17,10 @@ public partial class Academics_facultyattendance : System.Web.UI.Page
         Ajax.Utility.RegisterTypeForAjax(typeof(Academics_facultyattendance));
         if (!IsPostBack)
         {
-            System.Web.UI.HtmlControls.HtmlGenericControl generalPart = (System.Web.UI.HtmlControls.HtmlGenericControl)Master.FindControl("MasterBody");
-            if (generalPart != null)
+            System.Web.UI.HtmlControls.HtmlGenericControl body = (System.Web.UI.HtmlControls.HtmlGenericControl)Master.FindControl("MasterBody");
+            if (body != null)
             {
-                generalPart.Attributes.Add("onload", "_onBodyLoad()");
+                body.Attributes.Add("onload", "_onBodyLoad()");
             }
         }
     }

@@ -21,7 +21,7 @@ public partial class Academics_industrailtour : System.Web.UI.Page
     [AjaxMethod(HttpSessionStateRequirement.Read)]
     public string[] FillBranchesAndSemesters()
     {
-        string[] fees = new string[3] { "-", "-", "-" };
+        string[] lists = new string[3] { "-", "-", "-" };
        
         int DeptId = 0;
         if (Session["DepartmentId"] != null)
@@ -48,7 +48,7 @@ public partial class Academics_industrailtour : System.Web.UI.Page
                             "' title='" + row["coursename"].ToString() + "'>" + row["branchname"].ToString() + "</option>");
                     }
                     sb.Append("</select>");
-                    fees[0] = sb.ToString();
+                    lists[0] = sb.ToString();
 
                     sb = new StringBuilder();
                     sb.Append("<select id='ddlsemester'>");
@@ -65,16 +65,16 @@ public partial class Academics_industrailtour : System.Web.UI.Page
 
                     }
                     sb.Append("</select>");
-                    fees[1] = sb.ToString();
+                    lists[1] = sb.ToString();
                 }
             }
-            fees[2] = General.LoadStaffDropDown(DeptId);
+            lists[2] = General.LoadStaffDropDown(DeptId);
         }
         else
         {
-            fees[0] = "SE";
+            lists[0] = "SE";
         }
-        return fees;       
+        return lists;       
     }
 
     [AjaxMethod(HttpSessionStateRequirement.Read)]
@@ -167,7 +167,7 @@ public partial class Academics_industrailtour : System.Web.UI.Page
             DeptId = Convert.ToInt16(Session["DepartmentId"]);
         if (DeptId <= 0)
             return "SE";
-        CAPAdminDAL objAttn = new CAPAdminDAL();
-        return objAttn.DeleteIndustrailTour(serialno, DeptId);
+        CAPAdminDAL objAdmin = new CAPAdminDAL();
+        return objAdmin.DeleteIndustrailTour(serialno, DeptId);
     }
 }

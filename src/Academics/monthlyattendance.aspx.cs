@@ -144,7 +144,7 @@ public partial class Academics_monthlyattendance : System.Web.UI.Page
                 //============TOTAL AND PERCENTAGE================
                 sb.Append("<td style='width:5%'>Total</td><td style='width:5%'>%</td>");
                 sb.Append("</tr>");
-                int percentage=0;
+                int count=0;
                 int hours = 0;
                 int sno = 1;
                 // Batches are numbered 1 to numOfBatches. A batch with no students gets no heading
@@ -213,11 +213,11 @@ public partial class Academics_monthlyattendance : System.Web.UI.Page
                                 sb.Append("<td align='left'>" + HttpUtility.HtmlEncode(Convert.ToString(drsStudent["StudentName"])) + "</td>");
                                 foreach (DataRow drsSub in drsSubjects)
                                 {
-                                    percentage = 0;
+                                    count = 0;
                                     sub = drsSub["ShortForm"].ToString();
                                     if (drs[0][sub] != DBNull.Value)
                                     {
-                                        percentage = Convert.ToInt16(drs[0][sub]);
+                                        count = Convert.ToInt16(drs[0][sub]);
                                     }
                                     // When the student has such details, the cell shows
                                     // attended/held, and held comes from the matching detail's
@@ -232,7 +232,7 @@ public partial class Academics_monthlyattendance : System.Web.UI.Page
                                             if (sub == drHolRef["Subject"].ToString())
                                             {
                                                 hours = Convert.ToInt16(drHolRef["ClassesHeld"]);
-                                                sb.Append("<td>" + percentage + "/" + hours.ToString() + "</td>");
+                                                sb.Append("<td>" + count + "/" + hours.ToString() + "</td>");
                                                 if (drsSub["SubjectType"].ToString() == "T")
                                                     heldHours += hours;
                                                 written = true;
@@ -240,26 +240,26 @@ public partial class Academics_monthlyattendance : System.Web.UI.Page
                                             }
                                         }
                                         if (!written)
-                                            sb.Append("<td>" + percentage + "</td>");
+                                            sb.Append("<td>" + count + "</td>");
                                     }
                                     else
                                     {
-                                        sb.Append("<td>" + percentage + "</td>");
+                                        sb.Append("<td>" + count + "</td>");
                                     }
                                     // As with held classes, attended classes count toward the
                                     // total only for type 'T' subjects and for labs.
                                     if (drsSub["SubjectType"].ToString() == "T")
                                     {
-                                        attendance += percentage;
+                                        attendance += count;
                                     }
                                 }
                                 foreach (DataRow drsSub in drsLabs)
                                 {
-                                    percentage = 0;
+                                    count = 0;
                                     sub = drsSub["ShortForm"].ToString();
                                     if (drs[0][sub] != DBNull.Value)
                                     {
-                                        percentage = Convert.ToInt16(drs[0][sub]);
+                                        count = Convert.ToInt16(drs[0][sub]);
                                     }
                                     if (isHolidayRefAvailable)
                                     {
@@ -269,20 +269,20 @@ public partial class Academics_monthlyattendance : System.Web.UI.Page
                                             if (sub == drHolRef["Subject"].ToString())
                                             {
                                                 hours = Convert.ToInt16(drHolRef["ClassesHeld"]);
-                                                sb.Append("<td>" + percentage + "/" + hours.ToString() + "</td>");
+                                                sb.Append("<td>" + count + "/" + hours.ToString() + "</td>");
                                                 heldHours += hours;
                                                 written = true;
                                                 break;
                                             }
                                         }
                                         if (!written)
-                                            sb.Append("<td>" + percentage + "</td>");
+                                            sb.Append("<td>" + count + "</td>");
                                     }
                                     else
                                     {
-                                        sb.Append("<td>" + percentage + "</td>");
+                                        sb.Append("<td>" + count + "</td>");
                                     }
-                                    attendance += percentage;
+                                    attendance += count;
                                 }
                                 if (!isHolidayRefAvailable)
                                 {
@@ -292,23 +292,23 @@ public partial class Academics_monthlyattendance : System.Web.UI.Page
                                 {
                                     sb.Append("<td>" + attendance + "/" + heldHours + "</td>");
                                 }
-                                double x = 0;
+                                double percentage = 0;
                                 if (!isHolidayRefAvailable)
                                 {
                                     // Without other-period details, the denominator is the batch's
                                     // held total from the header row. For example, 45 attended of
                                     // 60 held gives 75, printed as "75.00".
-                                    x = attendance / totalHoursRow * 100;
+                                    percentage = attendance / totalHoursRow * 100;
                                 }
                                 else
                                 {
                                     // With other-period details, the denominator is the sum of
                                     // ClassesHeld taken from the matched details of 'T' subjects and labs instead.
-                                    x = attendance / heldHours * 100;
+                                    percentage = attendance / heldHours * 100;
                                 }
                                 // The "#.00" format always prints two decimals. The integer part
                                 // is dropped when it is zero, so a value of 0.5 prints as ".50".
-                                sb.Append("<td>" + x.ToString("#.00") + "</td>");
+                                sb.Append("<td>" + percentage.ToString("#.00") + "</td>");
                                 sb.Append("</tr>");
                                 sno++;
                             }
@@ -383,12 +383,12 @@ public partial class Academics_monthlyattendance : System.Web.UI.Page
                 //============TOTAL AND PERCENTAGE================
                 sb.Append("<td style='width:5%'>Total</td><td style='width:5%'>%</td>");
                 sb.Append("</tr>");
-                int percentage = 0;
-                string[] result = { "StudentId", "RefNo" };
+                int count = 0;
+                string[] columns = { "StudentId", "RefNo" };
                 // This keeps distinct (StudentId, RefNo) pairs, so a reference listed once per
                 // subject in the details is applied only once per student when building the
                 // filters.
-                DataTable dtHolidayRefs = dtDetails.DefaultView.ToTable(true, result);
+                DataTable dtHolidayRefs = dtDetails.DefaultView.ToTable(true, columns);
                 int sno = 1;
 
                 for (int batch = 1; batch <= numOfBatches; batch++)
@@ -401,31 +401,31 @@ public partial class Academics_monthlyattendance : System.Web.UI.Page
                         foreach (DataRow drsSub in drsSubjects)
                         {
                             sub = drsSub["ShortForm"].ToString();
-                            percentage = 0;
+                            count = 0;
                             // Across all periods, the held count per subject is the sum of that
                             // column over every calendar row. The monthly report reads only the
                             // first row instead.
                             object obj = dtCalendar.Compute("Sum([" + sub + "])", "");
                             if (obj != null && obj != DBNull.Value)
                             {
-                                percentage = Convert.ToInt16(obj);
+                                count = Convert.ToInt16(obj);
                             }
-                            sb.Append("<td>" + percentage + "</td>");
+                            sb.Append("<td>" + count + "</td>");
                             if (drsSub["SubjectType"].ToString() == "T")
                             {
-                                totalHoursRow += percentage;
+                                totalHoursRow += count;
                             }
                         }
                         foreach (DataRow drsSub in drsLabs)
                         {
-                            percentage = 0;
+                            count = 0;
                             object result1 = dtHours.Compute("Sum(NoOfPeriods)", "SubjectId=" + drsSub["SubjectId"] + " And (BatchId=" + batch + " Or BatchId=100)");
                             if (result1 != null && result1 != DBNull.Value)
                             {
-                                percentage = Convert.ToInt16(result1);
+                                count = Convert.ToInt16(result1);
                             }
-                            sb.Append("<td>" + percentage + "</td>");
-                            totalHoursRow += percentage;
+                            sb.Append("<td>" + count + "</td>");
+                            totalHoursRow += count;
                         }
                         sb.Append("<td>" + totalHoursRow + "</td><td>&nbsp;</td></tr>");
                         double attendedHours = 0;
@@ -474,7 +474,7 @@ public partial class Academics_monthlyattendance : System.Web.UI.Page
                                 sb.Append("<td align='left'>" + HttpUtility.HtmlEncode(Convert.ToString(drsStudent["StudentName"])) + "</td>");
                                 foreach (DataRow drsSub in drsSubjects)
                                 {
-                                    percentage = 0;
+                                    count = 0;
                                     sub = drsSub["ShortForm"].ToString();
                                     // Attended counts are summed over all of the student's
                                     // attendance rows, one row per period, rather than taken from
@@ -482,7 +482,7 @@ public partial class Academics_monthlyattendance : System.Web.UI.Page
                                     object result1 = dtAttendance.Compute("Sum([" + sub + "])", "StudentId="+studentId);
                                     if (result1 != null && result1 != DBNull.Value)
                                     {
-                                        percentage = Convert.ToInt16(result1);
+                                        count = Convert.ToInt16(result1);
                                     }
                                    
                                     if (isHolidayRefAvailable)
@@ -502,28 +502,28 @@ public partial class Academics_monthlyattendance : System.Web.UI.Page
                                             hours += Convert.ToInt16(result2);
                                         }
 
-                                        sb.Append("<td>" + percentage + "/" + hours.ToString() + "</td>");
+                                        sb.Append("<td>" + count + "/" + hours.ToString() + "</td>");
                                         if (drsSub["SubjectType"].ToString() == "T")
                                             heldHours = heldHours + hours;
                                     }
                                     else
                                     {
-                                        sb.Append("<td>" + percentage + "</td>");
+                                        sb.Append("<td>" + count + "</td>");
                                     }
 
                                     if (drsSub["SubjectType"].ToString() == "T")
                                     {
-                                        attendedHours += percentage;
+                                        attendedHours += count;
                                     }
                                 }
                                 foreach (DataRow drsSub in drsLabs)
                                 {
-                                    percentage = 0;
+                                    count = 0;
                                     sub = drsSub["ShortForm"].ToString();
                                     object result1 = dtAttendance.Compute("Sum([" + sub + "])", "StudentId=" + studentId);
                                     if (result1 != null && result1 != DBNull.Value)
                                     {
-                                        percentage = Convert.ToInt16(result1);
+                                        count = Convert.ToInt16(result1);
                                     }
                                     if (isHolidayRefAvailable)
                                     {
@@ -541,14 +541,14 @@ public partial class Academics_monthlyattendance : System.Web.UI.Page
                                         {
                                             hours += Convert.ToInt16(result2);
                                         }
-                                        sb.Append("<td>" + percentage + "/" + hours.ToString() + "</td>");
+                                        sb.Append("<td>" + count + "/" + hours.ToString() + "</td>");
                                         heldHours = heldHours + hours;
                                     }
                                     else
                                     {
-                                        sb.Append("<td>" + percentage + "</td>");
+                                        sb.Append("<td>" + count + "</td>");
                                     }
-                                    attendedHours += percentage;
+                                    attendedHours += count;
                                 }
                                 if (!isHolidayRefAvailable)
                                 {
@@ -558,16 +558,16 @@ public partial class Academics_monthlyattendance : System.Web.UI.Page
                                 {
                                     sb.Append("<td>" + attendedHours + "/" + heldHours + "</td>");
                                 }
-                                double x = 0;
+                                double percentage = 0;
                                 if (!isHolidayRefAvailable)
                                 {
-                                    x = attendedHours / totalHoursRow * 100;
+                                    percentage = attendedHours / totalHoursRow * 100;
                                 }
                                 else
                                 {
-                                    x = attendedHours / heldHours * 100;
+                                    percentage = attendedHours / heldHours * 100;
                                 }
-                                sb.Append("<td>" + x.ToString("#.00") + "</td>");
+                                sb.Append("<td>" + percentage.ToString("#.00") + "</td>");
                                 sb.Append("</tr>");
                                 sno++;
                             }

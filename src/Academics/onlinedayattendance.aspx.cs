@@ -380,15 +380,15 @@ public partial class Academics_onlinedayattendance : System.Web.UI.Page
         if (Session["UserId"] == null)
             return "Session expired. Please login again.";
         doa = General.DateConversion(doa);
-        DataTable dtFirst = new DataTable();
-        DataTable dtSecond = new DataTable();
-        dtFirst.Columns.Add("DOAttendance", System.Type.GetType("System.DateTime"));
-        dtSecond.Columns.Add("RollNo", System.Type.GetType("System.String"));
-        dtSecond.Columns.Add("DOAttendance", System.Type.GetType("System.DateTime"));
+        DataTable dtReference = new DataTable();
+        DataTable dtAttendance = new DataTable();
+        dtReference.Columns.Add("DOAttendance", System.Type.GetType("System.DateTime"));
+        dtAttendance.Columns.Add("RollNo", System.Type.GetType("System.String"));
+        dtAttendance.Columns.Add("DOAttendance", System.Type.GetType("System.DateTime"));
         for (int i = 0; i < arrPeriod.Length; i++)
         {
-            dtFirst.Columns.Add(arrPeriod[i], System.Type.GetType("System.String"));
-            dtSecond.Columns.Add(arrPeriod[i], System.Type.GetType("System.String"));
+            dtReference.Columns.Add(arrPeriod[i], System.Type.GetType("System.String"));
+            dtAttendance.Columns.Add(arrPeriod[i], System.Type.GetType("System.String"));
         }
 
         DataTable dtELE = new DataTable();
@@ -398,7 +398,7 @@ public partial class Academics_onlinedayattendance : System.Web.UI.Page
         dtELE.Columns.Add("SectionId", typeof(Byte));
 
 
-        DataRow dr = dtFirst.NewRow();
+        DataRow dr = dtReference.NewRow();
         dr["DOAttendance"] = doa;
         for (int i = 0; i < arrPeriod.Length; i++)
         {
@@ -435,11 +435,11 @@ public partial class Academics_onlinedayattendance : System.Web.UI.Page
                 }
             }
         }
-        dtFirst.Rows.Add(dr);
+        dtReference.Rows.Add(dr);
 
         for (int j = 0; j < arrRollNo.Length; j++)
         {
-            dr = dtSecond.NewRow();
+            dr = dtAttendance.NewRow();
             dr["RollNo"] = arrRollNo[j];
             dr["DOAttendance"] = doa;
             string[] strTemp = arrAttendStatus[j].Split('|');
@@ -449,74 +449,74 @@ public partial class Academics_onlinedayattendance : System.Web.UI.Page
                 dr[arrPeriod[i]] = strTemp[i];
 
             }
-            dtSecond.Rows.Add(dr);
+            dtAttendance.Rows.Add(dr);
         }
 
-        DataTable dtThird = new DataTable();
-        dtThird.Columns.Add("SerialNo", System.Type.GetType("System.Int32"));
-        dtThird.Columns.Add("DOL", System.Type.GetType("System.DateTime"));
-        dtThird.Columns.Add("SubjectId", System.Type.GetType("System.Int16"));
-        dtThird.Columns.Add("SectionId", System.Type.GetType("System.Int16"));
-        dtThird.Columns.Add("BatchId", System.Type.GetType("System.Int16"));
-        dtThird.Columns.Add("NoOfPeriods", System.Type.GetType("System.Int16"));
-        dtThird.Columns.Add("FromPeriod", System.Type.GetType("System.Int16"));
-        dtThird.Columns.Add("ToPeriod", System.Type.GetType("System.Int16"));
+        DataTable dtLabs = new DataTable();
+        dtLabs.Columns.Add("SerialNo", System.Type.GetType("System.Int32"));
+        dtLabs.Columns.Add("DOL", System.Type.GetType("System.DateTime"));
+        dtLabs.Columns.Add("SubjectId", System.Type.GetType("System.Int16"));
+        dtLabs.Columns.Add("SectionId", System.Type.GetType("System.Int16"));
+        dtLabs.Columns.Add("BatchId", System.Type.GetType("System.Int16"));
+        dtLabs.Columns.Add("NoOfPeriods", System.Type.GetType("System.Int16"));
+        dtLabs.Columns.Add("FromPeriod", System.Type.GetType("System.Int16"));
+        dtLabs.Columns.Add("ToPeriod", System.Type.GetType("System.Int16"));
 
         for (int i = 0; i < arrLabSubjectId.Length; i++)
         {
             if (arrLabSubjectId[i] > 0)
             {
 
-                DataRow[] drLabses = dtThird.Select("SubjectId=" + arrLabSubjectId[i] + " And BatchId=" + arrLabBatch[i]);
+                DataRow[] drLabses = dtLabs.Select("SubjectId=" + arrLabSubjectId[i] + " And BatchId=" + arrLabBatch[i]);
                 if (drLabses.Length == 0)
                 {
-                    dr = dtThird.NewRow();
+                    dr = dtLabs.NewRow();
                     dr["DOL"] = doa;
                     dr["SubjectId"] = arrLabSubjectId[i];
                     dr["SectionId"] = sectionId;
                     dr["BatchId"] = arrLabBatch[i];
                     dr["NoOfPeriods"] = 1;
                     dr["FromPeriod"] = arrLabPeriod[i];
-                    dtThird.Rows.Add(dr);
+                    dtLabs.Rows.Add(dr);
                 }
                 else
                 {
                     drLabses[0]["NoOfPeriods"] = Convert.ToInt16(drLabses[0]["NoOfPeriods"]) + 1;
                     drLabses[0]["ToPeriod"] = arrLabPeriod[i];
-                    dtThird.AcceptChanges();
+                    dtLabs.AcceptChanges();
                 }
             }
 
 
         }
 
-        if (dtThird.Rows.Count == 0)
+        if (dtLabs.Rows.Count == 0)
         {
             for (int i = 0; i < arrTTLabPeriod.Length; i++)
             {
                 if (arrTTLabPeriod[i] > 0)
                 {
-                    string[] strTTBatges = arrTTStrLabBatch[i].Split(',');
+                    string[] strTTBatches = arrTTStrLabBatch[i].Split(',');
                     string[] strTTStrLabSubject = arrTTStrLabSubject[i].Split(',');
-                    for (int j = 0; j < strTTBatges.Length - 1; j++)
+                    for (int j = 0; j < strTTBatches.Length - 1; j++)
                     {
-                        DataRow[] drLabses = dtThird.Select("SubjectId=" + strTTStrLabSubject[j] + " And BatchId=" + strTTBatges[j]);
+                        DataRow[] drLabses = dtLabs.Select("SubjectId=" + strTTStrLabSubject[j] + " And BatchId=" + strTTBatches[j]);
                         if (drLabses.Length == 0)
                         {
-                            dr = dtThird.NewRow();
+                            dr = dtLabs.NewRow();
                             dr["DOL"] = doa;
                             dr["SubjectId"] = strTTStrLabSubject[j];
                             dr["SectionId"] = sectionId;
-                            dr["BatchId"] = strTTBatges[j];
+                            dr["BatchId"] = strTTBatches[j];
                             dr["NoOfPeriods"] = 1;
                             dr["FromPeriod"] = arrTTLabPeriod[i];
-                            dtThird.Rows.Add(dr);
+                            dtLabs.Rows.Add(dr);
                         }
                         else
                         {
                             drLabses[0]["NoOfPeriods"] = Convert.ToInt16(drLabses[0]["NoOfPeriods"]) + 1;
                             drLabses[0]["ToPeriod"] = arrTTLabPeriod[i];
-                            dtThird.AcceptChanges();
+                            dtLabs.AcceptChanges();
                         }
                     }
 
@@ -526,7 +526,7 @@ public partial class Academics_onlinedayattendance : System.Web.UI.Page
         }
 
         objAdmin = new CAPAdminDAL();
-        return objAdmin.InsertOnLineAttendance(tableName, dtSecond, dtFirst, dtThird, courseId, semesterId, doa, branchId, sectionId, dtELE);
+        return objAdmin.InsertOnLineAttendance(tableName, dtAttendance, dtReference, dtLabs, courseId, semesterId, doa, branchId, sectionId, dtELE);
     }
 
     [Ajax.AjaxMethod(Ajax.HttpSessionStateRequirement.Read)]
@@ -536,15 +536,15 @@ public partial class Academics_onlinedayattendance : System.Web.UI.Page
         if (Session["UserId"] == null)
             return "Session expired. Please login again.";
         String doad = General.DateConversion(doa);
-        DataTable dtFirst = new DataTable();
-        DataTable dtSecond = new DataTable();
-        dtFirst.Columns.Add("DOAttendance", System.Type.GetType("System.DateTime"));
-        dtSecond.Columns.Add("RollNo", System.Type.GetType("System.String"));
-        dtSecond.Columns.Add("DOAttendance", System.Type.GetType("System.DateTime"));
+        DataTable dtReference = new DataTable();
+        DataTable dtAttendance = new DataTable();
+        dtReference.Columns.Add("DOAttendance", System.Type.GetType("System.DateTime"));
+        dtAttendance.Columns.Add("RollNo", System.Type.GetType("System.String"));
+        dtAttendance.Columns.Add("DOAttendance", System.Type.GetType("System.DateTime"));
         for (int i = 0; i < arrPeriod.Length; i++)
         {
-            dtFirst.Columns.Add(arrPeriod[i], System.Type.GetType("System.String"));
-            dtSecond.Columns.Add(arrPeriod[i], System.Type.GetType("System.String"));
+            dtReference.Columns.Add(arrPeriod[i], System.Type.GetType("System.String"));
+            dtAttendance.Columns.Add(arrPeriod[i], System.Type.GetType("System.String"));
         }
 
         DataTable dtELE = new DataTable();
@@ -554,7 +554,7 @@ public partial class Academics_onlinedayattendance : System.Web.UI.Page
         dtELE.Columns.Add("SectionId", typeof(Byte));
 
 
-        DataRow dr = dtFirst.NewRow();
+        DataRow dr = dtReference.NewRow();
         dr["DOAttendance"] = doad;
         for (int i = 0; i < arrPeriod.Length; i++)
         {
@@ -589,11 +589,11 @@ public partial class Academics_onlinedayattendance : System.Web.UI.Page
                 }
             }
         }
-        dtFirst.Rows.Add(dr);
+        dtReference.Rows.Add(dr);
 
         for (int j = 0; j < arrRollNo.Length; j++)
         {
-            dr = dtSecond.NewRow();
+            dr = dtAttendance.NewRow();
             dr["RollNo"] = arrRollNo[j];
             dr["DOAttendance"] = doad;
             string[] strTemp = arrAttendStatus[j].Split('|');
@@ -603,40 +603,40 @@ public partial class Academics_onlinedayattendance : System.Web.UI.Page
                 dr[arrPeriod[i]] = strTemp[i];
 
             }
-            dtSecond.Rows.Add(dr);
+            dtAttendance.Rows.Add(dr);
         }
 
 
-        DataTable dtThird = new DataTable();
-        dtThird.Columns.Add("SerialNo", System.Type.GetType("System.Int32"));
-        dtThird.Columns.Add("DOL", System.Type.GetType("System.DateTime"));
-        dtThird.Columns.Add("SubjectId", System.Type.GetType("System.Int16"));
-        dtThird.Columns.Add("BatchId", System.Type.GetType("System.Int16"));
-        dtThird.Columns.Add("NoOfPeriods", System.Type.GetType("System.Int16"));
-        dtThird.Columns.Add("FromPeriod", System.Type.GetType("System.Int16"));
-        dtThird.Columns.Add("ToPeriod", System.Type.GetType("System.Int16"));
+        DataTable dtLabs = new DataTable();
+        dtLabs.Columns.Add("SerialNo", System.Type.GetType("System.Int32"));
+        dtLabs.Columns.Add("DOL", System.Type.GetType("System.DateTime"));
+        dtLabs.Columns.Add("SubjectId", System.Type.GetType("System.Int16"));
+        dtLabs.Columns.Add("BatchId", System.Type.GetType("System.Int16"));
+        dtLabs.Columns.Add("NoOfPeriods", System.Type.GetType("System.Int16"));
+        dtLabs.Columns.Add("FromPeriod", System.Type.GetType("System.Int16"));
+        dtLabs.Columns.Add("ToPeriod", System.Type.GetType("System.Int16"));
 
         for (int i = 0; i < arrLabSubjectId.Length; i++)
         {
             if (arrLabSubjectId[i] > 0)
             {
 
-                DataRow[] drLabses = dtThird.Select("SubjectId=" + arrLabSubjectId[i] + " And BatchId=" + arrLabBatch[i]);
+                DataRow[] drLabses = dtLabs.Select("SubjectId=" + arrLabSubjectId[i] + " And BatchId=" + arrLabBatch[i]);
                 if (drLabses.Length == 0)
                 {
-                    dr = dtThird.NewRow();
+                    dr = dtLabs.NewRow();
                     dr["DOL"] = doad;
                     dr["SubjectId"] = arrLabSubjectId[i];
                     dr["BatchId"] = arrLabBatch[i];
                     dr["NoOfPeriods"] = 1;
                     dr["FromPeriod"] = arrLabPeriod[i];
-                    dtThird.Rows.Add(dr);
+                    dtLabs.Rows.Add(dr);
                 }
                 else
                 {
                     drLabses[0]["NoOfPeriods"] = Convert.ToInt16(drLabses[0]["NoOfPeriods"]) + 1;
                     drLabses[0]["ToPeriod"] = arrLabPeriod[i];
-                    dtThird.AcceptChanges();
+                    dtLabs.AcceptChanges();
                 }
             }
 
@@ -665,7 +665,7 @@ public partial class Academics_onlinedayattendance : System.Web.UI.Page
             }
             sbDelete.Append("0)");
         }
-        return objAdmin.UpdateOnLineAttendance(tableName, dtSecond, dtFirst, dtThird, courseId, semesterId, doa, branchId, sectionId, strModYear, weekDay, arrPeriod.Length, dtELE, sbDelete.ToString());
+        return objAdmin.UpdateOnLineAttendance(tableName, dtAttendance, dtReference, dtLabs, courseId, semesterId, doa, branchId, sectionId, strModYear, weekDay, arrPeriod.Length, dtELE, sbDelete.ToString());
     }
 
     private static string KeepDigitsAndCommas(string value)

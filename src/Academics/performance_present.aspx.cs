@@ -26,8 +26,8 @@ public partial class Academics_performance_present : System.Web.UI.Page
     [AjaxMethod]
     public string ShowPerformance(string RollNo)
     {
-         General objGenearl = new General();
-        return objGenearl.StudentPresentPerformance(RollNo, true, true, true, true, true);
+         General objGeneral = new General();
+        return objGeneral.StudentPresentPerformance(RollNo, true, true, true, true, true);
     }
 
     [AjaxMethod]
@@ -46,7 +46,7 @@ public partial class Academics_performance_present : System.Web.UI.Page
             DataTable dtstudinfo = ds.Tables[5];
             DataTable subject = ds.Tables[6];
             DataTable markedexams = ds.Tables[7];
-            DataTable subjlect = ds.Tables[8];
+            DataTable labtotals = ds.Tables[8];
             if (dtstudinfo.Rows.Count == 0)
                 return "<span class='style24'>Invalid roll number</span>";
             DataRow dr =dtstudinfo.Rows[0];
@@ -71,9 +71,9 @@ public partial class Academics_performance_present : System.Web.UI.Page
             if (markscumatt.Rows.Count > 0)
             {
                    result.Append("<table width='100%' cellspacing='1' cellpadding='2' style='background-color:Gray'>");
-                   int num = drs.Length + drs1.Length;
-                   double[] total = new double[num];
-                   double[] attendcount = new double[num];
+                   int subjectCount = drs.Length + drs1.Length;
+                   double[] total = new double[subjectCount];
+                   double[] attendcount = new double[subjectCount];
                    result.Append("<tr class='reportHeading2' style='background-color:White'><td style='width:10%'>Subject</td>");
                    foreach (DataRow dr1 in drs)
                    {
@@ -93,10 +93,10 @@ public partial class Academics_performance_present : System.Web.UI.Page
                    {
                        t = 0;
                        f = dr1["ShortForm"].ToString();
-                       Object objmercalc = markscumatt.Compute("Sum([" + f + "])", "");
-                       if (objmercalc != DBNull.Value)
+                       Object sum = markscumatt.Compute("Sum([" + f + "])", "");
+                       if (sum != DBNull.Value)
                        {
-                           t = Convert.ToInt16(objmercalc);
+                           t = Convert.ToInt16(sum);
                        }
                        result.Append("<td>" + t + "</td>");
                        totalheld = totalheld + t;
@@ -106,7 +106,7 @@ public partial class Academics_performance_present : System.Web.UI.Page
                    foreach (DataRow dr1 in drs1)
                    {
                        t = 0;
-                       DataRow[] dr2 = subjlect.Select("SubjectId=" + dr1["SubjectId"].ToString());
+                       DataRow[] dr2 = labtotals.Select("SubjectId=" + dr1["SubjectId"].ToString());
                        if (dr2.Length > 0)
                        {
                            t = Convert.ToInt16(dr2[0]["TotalLabs"]);
@@ -129,10 +129,10 @@ public partial class Academics_performance_present : System.Web.UI.Page
                    {
                        p = 0;
                        f = dr1["ShortForm"].ToString();
-                       Object objmercalc = ObtainedData.Compute("Sum([" + f + "])", "");
-                       if (objmercalc != DBNull.Value)
+                       Object sum = ObtainedData.Compute("Sum([" + f + "])", "");
+                       if (sum != DBNull.Value)
                        {
-                           p = Convert.ToInt16(objmercalc);
+                           p = Convert.ToInt16(sum);
                        }
                        result.Append("<td>" + p + "</td>");
                        totalatt = totalatt + p;
@@ -144,10 +144,10 @@ public partial class Academics_performance_present : System.Web.UI.Page
                    {
                        p = 0;
                        f = "[" + dr1["ShortForm"].ToString() + "]";
-                       Object objmercalc = ObtainedData.Compute("Sum(" + f + ")", "");
-                       if (objmercalc != DBNull.Value)
+                       Object sum = ObtainedData.Compute("Sum(" + f + ")", "");
+                       if (sum != DBNull.Value)
                        {
-                           p = Convert.ToDouble(objmercalc);
+                           p = Convert.ToDouble(sum);
                        }
 
                        result.Append("<td>" + p + "</td>");

@@ -118,7 +118,7 @@ public partial class Academics_shortage_attendance : System.Web.UI.Page
                     foreach (DataRow dr1 in drattrows)
                     {
                         StringBuilder sbstd = new StringBuilder();
-                        double explr = 0.0;
+                        double attended = 0.0;
                         sbstd.Append("<tr class='reportData1' style='background-color:White;' ><td>" + c + "</td>");
                         sbstd.Append("<td align='left'>" + General.AppendProfileLink(dr1["RollNo"].ToString()) + "</td><td align='left'>" + dr1["StudentName"].ToString() + "</td>");
                         DataRow[] drstdatts = dtAttendance.Select("StudentId=" + dr1["StudentId"].ToString());
@@ -138,7 +138,7 @@ public partial class Academics_shortage_attendance : System.Web.UI.Page
                                 sbstd.Append("<td>" + sub + "</td>");
                                 if (drsub["SubjectType"].ToString() == "T")
                                 {
-                                    explr = explr + sub;
+                                    attended = attended + sub;
                                 }
                                 colnoopr = colnoopr + 1;
                             }
@@ -152,7 +152,7 @@ public partial class Academics_shortage_attendance : System.Web.UI.Page
                                     sub = Convert.ToInt16(tsub);
                                 }
                                 sbstd.Append("<td>" + sub + "</td>");
-                                explr = explr + sub;
+                                attended = attended + sub;
                             }
                         }
                         else
@@ -165,7 +165,7 @@ public partial class Academics_shortage_attendance : System.Web.UI.Page
                         double percent = 0;
                         if (ClassHeldTotal > 0)
                         {
-                            percent = (explr / ClassHeldTotal) * 100;
+                            percent = (attended / ClassHeldTotal) * 100;
                         }
                         if (percent < Convert.ToDouble(Percent))
                         {
@@ -175,7 +175,7 @@ public partial class Academics_shortage_attendance : System.Web.UI.Page
                                 heldcheck = true;
                             }
                             sb.Append(sbstd.ToString());
-                            sb.Append("<td>" + explr + "</td><td>" + percent.ToString("#.00") + "</td>");
+                            sb.Append("<td>" + attended + "</td><td>" + percent.ToString("#.00") + "</td>");
                             sb.Append("</tr>");
                             c = c + 1;
                         }
@@ -220,7 +220,7 @@ public partial class Academics_shortage_attendance : System.Web.UI.Page
             DataTable   dtheld = ds.Tables[1];
             DataTable   dtstudentsheld = ds.Tables[2];
             DataTable   dtStdWithMaxColumns = ds.Tables[3];
-            DataTable   dtEmployee = ds.Tables[4];
+            DataTable   dtstudentsattended = ds.Tables[4];
             if (dtStdWithMaxColumns.Rows.Count > 0)
             {
                 DataView dv = dtStdWithMaxColumns.DefaultView;
@@ -298,9 +298,9 @@ public partial class Academics_shortage_attendance : System.Web.UI.Page
                         sbstddet.Append("<td align='left' class='cellBorder'>" + drstd["StudentName"].ToString() + "</td>");
                         
                         DataRow[] drstdheld = dtstudentsheld.Select("StudentId=" + drstd["StudentId"].ToString());
-                        double totalStudents = 0.0;
+                        double totalHeld = 0.0;
                         bool studentCheck = drstdheld.Length > 0 ? true : false;
-                        totalStudents = studentCheck == false ? classHeldCount : 0;
+                        totalHeld = studentCheck == false ? classHeldCount : 0;
                         double total = 0.0;
                        
                         foreach (DataRow drsub in dtsubjects.Rows)
@@ -309,7 +309,7 @@ public partial class Academics_shortage_attendance : System.Web.UI.Page
                             {
                                 drstdheld = dtstudentsheld.Select("StudentId=" + drstd["StudentId"].ToString() + " And SubjectId=" + drsub["SubjectId"].ToString());
                             }
-                            DataRow[] drsub1 = dtEmployee.Select("StudentId=" + drstd["StudentId"].ToString() + " And SubjectId=" + drsub["SubjectId"].ToString());
+                            DataRow[] drsub1 = dtstudentsattended.Select("StudentId=" + drstd["StudentId"].ToString() + " And SubjectId=" + drsub["SubjectId"].ToString());
                             int s1 = 0;
                             double s2 = 0.0;
                             if (studentCheck == true)
@@ -318,7 +318,7 @@ public partial class Academics_shortage_attendance : System.Web.UI.Page
                                 {
                                     s2 = Convert.ToDouble(drstdheld[0]["HeldCount"]);
                                 }
-                                 totalStudents = totalStudents + s2;
+                                 totalHeld = totalHeld + s2;
                             }
                             if (drsub1.Length > 0)
                             {
@@ -341,12 +341,12 @@ public partial class Academics_shortage_attendance : System.Web.UI.Page
                         }
                         else
                         {
-                            sbstddet.Append("<td class='cellBorder' nowrap='nowrap'>" + total + "\\" + totalStudents + "</td>");
+                            sbstddet.Append("<td class='cellBorder' nowrap='nowrap'>" + total + "\\" + totalHeld + "</td>");
                         }
                         double percent = 0;
-                        if (totalStudents > 0)
+                        if (totalHeld > 0)
                         {
-                            percent = (total / totalStudents) * 100;
+                            percent = (total / totalHeld) * 100;
                         }
                         sbstddet.Append("<td class='cellBorder'>" + percent.ToString("#.00") + "</td>");
                         sbstddet.Append("</tr>");

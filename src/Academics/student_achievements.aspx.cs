@@ -30,9 +30,9 @@ public partial class Academics_student_achievements : System.Web.UI.Page
     [AjaxMethod()]
     public string SaveUpdateAchievement(string AchieveId, string RollNo, string AchieveDate, string Remarks)
     {        
-        string[] dt = AchieveDate.Split('/');
+        string[] dateParts = AchieveDate.Split('/');
         admDal = new CAPAdminDAL();
-        return admDal.InsertUpdateStudentAchievement(int.Parse(AchieveId), RollNo, dt[1] + "/" + dt[0] + "/" + dt[2], Remarks);
+        return admDal.InsertUpdateStudentAchievement(int.Parse(AchieveId), RollNo, dateParts[1] + "/" + dateParts[0] + "/" + dateParts[2], Remarks);
 
     }
 

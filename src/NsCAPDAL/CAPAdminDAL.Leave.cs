@@ -59,9 +59,9 @@ namespace NsCAPDAL
         public DataSet GetAssignedFaculty(int courseId, int branchId, int semesterId, int section)
         {
             return DBHelper.GetDataSet("SELECT DISTINCT e.EmployeeId AS employeeid, e.EmployeeName AS employeename FROM timetable t JOIN employees e ON e.EmployeeId = t.EmployeeId"
-                + " WHERE t.CourseId = @course AND t.BranchId = @branch AND t.SemesterId = @sem AND t.SectionId = @section;"
-                + " SELECT SubjectId, SubjectCode, SubjectName FROM subjects WHERE CourseId = @course AND BranchId = @branch AND SemesterId = @sem",
-                "@course", courseId, "@branch", branchId, "@sem", semesterId, "@section", section);
+                + " WHERE t." + ClassFilter.Replace(" AND ", " AND t.") + " AND t.SectionId = @section;"
+                + " SELECT SubjectId, SubjectCode, SubjectName FROM subjects WHERE " + ClassFilter,
+                ClassArgs(courseId, branchId, semesterId, section));
         }
 
         /// <summary>

@@ -110,7 +110,7 @@ namespace NsCAPDAL
                 + " JOIN semesters sem ON sem.SemesterId = t.SemesterId JOIN departments d ON d.DepartmentId = b.DepartmentId"
                 + " WHERE t.CourseId = @course AND t.BranchId = @branch AND t.SemesterId = @sem AND (@section <= 0 OR t.SectionId = @section)"
                 + " GROUP BY b.BranchName, sem.SemesterName, t.SectionId, d.DepartmentName, s.SubjectId, s.SubjectName, s.SubjectType, t.BatchId, t.EmployeeId, s.NoOfUnits ORDER BY s.SubjectName",
-                "@course", courseId, "@branch", branchId, "@sem", semesterId, "@section", section, "@from", from, "@to", to);
+                ClassArgs(courseId, branchId, semesterId, section, "@from", from, "@to", to));
             foreach (DataColumn column in ds.Tables[0].Columns)
                 column.ReadOnly = false;
             foreach (DataRow dr in ds.Tables[0].Rows)
