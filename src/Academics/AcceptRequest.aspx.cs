@@ -109,11 +109,9 @@ public partial class Academics_AcceptRequest : System.Web.UI.Page
     [Ajax.AjaxMethod(Ajax.HttpSessionStateRequirement.Read)]
     public string acceptRequest(int ID, int SubjetID)
     {
-        string result = "";
         if (Session["UserId"] == null)
             return "Session expired. Please Login again.";
         objAdmin = new CAPAdminDAL();
-        result = objAdmin.acceptRequest(ID, SubjetID, Convert.ToInt32(Session["UserId"]));
-        return result;
+        return objAdmin.acceptRequest(ID, SubjetID, Convert.ToInt32(Session["UserId"]));
     }
 }

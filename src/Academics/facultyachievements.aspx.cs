@@ -34,7 +34,6 @@ public partial class Academics_facultyachievements : System.Web.UI.Page
     [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
     public string SaveAchievement(int SerialNo, string Description, int EmployeeId,string doa)
     {
-        string result = "";
         if (EmployeeId == 0 || Convert.ToString(System.Web.HttpContext.Current.Session["LevelId"]) != "1")
         {
             if (System.Web.HttpContext.Current.Session["UserId"] != null)
@@ -44,8 +43,7 @@ public partial class Academics_facultyachievements : System.Web.UI.Page
         }
         objAdmin = new CAPAdminDAL();
         doa = General.DateConversion(doa);
-        result = objAdmin.InsertUpdateFacultyAchievement(SerialNo, EmployeeId, Description,doa);
-        return result;
+        return objAdmin.InsertUpdateFacultyAchievement(SerialNo, EmployeeId, Description,doa);
     }
 
     [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]

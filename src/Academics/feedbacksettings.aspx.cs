@@ -66,7 +66,6 @@ public partial class Academics_feedbacksettings : System.Web.UI.Page
     [AjaxMethodAttribute]
     public string InsertFeedbackSettings(int[] arrbranchid,int[] arrsemid, int[] arrterm,string[] arrfdate,string[] arrtdate)
     {
-        string result = string.Empty;
         for (int i = 0; i < arrfdate.Length; i++)
         {
             arrfdate[i] = General.DateConversion(arrfdate[i]);
@@ -112,8 +111,7 @@ public partial class Academics_feedbacksettings : System.Web.UI.Page
         }
         sbdelqry.Append(")");
         objdal = new CAPAdminDAL();
-        result = objdal.SaveFeedbackSettings(sbdelqry.ToString(), dtsettings,semids);
-        return result;
+        return objdal.SaveFeedbackSettings(sbdelqry.ToString(), dtsettings,semids);
     }
     [AjaxMethodAttribute]
     public string RemoveSetting(int branchid,int semesterid,int term)
