@@ -281,12 +281,12 @@ public partial class Academics_timetable_report : System.Web.UI.Page
                                     if (rows > 0)
                                     {
                                         string subjectId = drs[0]["SubjectId"].ToString();
-                                        int subjectId1 = 0;
+                                        int substituteSubjectId = 0;
                                         // A substitute subject is optional. Zero means none, and
                                         // it is appended later only for theory cells.
                                         if (drs[0]["substitutesubject"] != System.DBNull.Value)
                                         {
-                                            subjectId1 = Convert.ToInt16(drs[0]["substitutesubject"]);
+                                            substituteSubjectId = Convert.ToInt16(drs[0]["substitutesubject"]);
                                         }
                                         drFaculty = dtSubjects.Select("SubjectId=" + subjectId);
                                         if (drFaculty.Length > 0)
@@ -348,9 +348,9 @@ public partial class Academics_timetable_report : System.Web.UI.Page
                                                         }
                                                     }
                                                 }
-                                                if (subjectId1 > 0)
+                                                if (substituteSubjectId > 0)
                                                 {
-                                                    drFaculty = dtSubjects.Select("subjectid=" + subjectId1);
+                                                    drFaculty = dtSubjects.Select("subjectid=" + substituteSubjectId);
                                                     if (drFaculty.Length > 0)
                                                     {
                                                         subjectName += "/" + HttpUtility.HtmlEncode(drFaculty[0]["shortform"].ToString()) + "/";
