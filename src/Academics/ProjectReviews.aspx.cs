@@ -85,8 +85,7 @@ public partial class Academics_ProjectReviews : System.Web.UI.Page
         int empId = Convert.ToInt32(Session["UserId"]);
 
         string date = reviewDate;
-        string[] dateParts;
-        dateParts = date.Split('/');
+        string[] dateParts = date.Split('/');
         if (dateParts.Length == 3)
             date = dateParts[1] + "/" + dateParts[0] + "/" + dateParts[2];
         admDal = new CAPAdminDAL();
