@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Linq;
 using System.Web;
-using System.Web.Profile;
 using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
